@@ -1,0 +1,22 @@
+namespace Common.Logging {
+    public class MaintenanceLogFileWriter : RollingFileLogWriter {
+
+        public const string Tag = "Maintenance";
+        public const string TypeTag = "TYPE";
+        /// <summary>
+        /// 262144 bytes is 256 KB, the size at which a new file is started.
+        /// </summary>
+        private const int MinimumLogFileLength = 262144;
+
+        public MaintenanceLogFileWriter() : base(new MaintenanceLogFilter(), new RolloverSizeStrategy(LogFolder.Maintenance, "{0}.log", MinimumLogFileLength)) { }
+
+        /// <summary>
+        /// This property is separate from LogWriterType, so GetLogWriter matches this writer only
+        /// through whatever the base class returns.
+        /// </summary>
+        public LogWriterTypes LogWriterName
+        {
+            get { return LogWriterTypes.MaintenanceLogFileWriter; }
+        }
+    }
+}
