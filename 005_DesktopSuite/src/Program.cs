@@ -112,7 +112,8 @@ namespace DesktopSuite
 
                 message.Body = e.Message + "\n\n" + e.ToString();
 
-                SmtpClient client = new SmtpClient("203.0.113.25");
+                // Host and port come from system.net/mailSettings in the application's config file.
+                SmtpClient client = new SmtpClient();
                 // Send blocks, so the crash dialog appears only after the mail attempt finishes.
                 client.Send(message);
             }
