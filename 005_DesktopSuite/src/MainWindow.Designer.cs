@@ -39,6 +39,13 @@ namespace DesktopSuite
             this.m_menuNext = new System.Windows.Forms.ToolStripMenuItem();
             this.m_menuResetRowHeight = new System.Windows.Forms.ToolStripMenuItem();
             this.m_menuMainTools = new System.Windows.Forms.ToolStripMenuItem();
+            this.m_menuMainDevices = new System.Windows.Forms.ToolStripMenuItem();
+            this.m_menuAddDevice = new System.Windows.Forms.ToolStripMenuItem();
+            this.m_menuEditDevice = new System.Windows.Forms.ToolStripMenuItem();
+            this.m_menuRemoveDevice = new System.Windows.Forms.ToolStripMenuItem();
+            this.m_menuDeviceActions = new System.Windows.Forms.ToolStripMenuItem();
+            this.m_grpDevices = new System.Windows.Forms.GroupBox();
+            this.m_lvDevices = new System.Windows.Forms.ListView();
             this.m_toolStrip = new System.Windows.Forms.ToolStrip();
             this.m_statusStrip = new System.Windows.Forms.StatusStrip();
             this.m_statusLabel = new System.Windows.Forms.ToolStripStatusLabel();
@@ -52,6 +59,7 @@ namespace DesktopSuite
             this.m_menuMain.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.menuMainFile,
             this.m_menuMainEdit,
+            this.m_menuMainDevices,
             this.m_menuMainTools});
             this.m_menuMain.Name = "m_menuMain";
             // 
@@ -115,6 +123,7 @@ namespace DesktopSuite
             this.m_menuFind.Name = "m_menuFind";
             this.m_menuFind.Tag = "Find";
             this.m_menuFind.Text = "&Find...";
+            this.m_menuFind.Click += new System.EventHandler(this.m_menuFind_Click);
             // 
             // m_menuHighlight
             // 
@@ -157,6 +166,65 @@ namespace DesktopSuite
             this.m_menuMainTools.Text = "&Tools";
             this.m_menuMainTools.Visible = false;
             // 
+            // m_menuMainDevices
+            // 
+            this.m_menuMainDevices.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.m_menuAddDevice,
+            this.m_menuEditDevice,
+            this.m_menuRemoveDevice,
+            this.m_menuDeviceActions});
+            this.m_menuMainDevices.Name = "menuMainDevices";
+            this.m_menuMainDevices.Text = "&Devices";
+            // 
+            // m_menuAddDevice
+            // 
+            this.m_menuAddDevice.Name = "m_menuAddDevice";
+            this.m_menuAddDevice.Tag = "AddDevice";
+            this.m_menuAddDevice.Text = "&Add Device...";
+            this.m_menuAddDevice.Click += new System.EventHandler(this.m_menuAddDevice_Click);
+            // 
+            // m_menuEditDevice
+            // 
+            this.m_menuEditDevice.Name = "m_menuEditDevice";
+            this.m_menuEditDevice.Tag = "EditDevice";
+            this.m_menuEditDevice.Text = "&Edit Device...";
+            this.m_menuEditDevice.Click += new System.EventHandler(this.m_menuEditDevice_Click);
+            // 
+            // m_menuRemoveDevice
+            // 
+            this.m_menuRemoveDevice.Name = "m_menuRemoveDevice";
+            this.m_menuRemoveDevice.Tag = "RemoveDevice";
+            this.m_menuRemoveDevice.Text = "&Remove Device";
+            this.m_menuRemoveDevice.Click += new System.EventHandler(this.m_menuRemoveDevice_Click);
+            // 
+            // m_menuDeviceActions
+            // 
+            this.m_menuDeviceActions.DropDownItems.Add(new System.Windows.Forms.ToolStripMenuItem("(none)"));
+            this.m_menuDeviceActions.Name = "m_menuDeviceActions";
+            this.m_menuDeviceActions.Text = "A&ctions";
+            this.m_menuDeviceActions.DropDownOpening += new System.EventHandler(this.m_menuDeviceActions_DropDownOpening);
+            // 
+            // m_grpDevices
+            // 
+            this.m_grpDevices.Controls.Add(this.m_lvDevices);
+            this.m_grpDevices.Dock = System.Windows.Forms.DockStyle.Left;
+            this.m_grpDevices.Name = "m_grpDevices";
+            this.m_grpDevices.Text = "Devices";
+            this.m_grpDevices.Width = 260;
+            // 
+            // m_lvDevices
+            // 
+            this.m_lvDevices.Columns.Add("Name", 90);
+            this.m_lvDevices.Columns.Add("Address", 90);
+            this.m_lvDevices.Columns.Add("Model", 70);
+            this.m_lvDevices.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.m_lvDevices.FullRowSelect = true;
+            this.m_lvDevices.HideSelection = false;
+            this.m_lvDevices.MultiSelect = false;
+            this.m_lvDevices.Name = "m_lvDevices";
+            this.m_lvDevices.View = System.Windows.Forms.View.Details;
+            this.m_lvDevices.DoubleClick += new System.EventHandler(this.m_lvDevices_DoubleClick);
+            // 
             // m_toolStrip
             // 
             this.m_toolStrip.Name = "m_toolStrip";
@@ -182,6 +250,7 @@ namespace DesktopSuite
             // 
             this.ClientSize = new System.Drawing.Size(1024, 700);
             this.Controls.Add(this.m_tabDocuments);
+            this.Controls.Add(this.m_grpDevices);
             this.Controls.Add(this.m_toolStrip);
             this.Controls.Add(this.m_statusStrip);
             this.Controls.Add(this.m_menuMain);
@@ -215,6 +284,13 @@ namespace DesktopSuite
         private System.Windows.Forms.ToolStripMenuItem m_menuNext;
         private System.Windows.Forms.ToolStripMenuItem m_menuResetRowHeight;
         private System.Windows.Forms.ToolStripMenuItem m_menuMainTools;
+        private System.Windows.Forms.ToolStripMenuItem m_menuMainDevices;
+        private System.Windows.Forms.ToolStripMenuItem m_menuAddDevice;
+        private System.Windows.Forms.ToolStripMenuItem m_menuEditDevice;
+        private System.Windows.Forms.ToolStripMenuItem m_menuRemoveDevice;
+        private System.Windows.Forms.ToolStripMenuItem m_menuDeviceActions;
+        private System.Windows.Forms.GroupBox m_grpDevices;
+        private System.Windows.Forms.ListView m_lvDevices;
         private System.Windows.Forms.ToolStrip m_toolStrip;
         private System.Windows.Forms.StatusStrip m_statusStrip;
         private System.Windows.Forms.ToolStripStatusLabel m_statusLabel;

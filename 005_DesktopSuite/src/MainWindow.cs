@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
 using PluginCommon;
+using DesktopSuite.Dialogs;
 using DesktopSuite.Plugins;
 
 namespace DesktopSuite
@@ -22,6 +23,11 @@ namespace DesktopSuite
         private Dictionary<string, FileInterfaces> m_FileOpenSupport = new Dictionary<string, FileInterfaces>();
         private List<DirectoryInterfaces> m_DirectoryOpenSupport = new List<DirectoryInterfaces>();
         private List<DeviceAction> m_DeviceActions = new List<DeviceAction>();
+
+        // The devices added by hand in this session.
+        private List<IZenrolioDevice> m_Devices = new List<IZenrolioDevice>();
+
+        private FindDialog m_FindDialog;
 
         #endregion
 
@@ -300,9 +306,151 @@ namespace DesktopSuite
             else if (sender == m_menuResetRowHeight) document.ResetRowHeight();
         }
 
+        private void m_menuFind_Click(object sender, EventArgs e)
+        {
+            if (m_FindDialog == null || m_FindDialog.IsDisposed)
+            {
+                m_FindDialog = new FindDialog();
+                m_FindDialog.PerformSearch += FindDialog_PerformSearch;
+            }
+
+            m_FindDialog.Show(this);
+            m_FindDialog.Activate();
+        }
+
+        private void FindDialog_PerformSearch(object sender, FindEventArgs args)
+        {
+            IDocument document = ActiveDocument;
+            if (document != null)
+            {
+                document.OnSearch(args);
+            }
+        }
+
+        private void m_menuAddDevice_Click(object sender, EventArgs e)
+        {
+            using (AddEditDevice dialog = new AddEditDevice(null, true))
+            {
+                if (dialog.ShowDialog(this) == DialogResult.OK)
+                {
+                    ZenrolioDevice device = new ZenrolioDevice();
+                    device.DeviceName = dialog.DeviceName;
+                    device.IPAddress = dialog.IPAddress;
+                    device.ModelID = dialog.Model;
+                    m_Devices.Add(device);
+                    RefreshDeviceList();
+                }
+            }
+        }
+
+        private void m_menuEditDevice_Click(object sender, EventArgs e)
+        {
+            IZenrolioDevice device = SelectedDevice;
+            if (device == null)
+            {
+                return;
+            }
+
+            using (AddEditDevice dialog = new AddEditDevice(device, false))
+            {
+                if (dialog.ShowDialog(this) == DialogResult.OK)
+                {
+                    device.DeviceName = dialog.DeviceName;
+                    device.IPAddress = dialog.IPAddress;
+                    device.ModelID = dialog.Model;
+                    RefreshDeviceList();
+                }
+            }
+        }
+
+        private void m_menuRemoveDevice_Click(object sender, EventArgs e)
+        {
+            IZenrolioDevice device = SelectedDevice;
+            if (device != null)
+            {
+                m_Devices.Remove(device);
+                RefreshDeviceList();
+            }
+        }
+
+        /// <summary>
+        /// Lists the actions that apply to the selected device.
+        /// </summary>
+        private void m_menuDeviceActions_DropDownOpening(object sender, EventArgs e)
+        {
+            m_menuDeviceActions.DropDownItems.Clear();
+            IZenrolioDevice device = SelectedDevice;
+
+            foreach (DeviceAction action in ActionsFor(device))
+            {
+                DeviceAction chosen = action;
+                ToolStripMenuItem item = new ToolStripMenuItem(action.MenuName);
+                item.Name = action.ActionName;
+                item.Click += (s, args) => chosen.Invoke(device);
+                m_menuDeviceActions.DropDownItems.Add(item);
+            }
+        }
+
+        /// <summary>
+        /// A double-click runs the device's primary action.
+        /// </summary>
+        private void m_lvDevices_DoubleClick(object sender, EventArgs e)
+        {
+            IZenrolioDevice device = SelectedDevice;
+
+            foreach (DeviceAction action in ActionsFor(device))
+            {
+                if (action.PrimaryAction)
+                {
+                    action.Invoke(device);
+                    break;
+                }
+            }
+        }
+
         #endregion
 
         #region Private Methods
+
+        private IZenrolioDevice SelectedDevice
+        {
+            get
+            {
+                return (m_lvDevices.SelectedItems.Count > 0) ? m_lvDevices.SelectedItems[0].Tag as IZenrolioDevice : null;
+            }
+        }
+
+        /// <summary>
+        /// The actions whose models and modes match the device; devices in the list were added by
+        /// hand.
+        /// </summary>
+        private List<DeviceAction> ActionsFor(IZenrolioDevice device)
+        {
+            List<DeviceAction> actions = new List<DeviceAction>();
+            if (device != null)
+            {
+                foreach (DeviceAction action in m_DeviceActions)
+                {
+                    if (((action.SupportedModels & device.ModelID) != 0) &&
+                        ((action.SupportedModes & DeviceModes.MANUAL_ONLY) != 0))
+                    {
+                        actions.Add(action);
+                    }
+                }
+            }
+            return actions;
+        }
+
+        private void RefreshDeviceList()
+        {
+            m_lvDevices.Items.Clear();
+            foreach (IZenrolioDevice device in m_Devices)
+            {
+                ListViewItem item = new ListViewItem(new string[] { device.DeviceName, device.IPAddress, device.ModelID.ToString() });
+                item.Tag = device;
+                m_lvDevices.Items.Add(item);
+            }
+        }
 
         private static ToolStripItem FindItemByTag(ToolStripItemCollection items, string tag)
         {

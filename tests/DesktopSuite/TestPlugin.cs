@@ -27,6 +27,8 @@ namespace Tests.DesktopSuite
                 return true;
             }));
             application.AddMenuAdditionalItem("Test Plugin Item", (s, e) => application.StatusStrip().Items[0].Text = "Test plugin item clicked");
+            application.AddDeviceAction(new DeviceAction("Mark", "Mark device", device => device.HostName = "marked",
+                ZenrolioDeviceModel.CP2220 | ZenrolioDeviceModel.ACT, DeviceModes.MANUAL_ONLY, true));
             application.AddNewToolbox(new BaseToolbox { ToolboxName = "TestToolbox", TextTitle = "Test Toolbox" }, ToolBoxDockEdge.Left);
         }
 

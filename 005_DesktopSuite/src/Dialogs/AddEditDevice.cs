@@ -122,8 +122,8 @@ namespace DesktopSuite.Dialogs
             m_DeviceList.Add(ZenrolioDeviceModel.CP2210, "CP2210");
             m_DeviceList.Add(ZenrolioDeviceModel.CP2220, "CP2220");
             m_DeviceList.Add(ZenrolioDeviceModel.CP2230, "CP2230");
-            m_DeviceList.Add(ZenrolioDeviceModel.MSeries, "M-Series");
-            m_DeviceList.Add(ZenrolioDeviceModel.Wild, "Wild");
+            m_DeviceList.Add(ZenrolioDeviceModel.MSERIES, "M-Series");
+            m_DeviceList.Add(ZenrolioDeviceModel.WILD, "Wild");
 
             m_cmbDevices.Items.Clear();
             foreach (KeyValuePair<ZenrolioDeviceModel, string> pair in m_DeviceList)

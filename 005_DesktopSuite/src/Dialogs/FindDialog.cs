@@ -269,6 +269,7 @@ namespace DesktopSuite.Dialogs
             this.ShowInTaskbar = false;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             this.Text = "Find";
+            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.FindDialog_FormClosed);
             this.dataGroupBox.ResumeLayout(false);
             this.ResumeLayout(false);
             this.PerformLayout();
