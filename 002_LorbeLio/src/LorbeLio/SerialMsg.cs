@@ -22,9 +22,9 @@ namespace LorbeLio
         {
             m_ParseError = ErrSerialCodes.kErrNone;
             m_EncodedMessage = null;
-            // Allocates 792 bytes natively. If the allocation returns null, m_Message stays null
-            // and every member that dereferences it will fail.
-            Native.ZenrolioSerialMsg* msg = (Native.ZenrolioSerialMsg*)Native.Functions.@new(792);
+            // Allocates the 792-byte block and its text pointers natively. If the allocation returns
+            // null, m_Message stays null and every member that dereferences it will fail.
+            Native.ZenrolioSerialMsg* msg = (Native.ZenrolioSerialMsg*)Native.Functions.@new(Native.Functions.Size);
             bool flag = false;
             try
             {
@@ -263,8 +263,8 @@ namespace LorbeLio
         {
             ZenrolioSerialMsg* msg = this.m_Message;
             ushort id = (ushort) index;
-            // Text pointer at slot start (24 + 12*index). The 16-bit value field holds its length.
-            sbyte* text = *(sbyte**)((byte*)msg + (id + 2) * 12);
+            // Text pointer from the text table. The 16-bit value field holds its length.
+            sbyte* text = *(sbyte**)Native.Functions.TextSlot(msg, id);
             if (text != null)
             {
                 return Marshal.PtrToStringAnsi(new IntPtr((void*)text), (int)(*(short*)((byte*)m_Message + id * 12 + 34)));
@@ -278,7 +278,7 @@ namespace LorbeLio
         {
             ZenrolioSerialMsg* msg = this.m_Message;
             ushort id = (ushort)index;
-            sbyte* data = *(sbyte**)((byte*)msg + (id + 2) * 12);
+            sbyte* data = *(sbyte**)Native.Functions.TextSlot(msg, id);
             int length = (int)(*(short*)((byte*)msg + id * 12 + 34));
             // Returns an empty array, never null, for a missing pointer or a length of zero or
             // less.
