@@ -144,8 +144,8 @@ namespace LorbeLio
                 if (i + 10 < data.Length && data[i] == '#')
                 {
                     sbyte* hex = (sbyte*)frame + i + 1;
-                    SourceAddress = (ushort)((byte)Native.Functions.ParseHexByte(hex) << 8 | (byte)Native.Functions.ParseHexByte(hex + 2));
-                    DestAddress = (ushort)((byte)Native.Functions.ParseHexByte(hex + 4) << 8 | (byte)Native.Functions.ParseHexByte(hex + 6));
+                    SourceAddress = ParseHexWord(hex);
+                    DestAddress = ParseHexWord(hex + 4);
                     *((byte*)m_Message + 8) = (byte)Native.Functions.ParseHexByte(hex + 8);
                     i += 11;
                 }
@@ -169,7 +169,7 @@ namespace LorbeLio
                     }
                     SubCode = new KCode(Part(data, start, i - start));
                 }
-                ushort n = 0;
+                int n = 0;
                 while (i < data.Length && data[i] != ')')
                 {
                     byte c = data[i];
@@ -188,7 +188,7 @@ namespace LorbeLio
                         text.Add(0);
                         fixed (byte* p = text.ToArray())
                         {
-                            Native.Functions.SetParam(m_Message, n++, (sbyte*)p);
+                            Native.Functions.SetParam(m_Message, (ushort)n++, (sbyte*)p);
                         }
                         if (i >= data.Length || data[i] != '"')
                         {
@@ -203,15 +203,15 @@ namespace LorbeLio
                         long value = long.Parse(Encoding.ASCII.GetString(data, start, i - start), CultureInfo.InvariantCulture);
                         if (value < short.MinValue || value > short.MaxValue)
                         {
-                            Native.Functions.SetParam(m_Message, n++, (int)value, ParmFlags.Long);
+                            SetParm((ushort)n++, value);
                         }
                         else if (i < data.Length && IsLetter(data[i]))
                         {
-                            Native.Functions.SetParam(m_Message, n++, (short)value, (sbyte)data[i++]);
+                            SetParm(n++, (short)value, (sbyte)data[i++]);
                         }
                         else
                         {
-                            Native.Functions.SetParam(m_Message, n++, (short)value, ParmFlags.Int, 0);
+                            SetParm(n++, (short)value);
                         }
                     }
                     else if (c == '$' && HexDigits(data, i + 1) >= 2)
@@ -219,12 +219,12 @@ namespace LorbeLio
                         sbyte* hex = (sbyte*)frame + i + 1;
                         if (HexDigits(data, i + 1) >= 4)
                         {
-                            Native.Functions.SetParam(m_Message, n++, (short)((byte)Native.Functions.ParseHexByte(hex) << 8 | (byte)Native.Functions.ParseHexByte(hex + 2)), ParmFlags.FourBytes, 0);
+                            SetParm4(n++, ParseHexWord(hex));
                             i += 5;
                         }
                         else
                         {
-                            Native.Functions.SetParam(m_Message, n++, (short)(byte)Native.Functions.ParseHexByte(hex), ParmFlags.TwoBytes, 0);
+                            SetParm2(n++, (byte)Native.Functions.ParseHexByte(hex));
                             i += 3;
                         }
                     }
@@ -244,13 +244,12 @@ namespace LorbeLio
                     }
                     else if (IsLetter(c))
                     {
-                        Native.Functions.SetParam(m_Message, n++, (sbyte)c);
+                        Native.Functions.SetParam(m_Message, (ushort)n++, (sbyte)c);
                         i++;
                     }
                     else
                     {
-                        Native.Functions.SetParam(m_Message, n, (short)c, ParmFlags.Delimiter, 0);
-                        Native.Functions.MarkParamFlag(m_Message, n++);
+                        SetDelimiter(n++, (char)c);
                         i++;
                     }
                 }
@@ -290,6 +289,11 @@ namespace LorbeLio
         private static bool IsCodeChar(byte c)
         {
             return IsLetter(c) || IsDigit(c) || c == '_';
+        }
+
+        private static unsafe ushort ParseHexWord(sbyte* hex)
+        {
+            return (ushort)((byte)Native.Functions.ParseHexByte(hex) << 8 | (byte)Native.Functions.ParseHexByte(hex + 2));
         }
 
         private static int HexDigits(byte[] data, int at)
