@@ -3,6 +3,7 @@ using System.Text;
 using System.Reflection;
 using System.Net;
 using System.IO;
+using System.Security;
 using System.Security.Permissions;
 using System.Diagnostics;
 using PluginInterface;
