@@ -47,7 +47,7 @@ namespace BrimstoneCore.Decoders
             catch (MissingFieldException missinge)
             {
                 string msg = "An exception was generated while decoding Interlock info.  Exception: " + missinge.ToString() + " Message: " + Message.ToString();
-                EngineeringLog.LogEvent(LogManager.Severity.Critical, msg);
+                EngineeringLog.LogEvent(LogManager.Severity.Error, msg);
             }
 
             return list;

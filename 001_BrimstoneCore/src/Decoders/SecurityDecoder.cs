@@ -83,7 +83,7 @@ namespace BrimstoneCore.Decoders
             catch (Exception exc)
             {
                 string strMessage = "An exception was generated while decoding Security info.  Exception: " + exc.ToString();
-                Common.Logging.EngineeringLog.LogEvent(Common.Logging.LogManager.Severity.ERROR,
+                Common.Logging.EngineeringLog.LogEvent(Common.Logging.LogManager.Severity.Error,
                     strMessage);
                 throw;
             }

@@ -205,7 +205,7 @@ namespace BrimstoneCore.Encoders
                         {
                             String displayString = string.Format(CultureInfo.InvariantCulture, 
                                 "Trying to get ScreenSettings[{0}] which is in range but is not in the collection", key);
-                            EngineeringLog.LogEvent(LogManager.Severity.DII_ERROR, displayString);
+                            EngineeringLog.LogEvent(LogManager.Severity.Error, displayString);
                             throw new KeyNotFoundException(displayString);
                         }
                     }
@@ -415,7 +415,7 @@ namespace BrimstoneCore.Encoders
                 {
                     // Only KeyNotFoundException is handled here; any other exception goes on to
                     // the caller.
-                    EngineeringLog.LogEvent(LogManager.Severity.DII_ERROR, 
+                    EngineeringLog.LogEvent(LogManager.Severity.Error, 
                         @"ConfigMCGDEncoder:ToGivenMessage(..) " + e.ToString());
                 }
                 return retval;

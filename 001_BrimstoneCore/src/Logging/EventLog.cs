@@ -47,16 +47,16 @@ namespace BrimstoneCore.Logging
             TypeConverter typeConverter = TypeDescriptor.GetConverter(typeof(AlarmState));
 
             // This default covers any AlarmState value that the switch below does not list.
-            string severity = LogManager.Severity.INFORMATIONAL.ToString();
+            string severity = LogManager.Severity.Info.ToString();
             switch(inAlarmState)
             {
                 // UnknownState falls through to Ok, so an unknown state is logged as informational
                 // rather than as an error.
                 case AlarmState.UnknownState:
-                case AlarmState.Ok: severity = LogManager.Severity.INFORMATIONAL.ToString(); break;
-                case AlarmState.Critical: severity = LogManager.Severity.ERROR.ToString(); break;
-                case AlarmState.SensorFail: severity = LogManager.Severity.ERROR.ToString(); break;
-                case AlarmState.Warning: severity = LogManager.Severity.WARN.ToString(); break;
+                case AlarmState.Ok: severity = LogManager.Severity.Info.ToString(); break;
+                case AlarmState.Critical: severity = LogManager.Severity.Error.ToString(); break;
+                case AlarmState.SensorFail: severity = LogManager.Severity.Error.ToString(); break;
+                case AlarmState.Warning: severity = LogManager.Severity.Warning.ToString(); break;
             }
             // Severity is added after the switch, so the key always holds the mapped value and
             // never the default alone.
@@ -84,7 +84,7 @@ namespace BrimstoneCore.Logging
 
             TypeConverter typeConverter = TypeDescriptor.GetConverter(typeof(AlarmState));
 
-            string severity = LogManager.Severity.INFORMATIONAL.ToString();
+            string severity = LogManager.Severity.Info.ToString();
             // The message is built before the switch because the Critical and Warning cases append
             // the fan speed to it.
             string message = ((int)inMessageAlarm.ID).ToString(CultureInfo.InvariantCulture).PadLeft(4, '0') + " " + m_errorStrings[inMessageAlarm.ID] + " " + typeConverter.ConvertToString(inMessageAlarm.State);
@@ -92,13 +92,13 @@ namespace BrimstoneCore.Logging
             switch (inMessageAlarm.State)
             {
                 case AlarmState.UnknownState:
-                case AlarmState.Ok: severity = LogManager.Severity.INFORMATIONAL.ToString(); break;
+                case AlarmState.Ok: severity = LogManager.Severity.Info.ToString(); break;
                 // Only Critical and Warning carry a reading. For example, "..., RPM(s): 1200".
-                case AlarmState.Critical: severity = LogManager.Severity.ERROR.ToString(); message += string.Format(", RPM(s): {0}", inMessageAlarm.Value.ToString()); break;
+                case AlarmState.Critical: severity = LogManager.Severity.Error.ToString(); message += string.Format(", RPM(s): {0}", inMessageAlarm.Value.ToString()); break;
                 // SensorFail adds no reading because the sensor value cannot be relied on in that
                 // state.
-                case AlarmState.SensorFail: severity = LogManager.Severity.ERROR.ToString(); break;
-                case AlarmState.Warning: severity = LogManager.Severity.WARN.ToString(); message += string.Format(", RPM(s): {0}", inMessageAlarm.Value.ToString()); break;
+                case AlarmState.SensorFail: severity = LogManager.Severity.Error.ToString(); break;
+                case AlarmState.Warning: severity = LogManager.Severity.Warning.ToString(); message += string.Format(", RPM(s): {0}", inMessageAlarm.Value.ToString()); break;
             }
 
             data.Add("severity", severity);
@@ -122,7 +122,7 @@ namespace BrimstoneCore.Logging
 
             TypeConverter typeConverter = TypeDescriptor.GetConverter(typeof(AlarmState));
 
-            string severity = LogManager.Severity.INFORMATIONAL.ToString();
+            string severity = LogManager.Severity.Info.ToString();
             // This builds the same message prefix as the fan alarm. The Critical and Warning cases
             // append the temperature to it.
             string message = ((int)inMessageAlarm.ID).ToString(CultureInfo.InvariantCulture).PadLeft(4, '0') + " " + m_errorStrings[inMessageAlarm.ID] + " " + typeConverter.ConvertToString(inMessageAlarm.State);
@@ -130,11 +130,11 @@ namespace BrimstoneCore.Logging
             switch (inMessageAlarm.State)
             {
                 case AlarmState.UnknownState:
-                case AlarmState.Ok: severity = LogManager.Severity.INFORMATIONAL.ToString(); break;
+                case AlarmState.Ok: severity = LogManager.Severity.Info.ToString(); break;
                 // For example, a Value of 85 appends ", 85 Degrees C".
-                case AlarmState.Critical: severity = LogManager.Severity.ERROR.ToString(); message += ", " + (string.Format("{0} Degrees C", inMessageAlarm.Value.ToString())); break;
-                case AlarmState.SensorFail: severity = LogManager.Severity.ERROR.ToString(); break;
-                case AlarmState.Warning: severity = LogManager.Severity.WARN.ToString(); message += ", " + (string.Format("{0} Degrees C", inMessageAlarm.Value.ToString())); break;
+                case AlarmState.Critical: severity = LogManager.Severity.Error.ToString(); message += ", " + (string.Format("{0} Degrees C", inMessageAlarm.Value.ToString())); break;
+                case AlarmState.SensorFail: severity = LogManager.Severity.Error.ToString(); break;
+                case AlarmState.Warning: severity = LogManager.Severity.Warning.ToString(); message += ", " + (string.Format("{0} Degrees C", inMessageAlarm.Value.ToString())); break;
             }
 
             data.Add("severity", severity);
@@ -155,7 +155,7 @@ namespace BrimstoneCore.Logging
             // timestamp field.
             IDictionary<string, string> data = new Dictionary<string, string>();
             data.Add("logtype", EventLog.Tag);
-            data.Add("severity", LogManager.Severity.INFORMATIONAL.ToString());
+            data.Add("severity", LogManager.Severity.Info.ToString());
             // The text is fixed rather than read from m_errorStrings, so this entry does not
             // depend on the resource table.
             data.Add("message", ((int)ErrorCode.AlmAcknowledge).ToString(CultureInfo.InvariantCulture).PadLeft(4, '0') + " Critical Alarm Acknowledge");
@@ -170,7 +170,7 @@ namespace BrimstoneCore.Logging
         {
             IDictionary<string, string> data = new Dictionary<string, string>();
             data.Add("logtype", EventLog.Tag);
-            data.Add("severity", LogManager.Severity.ERROR.ToString());
+            data.Add("severity", LogManager.Severity.Error.ToString());
             // This entry always has ERROR severity and a fixed message with the padded ballast
             // code.
             data.Add("message", ((int)ErrorCode.AlmBallastSerialComm).ToString(CultureInfo.InvariantCulture).PadLeft(4, '0') + " " + "Lamp Power Supply (Ballast) serial communication failure");
@@ -185,7 +185,7 @@ namespace BrimstoneCore.Logging
         {
             IDictionary<string, string> data = new Dictionary<string, string>();
             data.Add("logtype", EventLog.Tag);
-            data.Add("severity", LogManager.Severity.ERROR.ToString());
+            data.Add("severity", LogManager.Severity.Error.ToString());
             data.Add("message", ((int)ErrorCode.AlmLampStrikeFail).ToString(CultureInfo.InvariantCulture).PadLeft(4, '0') + " " + "Lamp Strike Failed");
 
             Log(data);
@@ -200,7 +200,7 @@ namespace BrimstoneCore.Logging
             // as a separate field.
             IDictionary<string, string> data = new Dictionary<string, string>();
             data.Add("logtype", EventLog.Tag);
-            data.Add("severity", LogManager.Severity.NOTICE.ToString());
+            data.Add("severity", LogManager.Severity.Notice.ToString());
             data.Add("message", "Router MAC configuration change");
             data.Add("MAC", macaddress);
 
@@ -227,7 +227,7 @@ namespace BrimstoneCore.Logging
         {
             IDictionary<string, string> data = new Dictionary<string, string>();
             data.Add("logtype", EventLog.Tag);
-            data.Add("severity", LogManager.Severity.NOTICE.ToString());
+            data.Add("severity", LogManager.Severity.Notice.ToString());
             // If the value is not defined in the enum, no "message" key is added and the entry is
             // logged without one.
             switch (eventCode)
@@ -258,7 +258,7 @@ namespace BrimstoneCore.Logging
             // two configurations can be compared field by field.
             IDictionary<string, string> data = new Dictionary<string, string>();
             data.Add("logtype", EventLog.Tag);
-            data.Add("severity", LogManager.Severity.NOTICE.ToString());
+            data.Add("severity", LogManager.Severity.Notice.ToString());
             data.Add("message", "Router configuration differs from TPC settings.");
             data.Add("TPC_IP", tpc_ipaddress);
             data.Add("TPC_WANMASK", tpc_netmask);
@@ -279,7 +279,7 @@ namespace BrimstoneCore.Logging
         {
             IDictionary<string, string> data = new Dictionary<string, string>();
             data.Add("logtype", EventLog.Tag);
-            data.Add("severity", LogManager.Severity.NOTICE.ToString());
+            data.Add("severity", LogManager.Severity.Notice.ToString());
             data.Add("message", "Router configuration change");
             data.Add("WAN", ipaddress);
             data.Add("WANMASK", netmask);
@@ -296,7 +296,7 @@ namespace BrimstoneCore.Logging
         {
             IDictionary<string, string> data = new Dictionary<string, string>();
             data.Add("logtype", EventLog.Tag);
-            data.Add("severity", LogManager.Severity.ERROR.ToString());
+            data.Add("severity", LogManager.Severity.Error.ToString());
 
             // The caller's message follows the four-digit code and a space. For example, code 7
             // with "x" gives "0007 x".
@@ -312,8 +312,8 @@ namespace BrimstoneCore.Logging
         {
             IDictionary<string, string> data = new Dictionary<string, string>();
             data.Add("logtype", EventLog.Tag);
-            // Notice entries are logged at INFORMATIONAL, not NOTICE.
-            data.Add("severity", LogManager.Severity.INFORMATIONAL.ToString());
+            // Notice entries are logged at Info, not Notice.
+            data.Add("severity", LogManager.Severity.Info.ToString());
 
             data.Add("message", ((int)errorcode).ToString(CultureInfo.InvariantCulture).PadLeft(4, '0') + " " + message);
 
@@ -327,7 +327,7 @@ namespace BrimstoneCore.Logging
         {
             IDictionary<string, string> data = new Dictionary<string, string>();
             data.Add("logtype", EventLog.Tag);
-            data.Add("severity", LogManager.Severity.WARN.ToString());
+            data.Add("severity", LogManager.Severity.Warning.ToString());
 
             data.Add("message", ((int)errorcode).ToString(CultureInfo.InvariantCulture).PadLeft(4, '0') + " " + message);
 

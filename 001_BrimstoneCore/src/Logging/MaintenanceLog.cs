@@ -36,7 +36,7 @@ namespace BrimstoneCore.Logging
         {
             IDictionary<string, string> data = new Dictionary<string, string>();
             data.Add("logtype", MaintenanceLog.TypeMaintenance);
-            data.Add("severity", LogManager.Severity.WARN.ToString());
+            data.Add("severity", LogManager.Severity.Warning.ToString());
             data.Add("message", "Lamp Warranty Hours Reached");
             // The invariant culture keeps the numbers free of locale-specific group separators.
             data.Add("WarrantyHours", warrentyHours.ToString(CultureInfo.InvariantCulture));
@@ -52,7 +52,7 @@ namespace BrimstoneCore.Logging
         {
             IDictionary<string, string> data = new Dictionary<string, string>();
             data.Add("logtype", MaintenanceLog.TypeMaintenance);
-            data.Add("severity", LogManager.Severity.INFORMATIONAL.ToString());
+            data.Add("severity", LogManager.Severity.Info.ToString());
             data.Add("message", "Air Filter Changed");
 
             Log(data);
@@ -65,7 +65,7 @@ namespace BrimstoneCore.Logging
         {
             IDictionary<string, string> data = new Dictionary<string, string>();
             data.Add("logtype", MaintenanceLog.TypeMaintenance);
-            data.Add("severity", LogManager.Severity.INFORMATIONAL.ToString());
+            data.Add("severity", LogManager.Severity.Info.ToString());
             // The caller's text is wrapped in brackets. The x and y values follow as separate
             // keys.
             data.Add("message", "Red Color Calibration - [" + theMsg + "]: ");
@@ -84,7 +84,7 @@ namespace BrimstoneCore.Logging
         {
             IDictionary<string, string> data = new Dictionary<string, string>();
             data.Add("logtype", MaintenanceLog.TypeMaintenance);
-            data.Add("severity", LogManager.Severity.INFORMATIONAL.ToString());
+            data.Add("severity", LogManager.Severity.Info.ToString());
             data.Add("message", "Green Color Calibration - [" + theMsg + "]: ");
             data.Add("x", x.ToString(CultureInfo.InvariantCulture));
             data.Add("y", y.ToString(CultureInfo.InvariantCulture));
@@ -99,7 +99,7 @@ namespace BrimstoneCore.Logging
         {
             IDictionary<string, string> data = new Dictionary<string, string>();
             data.Add("logtype", MaintenanceLog.TypeMaintenance);
-            data.Add("severity", LogManager.Severity.INFORMATIONAL.ToString());
+            data.Add("severity", LogManager.Severity.Info.ToString());
             data.Add("message", "Blue Color Calibration - [" + theMsg + "]: ");
             data.Add("x", x.ToString(CultureInfo.InvariantCulture));
             data.Add("y", y.ToString(CultureInfo.InvariantCulture));
@@ -114,7 +114,7 @@ namespace BrimstoneCore.Logging
         {
             IDictionary<string, string> data = new Dictionary<string, string>();
             data.Add("logtype", MaintenanceLog.TypeMaintenance);
-            data.Add("severity", LogManager.Severity.INFORMATIONAL.ToString());
+            data.Add("severity", LogManager.Severity.Info.ToString());
             data.Add("message", "White Color Calibration - [" + theMsg + "]: ");
             data.Add("x", x.ToString(CultureInfo.InvariantCulture));
             data.Add("y", y.ToString(CultureInfo.InvariantCulture));
@@ -129,7 +129,7 @@ namespace BrimstoneCore.Logging
         {
             IDictionary<string, string> data = new Dictionary<string, string>();
             data.Add("logtype", MaintenanceLog.TypeMaintenance);
-            data.Add("severity", LogManager.Severity.INFORMATIONAL.ToString());
+            data.Add("severity", LogManager.Severity.Info.ToString());
             data.Add("message", "Upgrade Started");
             data.Add("UpgradeType", upgradeType);
 
@@ -152,8 +152,8 @@ namespace BrimstoneCore.Logging
         {
             IDictionary<string, string> data = new Dictionary<string, string>();
             data.Add("logtype", MaintenanceLog.TypeMaintenance);
-            data.Add("severity", LogManager.Severity.INFORMATIONAL.ToString());
-            // Both outcomes are logged at INFORMATIONAL. Success or failure is shown only in the
+            data.Add("severity", LogManager.Severity.Info.ToString());
+            // Both outcomes are logged at Info. Success or failure is shown only in the
             // message text.
             if (successful)
             {
@@ -198,7 +198,7 @@ namespace BrimstoneCore.Logging
             // conversion is applied here.
             IDictionary<string, string> data = new Dictionary<string, string>();
             data.Add("logtype", MaintenanceLog.TypeMaintenance);
-            data.Add("severity", LogManager.Severity.INFORMATIONAL.ToString());
+            data.Add("severity", LogManager.Severity.Info.ToString());
             data.Add("message", "Lamp Changed");
             data.Add("serialnumber", serialNumber);
             data.Add("lampmodel", lampType);
@@ -222,7 +222,7 @@ namespace BrimstoneCore.Logging
         {
             IDictionary<string, string> data = new Dictionary<string, string>();
             data.Add("logtype", MaintenanceLog.TypeMaintenance);
-            data.Add("severity", LogManager.Severity.INFORMATIONAL.ToString());
+            data.Add("severity", LogManager.Severity.Info.ToString());
             data.Add("message", "Projector upgraded to 4K from 2K");
 
             Log(data);
@@ -235,7 +235,7 @@ namespace BrimstoneCore.Logging
         {
             IDictionary<string, string> data = new Dictionary<string, string>();
             data.Add("logtype", MaintenanceLog.TypeMaintenance);
-            data.Add("severity", LogManager.Severity.INFORMATIONAL.ToString());
+            data.Add("severity", LogManager.Severity.Info.ToString());
             data.Add("message", "Projector downgraded to 2K from 4K");
 
             Log(data);

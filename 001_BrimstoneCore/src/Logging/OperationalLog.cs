@@ -47,7 +47,7 @@ namespace BrimstoneCore.Logging
             var eventArgs = new System.Collections.Generic.Dictionary<string, string>
             {
                 { "logtype", TypeOperational },
-                { "severity", LogManager.Severity.Information.ToString() },
+                { "severity", LogManager.Severity.Info.ToString() },
                 { "message", "LD has been Armed" },
             };
 
@@ -59,7 +59,7 @@ namespace BrimstoneCore.Logging
             var eventArgs = new System.Collections.Generic.Dictionary<string, string>
             {
                 { "logtype", TypeOperational },
-                { "severity", LogManager.Severity.Information.ToString() },
+                { "severity", LogManager.Severity.Info.ToString() },
                 { "message", "Power: ON" },
             };
 
@@ -71,7 +71,7 @@ namespace BrimstoneCore.Logging
             var eventArgs = new System.Collections.Generic.Dictionary<string, string>
             {
                 { "logtype", TypeOperational },
-                { "severity", LogManager.Severity.Information.ToString() },
+                { "severity", LogManager.Severity.Info.ToString() },
                 { "message", "Power: STANDBY" },
             };
 
@@ -83,7 +83,7 @@ namespace BrimstoneCore.Logging
             var eventArgs = new System.Collections.Generic.Dictionary<string, string>
             {
                 { "logtype", TypeOperational },
-                { "severity", LogManager.Severity.Information.ToString() },
+                { "severity", LogManager.Severity.Info.ToString() },
                 { "message", "Power: STANDBY IMB" },
             };
 
@@ -177,7 +177,7 @@ namespace BrimstoneCore.Logging
             var eventArgs = new System.Collections.Generic.Dictionary<string, string>
             {
                 { "logtype", TypeOperational },
-                { "severity", LogManager.Severity.Information.ToString() },
+                { "severity", LogManager.Severity.Info.ToString() },
                 { "message", "Ballast Range: " + range },
             };
 
@@ -189,7 +189,7 @@ namespace BrimstoneCore.Logging
             var eventArgs = new System.Collections.Generic.Dictionary<string, string>
             {
                 { "logtype", TypeOperational },
-                { "severity", LogManager.Severity.Information.ToString() },
+                { "severity", LogManager.Severity.Info.ToString() },
                 { "message", "Lamp request: ON" },
             };
 
@@ -201,7 +201,7 @@ namespace BrimstoneCore.Logging
             var eventArgs = new System.Collections.Generic.Dictionary<string, string>
             {
                 { "logtype", TypeOperational },
-                { "severity", LogManager.Severity.Information.ToString() },
+                { "severity", LogManager.Severity.Info.ToString() },
                 { "message", "Lamp request: OFF" },
             };
 
@@ -217,7 +217,7 @@ namespace BrimstoneCore.Logging
             var eventArgs = new System.Collections.Generic.Dictionary<string, string>
             {
                 { "logtype", TypeOperational },
-                { "severity", LogManager.Severity.Information.ToString() },
+                { "severity", LogManager.Severity.Info.ToString() },
                 { "message", "Lamp update: ON" },
             };
 
@@ -229,7 +229,7 @@ namespace BrimstoneCore.Logging
             var eventArgs = new System.Collections.Generic.Dictionary<string, string>
             {
                 { "logtype", TypeOperational },
-                { "severity", LogManager.Severity.Information.ToString() },
+                { "severity", LogManager.Severity.Info.ToString() },
                 { "message", "Lamp update: OFF" },
             };
 
@@ -241,7 +241,7 @@ namespace BrimstoneCore.Logging
             var eventArgs = new System.Collections.Generic.Dictionary<string, string>
             {
                 { "logtype", TypeOperational },
-                { "severity", LogManager.Severity.Information.ToString() },
+                { "severity", LogManager.Severity.Info.ToString() },
                 { "message", "AuxLens: IN" },
             };
 
@@ -253,7 +253,7 @@ namespace BrimstoneCore.Logging
             var eventArgs = new System.Collections.Generic.Dictionary<string, string>
             {
                 { "logtype", TypeOperational },
-                { "severity", LogManager.Severity.Information.ToString() },
+                { "severity", LogManager.Severity.Info.ToString() },
                 { "message", "AuxLens: OUT" },
             };
 
@@ -265,7 +265,7 @@ namespace BrimstoneCore.Logging
             var eventArgs = new System.Collections.Generic.Dictionary<string, string>
             {
                 { "logtype", TypeOperational },
-                { "severity", LogManager.Severity.Information.ToString() },
+                { "severity", LogManager.Severity.Info.ToString() },
                 { "message", "Douser: OPEN" },
             };
 
@@ -277,7 +277,7 @@ namespace BrimstoneCore.Logging
             var eventArgs = new System.Collections.Generic.Dictionary<string, string>
             {
                 { "logtype", TypeOperational },
-                { "severity", LogManager.Severity.Information.ToString() },
+                { "severity", LogManager.Severity.Info.ToString() },
                 { "message", "Douser: CLOSED" },
             };
 
@@ -353,7 +353,7 @@ namespace BrimstoneCore.Logging
             var eventArgs = new System.Collections.Generic.Dictionary<string, string>
             {
                 { "logtype", TypeOperational },
-                { "severity", LogManager.Severity.Information.ToString() },
+                { "severity", LogManager.Severity.Info.ToString() },
                 { "message", "Lamp Strike" },
                 { "serialnumber", serialNumber },
                 { "strikes", strikes },
@@ -375,7 +375,7 @@ namespace BrimstoneCore.Logging
             var eventArgs = new System.Collections.Generic.Dictionary<string, string>
             {
                 { "logtype", TypeOperational },
-                { "severity", LogManager.Severity.Information.ToString() },
+                { "severity", LogManager.Severity.Info.ToString() },
                 { "message", "Lamp Info Heartbeat" },
                 { "serialnumber", serialNumber },
                 { "lampmodel", lampModel },
@@ -397,7 +397,7 @@ namespace BrimstoneCore.Logging
             var eventArgs = new System.Collections.Generic.Dictionary<string, string>
             {
                 { "logtype", TypeOperational },
-                { "severity", LogManager.Severity.Information.ToString() },
+                { "severity", LogManager.Severity.Info.ToString() },
                 { "message", "Changing Channel" },
                 { "channel", newChannel.ToString(System.Globalization.CultureInfo.InvariantCulture) }
             };
@@ -413,7 +413,7 @@ namespace BrimstoneCore.Logging
             var eventArgs = new System.Collections.Generic.Dictionary<string, string>
             {
                 { "logtype", TypeOperational },
-                { "severity", LogManager.Severity.Information.ToString() },
+                { "severity", LogManager.Severity.Info.ToString() },
                 { "message", "***** Application Startup *****" }
             };
 
@@ -425,7 +425,7 @@ namespace BrimstoneCore.Logging
             var eventArgs = new System.Collections.Generic.Dictionary<string, string>
             {
                 { "logtype", TypeOperational },
-                { "severity", LogManager.Severity.Information.ToString() },
+                { "severity", LogManager.Severity.Info.ToString() },
                 { "message", "Application Software Version" },
                 { "version", version }
             };
@@ -443,7 +443,7 @@ namespace BrimstoneCore.Logging
             var eventArgs = new System.Collections.Generic.Dictionary<string, string>
             {
                 { "logtype", TypeOperational },
-                { "severity", LogManager.Severity.Information.ToString() },
+                { "severity", LogManager.Severity.Info.ToString() },
                 { "message", "Projector Model" },
                 { "manufacturer", "ZENROLIO®" },
                 { "modelName", model },
@@ -460,7 +460,7 @@ namespace BrimstoneCore.Logging
             var eventArgs = new System.Collections.Generic.Dictionary<string, string>
             {
                 { "logtype", TypeOperational },
-                { "severity", LogManager.Severity.Information.ToString() },
+                { "severity", LogManager.Severity.Info.ToString() },
                 { "message", "TI Version" },
                 { "version", version }
             };
@@ -477,7 +477,7 @@ namespace BrimstoneCore.Logging
             var eventArgs = new System.Collections.Generic.Dictionary<string, string>
             {
                 { "logtype", TypeOperational },
-                { "severity", LogManager.Severity.Information.ToString() },
+                { "severity", LogManager.Severity.Info.ToString() },
                 { "message", "Projector Serial Number" },
                 { "serial", serial }
             };
@@ -494,7 +494,7 @@ namespace BrimstoneCore.Logging
             var eventArgs = new System.Collections.Generic.Dictionary<string, string>
             {
                 { "logtype", TypeOperational },
-                { "severity", LogManager.Severity.Information.ToString() },
+                { "severity", LogManager.Severity.Info.ToString() },
                 { "message", "MALM Activated" },
                 { "engaged", engaged.ToString(System.Globalization.CultureInfo.InvariantCulture) }
             };
@@ -564,7 +564,7 @@ namespace BrimstoneCore.Logging
             var eventArgs = new System.Collections.Generic.Dictionary<string, string>
             {
                 { "logtype", TypeOperational },
-                { "severity", LogManager.Severity.Information.ToString() },
+                { "severity", LogManager.Severity.Info.ToString() },
                 { "message", "Input Port Changed" },
                 { "port", port.ToString(System.Globalization.CultureInfo.InvariantCulture) }
             };
@@ -580,7 +580,7 @@ namespace BrimstoneCore.Logging
             var eventArgs = new System.Collections.Generic.Dictionary<string, string>
             {
                 { "logtype", TypeOperational },
-                { "severity", LogManager.Severity.Information.ToString() },
+                { "severity", LogManager.Severity.Info.ToString() },
                 { "message", "Input Port Frequency Changed" },
                 { "frequency", frequency.ToString(System.Globalization.CultureInfo.InvariantCulture) }
             };
@@ -599,7 +599,7 @@ namespace BrimstoneCore.Logging
             var eventArgs = new System.Collections.Generic.Dictionary<string, string>
             {
                 { "logtype", TypeOperational },
-                { "severity", LogManager.Severity.Information.ToString() },
+                { "severity", LogManager.Severity.Info.ToString() },
                 { "message", "Version 2.2 Channel Input Port Adjusted During " + operation },
                 { "channelNumber", channelNum.ToString(System.Globalization.CultureInfo.InvariantCulture) },
                 { "originalInputIndex", originalInputIndex.ToString(System.Globalization.CultureInfo.InvariantCulture) },
@@ -614,7 +614,7 @@ namespace BrimstoneCore.Logging
             var eventArgs = new System.Collections.Generic.Dictionary<string, string>
             {
                 { "logtype", TypeOperational },
-                { "severity", LogManager.Severity.Information.ToString() },
+                { "severity", LogManager.Severity.Info.ToString() },
                 { "message", "User downloaded SNMP MIB files" },
                 { "username", username}
             };
@@ -631,7 +631,7 @@ namespace BrimstoneCore.Logging
             var eventArgs = new System.Collections.Generic.Dictionary<string, string>
             {
                 { "logtype", TypeOperational },
-                { "severity", LogManager.Severity.Critical.ToString() },
+                { "severity", LogManager.Severity.Error.ToString() },
                 { "message", "Could not load SNMP MIB files" },
                 { "snmpFilename", snmpFilename}
             };
@@ -648,7 +648,7 @@ namespace BrimstoneCore.Logging
             var eventArgs = new System.Collections.Generic.Dictionary<string, string>
             {
                 { "logtype", TypeOperational },
-                { "severity", LogManager.Severity.Critical.ToString() },
+                { "severity", LogManager.Severity.Error.ToString() },
                 { "message", "Could not open a port required for SNMP operation" },
                 { "snmpPort", snmpPort}
             };
@@ -666,7 +666,7 @@ namespace BrimstoneCore.Logging
             var eventArgs = new System.Collections.Generic.Dictionary<string, string>
             {
                 {"logtype", TypeOperational},
-                {"severity", LogManager.Severity.Information.ToString()},
+                {"severity", LogManager.Severity.Info.ToString()},
                 {"message", "Lamp Power History Entry: " + p},
 
             };

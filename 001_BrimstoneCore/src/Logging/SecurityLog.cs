@@ -224,12 +224,12 @@ namespace BrimstoneCore.Logging
 
             // Information is the default, so any AlarmState not listed in the switch is logged as
             // Information.
-            LogManager.Severity severity = LogManager.Severity.Information;
+            LogManager.Severity severity = LogManager.Severity.Info;
             switch (inAlarmState)
             {
                 case AlarmState.UnknownState:
                 case AlarmState.Ok:
-                    severity = LogManager.Severity.Information;
+                    severity = LogManager.Severity.Info;
                     break;
                 case AlarmState.Critical:
                     severity = LogManager.Severity.Error;

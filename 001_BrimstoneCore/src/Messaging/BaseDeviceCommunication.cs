@@ -733,7 +733,7 @@ namespace BrimstoneCore.Messaging
                 // is not registered a second time.
                 SendMsg(retryMsg, false);
                 EngineeringLog.LogEvent(
-                    LogManager.Severity.Information,
+                    LogManager.Severity.Info,
                     "Retrying send of message (header): " + retryMsg.ToHeaderString() +
                     "Connected State: " + this.IsConnected);
             }
@@ -827,7 +827,7 @@ namespace BrimstoneCore.Messaging
                                 // An oversized message is only logged; it is still sent.
                                 if (msg.Length > s_SerialMaxLength)
                                 {
-                                    EngineeringLog.LogEvent(LogManager.Severity.Information, m_DeviceLogText.ToUpperInvariant() + " Message length exceeds safe limit of " + s_SerialMaxLength + ". Command " + msg.Command + ", OID " + msg.ObjectKey + ", Length " + msg.Length);
+                                    EngineeringLog.LogEvent(LogManager.Severity.Info, m_DeviceLogText.ToUpperInvariant() + " Message length exceeds safe limit of " + s_SerialMaxLength + ". Command " + msg.Command + ", OID " + msg.ObjectKey + ", Length " + msg.Length);
                                 }
                                 m_SerialLink.SendData(msgBuf);
                                 sendOnSerialPort = false;

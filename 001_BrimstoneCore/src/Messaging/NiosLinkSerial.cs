@@ -125,15 +125,15 @@ namespace BrimstoneCore.Messaging
                 }
                 catch (ArgumentException e)
                 {
-                    EngineeringLog.LogEvent(LogManager.Severity.High, e.Message);
+                    EngineeringLog.LogEvent(LogManager.Severity.Error, e.Message);
                 }
                 catch (InvalidOperationException e)
                 {
-                    EngineeringLog.LogEvent(LogManager.Severity.High, e.Message);
+                    EngineeringLog.LogEvent(LogManager.Severity.Error, e.Message);
                 }
                 catch (TimeoutException e)
                 {
-                    EngineeringLog.LogEvent(LogManager.Severity.High, e.Message);
+                    EngineeringLog.LogEvent(LogManager.Severity.Error, e.Message);
                 }
             }
         }

@@ -99,15 +99,15 @@ namespace BrimstoneCore.Messaging
                 }
                 catch (ArgumentException e)
                 {
-                    EngineeringLog.LogEvent(Common.Logging.LogManager.Severity.Critical, e.Message);
+                    EngineeringLog.LogEvent(Common.Logging.LogManager.Severity.Error, e.Message);
                 }
                 catch (InvalidOperationException e)
                 {
-                    EngineeringLog.LogEvent(Common.Logging.LogManager.Severity.Critical, e.Message);
+                    EngineeringLog.LogEvent(Common.Logging.LogManager.Severity.Error, e.Message);
                 }
                 catch (TimeoutException e)
                 {
-                    EngineeringLog.LogEvent(Common.Logging.LogManager.Severity.Critical, e.Message);
+                    EngineeringLog.LogEvent(Common.Logging.LogManager.Severity.Error, e.Message);
                 }
             } // if
             

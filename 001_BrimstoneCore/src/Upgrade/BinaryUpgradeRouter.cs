@@ -132,7 +132,7 @@ namespace BrimstoneCore.Upgrade
                             memStream.SetLength(streamLength);
                             // A single Read call is relied on to fill the whole buffer.
                             stream.Read(memStream.GetBuffer(), 0, streamLength);
-                            EngineeringLog.LogEvent(LogManager.Severity.Verbose, "Upgrade processing " + m_filename + " Length:" + streamLength);
+                            EngineeringLog.LogEvent(LogManager.Severity.Trace, "Upgrade processing " + m_filename + " Length:" + streamLength);
                             break;
                         }
                     case EFileType.KERNEL_IMAGE1:
@@ -141,13 +141,13 @@ namespace BrimstoneCore.Upgrade
                             memStream = new MemoryStream(streamLength);
                             memStream.SetLength(streamLength);
                             stream.Read(memStream.GetBuffer(), 0, streamLength);
-                            EngineeringLog.LogEvent(LogManager.Severity.Verbose, "Upgrade processing " + m_filename + " Length:" + streamLength);
+                            EngineeringLog.LogEvent(LogManager.Severity.Trace, "Upgrade processing " + m_filename + " Length:" + streamLength);
                             break;
                         }
                     case EFileType.KERNEL_IMAGE2:
                         {
                             streamLength = (int)stream.Length - cKernelFirstHalfSize;     //This is the file length - the length of the first kenrel part
-                            EngineeringLog.LogEvent(LogManager.Severity.Verbose, "Upgrade processing " + m_filename + " Length:" + streamLength);
+                            EngineeringLog.LogEvent(LogManager.Severity.Trace, "Upgrade processing " + m_filename + " Length:" + streamLength);
                             // A second kernel part that is empty or negative sends no data at all.
                             if (streamLength > 0)
                             {
@@ -281,7 +281,7 @@ namespace BrimstoneCore.Upgrade
             commandpacket.SetInt32(GetBaseCommitAddress(), m_processedbytes);
 
             // send the packet
-            EngineeringLog.LogEvent(LogManager.Severity.Verbose, "Upgrade sending router commit");
+            EngineeringLog.LogEvent(LogManager.Severity.Trace, "Upgrade sending router commit");
 
             m_DeviceComms.SendMsg(commandpacket);
         }

@@ -130,7 +130,7 @@ namespace BrimstoneCore.Upgrade
             {
                 // Any failure, including a failed connect, ends capture for this instance; the
                 // upgrade itself carries on without it.
-                EngineeringLog.LogEvent(LogManager.Severity.Fatal, "Failed to capture LD Telnet output");
+                EngineeringLog.LogEvent(LogManager.Severity.Error, "Failed to capture LD Telnet output");
             }
             finally
             {
@@ -274,7 +274,7 @@ namespace BrimstoneCore.Upgrade
             }
             catch (Exception ex)
             {
-                EngineeringLog.LogEvent(LogManager.Severity.Fatal, ex.Message);
+                EngineeringLog.LogEvent(LogManager.Severity.Error, ex.Message);
             }
 
             // Up to 9 attempts with 10 seconds between them. An attempt in which the device is not

@@ -292,7 +292,7 @@ namespace BrimstoneCore.Upgrade
                         lastvalue = m_sendlist.Count;
                     }
                 }
-                EngineeringLog.LogEvent(LogManager.Severity.Verbose, "FlashUpgrade, ProcessFile times: " + processcount + ", Lines Left: " + m_sendlist.Count);
+                EngineeringLog.LogEvent(LogManager.Severity.Trace, "FlashUpgrade, ProcessFile times: " + processcount + ", Lines Left: " + m_sendlist.Count);
                 Console.WriteLine("ProcessFile times: " + processcount + ", Lines Left: " + m_sendlist.Count);
             } while (m_running && m_sendlist.Count != 0);
 

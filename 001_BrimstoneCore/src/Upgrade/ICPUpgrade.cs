@@ -224,17 +224,17 @@ namespace BrimstoneCore.Upgrade
 
                     if (!connectedAndLoggedIn)
                     {
-                        EngineeringLog.LogEvent(LogManager.Severity.Fatal, "EnsureConnectionToICP - Not logged in to ICP, attemptCount = " + attemptCount.ToString(CultureInfo.InvariantCulture));
+                        EngineeringLog.LogEvent(LogManager.Severity.Error, "EnsureConnectionToICP - Not logged in to ICP, attemptCount = " + attemptCount.ToString(CultureInfo.InvariantCulture));
                     }
                 }
                 else
                 {
-                    EngineeringLog.LogEvent(LogManager.Severity.Fatal, "EnsureConnectionToICP - ICP not connected, attemptCount = " + attemptCount.ToString(CultureInfo.InvariantCulture));
+                    EngineeringLog.LogEvent(LogManager.Severity.Error, "EnsureConnectionToICP - ICP not connected, attemptCount = " + attemptCount.ToString(CultureInfo.InvariantCulture));
                 }
             }
             catch (System.Exception ex)
             {
-                EngineeringLog.LogEvent(LogManager.Severity.Fatal, "EnsureConnectionToICP - Exception occurred: " + ex.ToString());
+                EngineeringLog.LogEvent(LogManager.Severity.Error, "EnsureConnectionToICP - Exception occurred: " + ex.ToString());
             }
 
             return connectedAndLoggedIn;

@@ -169,7 +169,7 @@ namespace BrimstoneCore.Upgrade
             // exception propagates to the caller.
             if (error != null)
             {
-                EngineeringLog.LogEvent(LogManager.Severity.Fatal, "Move router upgrade file.  " + error.Message);
+                EngineeringLog.LogEvent(LogManager.Severity.Error, "Move router upgrade file.  " + error.Message);
                 SendUpgradeEvent(this, UpgradeState.Error, 0);
             }
         }

@@ -68,7 +68,7 @@ namespace BrimstoneCore.Upgrade
             if (m_filesize == 0 || e != null)
             {
                 m_running = false;
-                EngineeringLog.LogEvent(LogManager.Severity.Critical,
+                EngineeringLog.LogEvent(LogManager.Severity.Error,
                     "Unable to open Flash upgrade file. " +
                     e.Message);
                 SendUpgradeEvent(this,
@@ -114,7 +114,7 @@ namespace BrimstoneCore.Upgrade
                 if (record == null)
                 {
                     m_running = false;
-                    EngineeringLog.LogEvent(LogManager.Severity.Critical,
+                    EngineeringLog.LogEvent(LogManager.Severity.Error,
                         "Unable to validate checksum for Flash upgrade S-Record. Upgrade processing will end.");
                     SendUpgradeEvent(this,
                         UpgradeBase.UpgradeState.Error,

@@ -108,7 +108,7 @@ namespace BrimstoneCore.Upgrade
                         System.IO.FileAttributes.Hidden, false);
                     if (!addedAttrActualDir)
                     {
-                        EngineeringLog.LogEvent(LogManager.Severity.ERROR, "Failed to add directory attributes [" + m_ExtractedPkgPath + "]");
+                        EngineeringLog.LogEvent(LogManager.Severity.Error, "Failed to add directory attributes [" + m_ExtractedPkgPath + "]");
                     }
 
                     // Hide the package parent directory
@@ -116,7 +116,7 @@ namespace BrimstoneCore.Upgrade
                         System.IO.FileAttributes.Hidden, false);
                     if (!addedAttrParentDir)
                     {
-                        EngineeringLog.LogEvent(LogManager.Severity.ERROR, "Failed to add directory attributes [" + ExtractedPkgParentPath + "]");
+                        EngineeringLog.LogEvent(LogManager.Severity.Error, "Failed to add directory attributes [" + ExtractedPkgParentPath + "]");
                     }
 
                     m_ExtractPackage = true;
@@ -135,7 +135,7 @@ namespace BrimstoneCore.Upgrade
             }
             else
             {
-                EngineeringLog.LogEvent(LogManager.Severity.ERROR, "Upgrade extraction thread currently in progress");
+                EngineeringLog.LogEvent(LogManager.Severity.Error, "Upgrade extraction thread currently in progress");
             }
 
             return retVal;
@@ -164,12 +164,12 @@ namespace BrimstoneCore.Upgrade
                 }
                 else
                 {
-                    EngineeringLog.LogEvent(LogManager.Severity.ERROR, "Extracted package path is null or empty");
+                    EngineeringLog.LogEvent(LogManager.Severity.Error, "Extracted package path is null or empty");
                 }
             }
             else
             {
-                EngineeringLog.LogEvent(LogManager.Severity.ERROR, "Upgrade extraction thread currently in progress");
+                EngineeringLog.LogEvent(LogManager.Severity.Error, "Upgrade extraction thread currently in progress");
             }
 
             return retVal;
@@ -235,11 +235,11 @@ namespace BrimstoneCore.Upgrade
             }
             catch (IOException ex)
             {
-                EngineeringLog.LogEvent(LogManager.Severity.ERROR, "Failed to get extracted upgrade package directory in [" + extractionDir + "] (" + ex.Message + ")");
+                EngineeringLog.LogEvent(LogManager.Severity.Error, "Failed to get extracted upgrade package directory in [" + extractionDir + "] (" + ex.Message + ")");
             }
             catch (UnauthorizedAccessException ex)
             {
-                EngineeringLog.LogEvent(LogManager.Severity.ERROR, "Failed to get extracted upgrade package directory in [" + extractionDir + "] (" + ex.Message + ")");
+                EngineeringLog.LogEvent(LogManager.Severity.Error, "Failed to get extracted upgrade package directory in [" + extractionDir + "] (" + ex.Message + ")");
             }
 
             return currentPkgExtractionDir;
@@ -280,11 +280,11 @@ namespace BrimstoneCore.Upgrade
             }
             catch (IOException ex)
             {
-                EngineeringLog.LogEvent(LogManager.Severity.ERROR, "Failed to get extracted upgrade package info in [" + (extractedPackagePath ?? "unknown dir") + "] (" + ex.Message + ")");
+                EngineeringLog.LogEvent(LogManager.Severity.Error, "Failed to get extracted upgrade package info in [" + (extractedPackagePath ?? "unknown dir") + "] (" + ex.Message + ")");
             }
             catch (UnauthorizedAccessException ex)
             {
-                EngineeringLog.LogEvent(LogManager.Severity.ERROR, "Failed to get extracted upgrade package info in [" + (extractedPackagePath ?? "unknown dir") + "] (" + ex.Message + ")");
+                EngineeringLog.LogEvent(LogManager.Severity.Error, "Failed to get extracted upgrade package info in [" + (extractedPackagePath ?? "unknown dir") + "] (" + ex.Message + ")");
             }
 
             return retVal;
@@ -308,11 +308,11 @@ namespace BrimstoneCore.Upgrade
             }
             catch (IOException ex)
             {
-                EngineeringLog.LogEvent(LogManager.Severity.ERROR, "Failed to create extracted upgrade package parent directory [" + ExtractedPkgParentPath + "] (" + ex.Message + ")");
+                EngineeringLog.LogEvent(LogManager.Severity.Error, "Failed to create extracted upgrade package parent directory [" + ExtractedPkgParentPath + "] (" + ex.Message + ")");
             }
             catch (UnauthorizedAccessException ex)
             {
-                EngineeringLog.LogEvent(LogManager.Severity.ERROR, "Failed to create extracted upgrade package parent directory [" + ExtractedPkgParentPath + "] (" + ex.Message + ")");
+                EngineeringLog.LogEvent(LogManager.Severity.Error, "Failed to create extracted upgrade package parent directory [" + ExtractedPkgParentPath + "] (" + ex.Message + ")");
             }
 
             return retVal;
@@ -355,11 +355,11 @@ namespace BrimstoneCore.Upgrade
             }
             catch (IOException ex)
             {
-                EngineeringLog.LogEvent(LogManager.Severity.ERROR, "Failed to rename extracted upgrade package directory [" + (currentExtractedPkgDir ?? "unknown dir") + "] (" + ex.Message + ")");
+                EngineeringLog.LogEvent(LogManager.Severity.Error, "Failed to rename extracted upgrade package directory [" + (currentExtractedPkgDir ?? "unknown dir") + "] (" + ex.Message + ")");
             }
             catch (UnauthorizedAccessException ex)
             {
-                EngineeringLog.LogEvent(LogManager.Severity.ERROR, "Failed to rename extracted upgrade package directory [" + (currentExtractedPkgDir ?? "unknown dir") + "] (" + ex.Message + ")");
+                EngineeringLog.LogEvent(LogManager.Severity.Error, "Failed to rename extracted upgrade package directory [" + (currentExtractedPkgDir ?? "unknown dir") + "] (" + ex.Message + ")");
             }
 
             return retVal;
@@ -385,11 +385,11 @@ namespace BrimstoneCore.Upgrade
             }
             catch (IOException ex)
             {
-                EngineeringLog.LogEvent(LogManager.Severity.ERROR, "Failed to delete extracted upgrade files in [" + m_ExtractedPkgPath + "] (" + ex.Message + ")");
+                EngineeringLog.LogEvent(LogManager.Severity.Error, "Failed to delete extracted upgrade files in [" + m_ExtractedPkgPath + "] (" + ex.Message + ")");
             }
             catch (UnauthorizedAccessException ex)
             {
-                EngineeringLog.LogEvent(LogManager.Severity.ERROR, "Failed to delete extracted upgrade files in [" + m_ExtractedPkgPath + "] (" + ex.Message + ")");
+                EngineeringLog.LogEvent(LogManager.Severity.Error, "Failed to delete extracted upgrade files in [" + m_ExtractedPkgPath + "] (" + ex.Message + ")");
             }
 
             return retVal;
@@ -420,11 +420,11 @@ namespace BrimstoneCore.Upgrade
             }
             catch (IOException ex)
             {
-                EngineeringLog.LogEvent(LogManager.Severity.ERROR, "Failed to delete extracted upgrade files in [" + currentExtractedPkgDir + "] (" + ex.Message + ")");
+                EngineeringLog.LogEvent(LogManager.Severity.Error, "Failed to delete extracted upgrade files in [" + currentExtractedPkgDir + "] (" + ex.Message + ")");
             }
             catch (UnauthorizedAccessException ex)
             {
-                EngineeringLog.LogEvent(LogManager.Severity.ERROR, "Failed to delete extracted upgrade files in [" + currentExtractedPkgDir + "] (" + ex.Message + ")");
+                EngineeringLog.LogEvent(LogManager.Severity.Error, "Failed to delete extracted upgrade files in [" + currentExtractedPkgDir + "] (" + ex.Message + ")");
             }
 
             return retVal;
@@ -467,11 +467,11 @@ namespace BrimstoneCore.Upgrade
             }
             catch (IOException ex)
             {
-                EngineeringLog.LogEvent(LogManager.Severity.ERROR, "Failed to delete all extracted upgrade package directories in [" + extractionDir + "] (" + ex.Message + ")");
+                EngineeringLog.LogEvent(LogManager.Severity.Error, "Failed to delete all extracted upgrade package directories in [" + extractionDir + "] (" + ex.Message + ")");
             }
             catch (UnauthorizedAccessException ex)
             {
-                EngineeringLog.LogEvent(LogManager.Severity.ERROR, "Failed to delete all extracted upgrade package directories in [" + extractionDir + "] (" + ex.Message + ")");
+                EngineeringLog.LogEvent(LogManager.Severity.Error, "Failed to delete all extracted upgrade package directories in [" + extractionDir + "] (" + ex.Message + ")");
             }
 
             return retVal;
@@ -717,37 +717,37 @@ namespace BrimstoneCore.Upgrade
             catch (FileLoadException ex)
             {
                 retVal = false;
-                EngineeringLog.LogEvent(LogManager.Severity.ERROR, "Upgrade extraction failure [" + ex.Message + "]");
+                EngineeringLog.LogEvent(LogManager.Severity.Error, "Upgrade extraction failure [" + ex.Message + "]");
                 UpdateStatus(ExtractState.Failure, 0, MessageTable.ErrorCode.UpgradeFileExtractionError);
             }
             catch (SevenZipException ex)
             {
                 retVal = false;
-                EngineeringLog.LogEvent(LogManager.Severity.ERROR, "Upgrade extraction failure [" + ex.Message + "]");
+                EngineeringLog.LogEvent(LogManager.Severity.Error, "Upgrade extraction failure [" + ex.Message + "]");
                 UpdateStatus(ExtractState.Failure, 0, MessageTable.ErrorCode.UpgradeFileExtractionError);
             }
             catch (ArgumentException ex)
             {
                 retVal = false;
-                EngineeringLog.LogEvent(LogManager.Severity.ERROR, "Upgrade extraction failure [" + ex.Message + "]");
+                EngineeringLog.LogEvent(LogManager.Severity.Error, "Upgrade extraction failure [" + ex.Message + "]");
                 UpdateStatus(ExtractState.Failure, 0, MessageTable.ErrorCode.UpgradeFileExtractionError);
             }
             catch (FileNotFoundException ex)
             {
                 retVal = false;
-                EngineeringLog.LogEvent(LogManager.Severity.ERROR, "Upgrade extraction failure [" + ex.Message + "]");
+                EngineeringLog.LogEvent(LogManager.Severity.Error, "Upgrade extraction failure [" + ex.Message + "]");
                 UpdateStatus(ExtractState.Failure, 0, MessageTable.ErrorCode.UpgradeFileExtractionError);
             }
             catch (DirectoryNotFoundException ex)
             {
                 retVal = false;
-                EngineeringLog.LogEvent(LogManager.Severity.ERROR, "Upgrade extraction failure [" + ex.Message + "]");
+                EngineeringLog.LogEvent(LogManager.Severity.Error, "Upgrade extraction failure [" + ex.Message + "]");
                 UpdateStatus(ExtractState.Failure, 0, MessageTable.ErrorCode.UpgradeFileExtractionError);
             }
             catch (IOException ex)
             {
                 retVal = false;
-                EngineeringLog.LogEvent(LogManager.Severity.ERROR, "Upgrade extraction failure [" + ex.Message + "]");
+                EngineeringLog.LogEvent(LogManager.Severity.Error, "Upgrade extraction failure [" + ex.Message + "]");
                 UpdateStatus(ExtractState.Failure, 0, MessageTable.ErrorCode.UpgradeFileExtractionError);
             }
 
@@ -785,7 +785,7 @@ namespace BrimstoneCore.Upgrade
 
             if (retVal == false)
             {
-                EngineeringLog.LogEvent(LogManager.Severity.ERROR, "Failed to decrypt file (" + inFileFullPath + ")");
+                EngineeringLog.LogEvent(LogManager.Severity.Error, "Failed to decrypt file (" + inFileFullPath + ")");
                 UpdateStatus(ExtractState.Failure, 0, MessageTable.ErrorCode.UpgradeFileExtractionError);
             }
 
@@ -799,7 +799,7 @@ namespace BrimstoneCore.Upgrade
 
             if (retVal == false)
             {
-                EngineeringLog.LogEvent(LogManager.Severity.ERROR, "Failed to encrypt file (" + inFileFullPath + ")");
+                EngineeringLog.LogEvent(LogManager.Severity.Error, "Failed to encrypt file (" + inFileFullPath + ")");
                 UpdateStatus(ExtractState.Failure, 0, MessageTable.ErrorCode.UpgradeFileExtractionError);
             }
 
@@ -821,31 +821,31 @@ namespace BrimstoneCore.Upgrade
                 }
                 catch (ArgumentNullException ex)
                 {
-                    EngineeringLog.LogEvent(LogManager.Severity.ERROR, message + "[" + ex.Message + "]");
+                    EngineeringLog.LogEvent(LogManager.Severity.Error, message + "[" + ex.Message + "]");
                 }
                 catch (ArgumentException ex)
                 {
-                    EngineeringLog.LogEvent(LogManager.Severity.ERROR, message + "[" + ex.Message + "]");
+                    EngineeringLog.LogEvent(LogManager.Severity.Error, message + "[" + ex.Message + "]");
                 }
                 catch (DirectoryNotFoundException ex)
                 {
-                    EngineeringLog.LogEvent(LogManager.Severity.ERROR, message + "[" + ex.Message + "]");
+                    EngineeringLog.LogEvent(LogManager.Severity.Error, message + "[" + ex.Message + "]");
                 }
                 catch (PathTooLongException ex)
                 {
-                    EngineeringLog.LogEvent(LogManager.Severity.ERROR, message + "[" + ex.Message + "]");
+                    EngineeringLog.LogEvent(LogManager.Severity.Error, message + "[" + ex.Message + "]");
                 }
                 catch (IOException ex)
                 {
-                    EngineeringLog.LogEvent(LogManager.Severity.ERROR, message + "[" + ex.Message + "]");
+                    EngineeringLog.LogEvent(LogManager.Severity.Error, message + "[" + ex.Message + "]");
                 }
                 catch (NotSupportedException ex)
                 {
-                    EngineeringLog.LogEvent(LogManager.Severity.ERROR, message + "[" + ex.Message + "]");
+                    EngineeringLog.LogEvent(LogManager.Severity.Error, message + "[" + ex.Message + "]");
                 }
                 catch (UnauthorizedAccessException ex)
                 {
-                    EngineeringLog.LogEvent(LogManager.Severity.ERROR, message + "[" + ex.Message + "]");
+                    EngineeringLog.LogEvent(LogManager.Severity.Error, message + "[" + ex.Message + "]");
                 }
             }
 
@@ -881,7 +881,7 @@ namespace BrimstoneCore.Upgrade
 
                 if (ex != null)
                 {
-                    EngineeringLog.LogEvent(LogManager.Severity.ERROR, "Failed to copy upgrade file.  " + ex.Message);
+                    EngineeringLog.LogEvent(LogManager.Severity.Error, "Failed to copy upgrade file.  " + ex.Message);
                 }
             }
 
@@ -958,7 +958,7 @@ namespace BrimstoneCore.Upgrade
                         }
                         else if (string.IsNullOrEmpty(line) == false)
                         {
-                            EngineeringLog.LogEvent(LogManager.Severity.NOTICE, "Bad line found in upgrade signature file [" + line + "]");
+                            EngineeringLog.LogEvent(LogManager.Severity.Notice, "Bad line found in upgrade signature file [" + line + "]");
                         }
                     }
                 }
@@ -966,7 +966,7 @@ namespace BrimstoneCore.Upgrade
             catch (IOException ex)
             {
                 success = false;
-                EngineeringLog.LogEvent(LogManager.Severity.ERROR, "Unable to open upgrade signature file (" + signatureFile + ") [" + ex.Message + "]");
+                EngineeringLog.LogEvent(LogManager.Severity.Error, "Unable to open upgrade signature file (" + signatureFile + ") [" + ex.Message + "]");
                 UpdateStatus(ExtractState.Failure, 0, MessageTable.ErrorCode.UpgradeFileExtractionError);
             }
 
@@ -986,7 +986,7 @@ namespace BrimstoneCore.Upgrade
                 return;
             }
 
-            EngineeringLog.LogEvent(LogManager.Severity.ERROR,
+            EngineeringLog.LogEvent(LogManager.Severity.Error,
                 "Could not copy [" + versionInfo + "] to [" + m_VersionInfoFileCopy + "] File does not exist ...");
         }
 
@@ -1018,7 +1018,7 @@ namespace BrimstoneCore.Upgrade
                         else if (string.IsNullOrEmpty(line) == false &&
                             string.Equals(line, m_VersionInfo) == false)
                         {
-                            EngineeringLog.LogEvent(LogManager.Severity.ERROR, "Bad line found in upgrade version info file [" + line + "]");
+                            EngineeringLog.LogEvent(LogManager.Severity.Error, "Bad line found in upgrade version info file [" + line + "]");
                         }
                     }
                 }
@@ -1026,7 +1026,7 @@ namespace BrimstoneCore.Upgrade
             catch (IOException ex)
             {
                 success = false;
-                EngineeringLog.LogEvent(LogManager.Severity.ERROR, "Unable to open upgrade version info file (" + versionInfo + ") [" + ex.Message + "]");
+                EngineeringLog.LogEvent(LogManager.Severity.Error, "Unable to open upgrade version info file (" + versionInfo + ") [" + ex.Message + "]");
                 UpdateStatus(ExtractState.Failure, 0, MessageTable.ErrorCode.UpgradeFileExtractionError);
             }
 
@@ -1057,7 +1057,7 @@ namespace BrimstoneCore.Upgrade
                         {
                             kvp.Value.PassVerify = false;
                             success = false;
-                            EngineeringLog.LogEvent(LogManager.Severity.ERROR, "Upgrade file hash does not match (" + kvp.Key + ") [" + hash + " != " + kvp.Value.ProvidedHash + "]");
+                            EngineeringLog.LogEvent(LogManager.Severity.Error, "Upgrade file hash does not match (" + kvp.Key + ") [" + hash + " != " + kvp.Value.ProvidedHash + "]");
                             UpdateStatus(ExtractState.Failure, 0, MessageTable.ErrorCode.UpgradeFileExtractionError);
                             break;
                         }
@@ -1071,7 +1071,7 @@ namespace BrimstoneCore.Upgrade
             catch (IOException ex)
             {
                 success = false;
-                EngineeringLog.LogEvent(LogManager.Severity.ERROR, "Unable to open upgrade file for hashing [" + ex.Message + "]");
+                EngineeringLog.LogEvent(LogManager.Severity.Error, "Unable to open upgrade file for hashing [" + ex.Message + "]");
                 UpdateStatus(ExtractState.Failure, 0, MessageTable.ErrorCode.UpgradeFileExtractionError);
             }
 
