@@ -7,8 +7,8 @@ using System.Text;
 namespace Common.Logging
 {
     /// <summary>
-    /// Builds the same line as RemoteClientLogHandler but applies no filter and sends the text
-    /// nowhere.
+    /// Builds the same line as RemoteClientLogHandler but applies no filter and writes the text
+    /// to the console.
     /// </summary>
     public class ConsoleLogWriter : ILogWriter
     {
@@ -128,12 +128,12 @@ namespace Common.Logging
 
                     // format output
                     logEntries.TryGetValue("severity", out logSeverity);
-                    // The built string is never used after this point.
                     stringBuilder.Append(logSeverity + " - " + infileName + " (" +
                                  lineNumber.ToString(CultureInfo.InvariantCulture)
                                  + "): " + timestring + "; "
                                  + (logSeverity ?? "") + ": " +
                                  message);
+                    Console.WriteLine(stringBuilder.ToString());
                 }
             }
         }

@@ -27,7 +27,7 @@ namespace Common.Logging
         {
         }
 
-        public LogWriterTypes LogWriterName
+        public override LogWriterTypes LogWriterType
         {
             get { return LogWriterTypes.EngineeringLogFileWriter; }
         }

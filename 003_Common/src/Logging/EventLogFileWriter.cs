@@ -29,7 +29,7 @@ namespace Common.Logging
                    new RolloverSizeStrategy(LogFolder.Event, "{0}.log", MinimumLogFileLength))
         {}
 
-        public LogWriterTypes LogWriterName
+        public override LogWriterTypes LogWriterType
         {
             get { return LogWriterTypes.EventLogFileWriter; }
         }

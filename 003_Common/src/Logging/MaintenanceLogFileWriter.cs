@@ -10,11 +10,7 @@ namespace Common.Logging {
 
         public MaintenanceLogFileWriter() : base(new MaintenanceLogFilter(), new RolloverSizeStrategy(LogFolder.Maintenance, "{0}.log", MinimumLogFileLength)) { }
 
-        /// <summary>
-        /// This property is separate from LogWriterType, so GetLogWriter matches this writer only
-        /// through whatever the base class returns.
-        /// </summary>
-        public LogWriterTypes LogWriterName
+        public override LogWriterTypes LogWriterType
         {
             get { return LogWriterTypes.MaintenanceLogFileWriter; }
         }
