@@ -127,41 +127,26 @@ namespace Common
 
         /// <summary>
         /// Copies source to destination, overwriting it, and reports each chunk to the callback;
-        /// PROGRESS_CANCEL deletes the partial copy, PROGRESS_STOP keeps it. False when stopped.
+        /// any answer other than PROGRESS_CONTINUE stops the copy and gives false.
         /// </summary>
         public static bool CopyFileEx(string source, string destination, CopyProgressRoutine callback)
         {
-            bool quiet = false;
             using (FileStream input = new FileStream(source, FileMode.Open, FileAccess.Read, FileShare.Read))
             using (FileStream output = new FileStream(destination, FileMode.Create, FileAccess.Write))
             {
-                long total = input.Length;
                 byte[] buffer = new byte[CopyBufferSize];
                 int read;
-                do
+                while ((read = input.Read(buffer, 0, buffer.Length)) > 0)
                 {
-                    read = input.Read(buffer, 0, buffer.Length);
                     output.Write(buffer, 0, read);
-                    if (callback == null || quiet)
+                    if (callback != null
+                        && callback(input.Length, output.Position, input.Length, output.Position, 1,
+                                    CopyProgressCallbackReason.CALLBACK_CHUNK_FINISHED, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero)
+                           != CopyProgressResult.PROGRESS_CONTINUE)
                     {
-                        continue;
-                    }
-                    CopyProgressResult result = callback(total, output.Position, total, output.Position, 1,
-                        CopyProgressCallbackReason.CALLBACK_CHUNK_FINISHED, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero);
-                    if (result == CopyProgressResult.PROGRESS_QUIET)
-                    {
-                        quiet = true;
-                    }
-                    else if (result != CopyProgressResult.PROGRESS_CONTINUE)
-                    {
-                        output.Close();
-                        if (result == CopyProgressResult.PROGRESS_CANCEL)
-                        {
-                            File.Delete(destination);
-                        }
                         return false;
                     }
-                } while (read > 0);
+                }
             }
             return true;
         }

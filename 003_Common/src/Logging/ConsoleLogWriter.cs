@@ -121,9 +121,7 @@ namespace Common.Logging
                     string timestring;
                     if(!logEntries.TryGetValue("time", out timestring))
                     {
-                        // "SS" is not a format specifier, so the text differs from the
-                        // "HHmmss.fff" used by the remote handler.
-                        timestring = DateTime.Now.ToString("HHmmSS.fff", CultureInfo.InvariantCulture);
+                        timestring = DateTime.Now.ToString("HHmmss.fff", CultureInfo.InvariantCulture);
                     }
 
                     // format output

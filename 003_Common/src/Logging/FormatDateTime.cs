@@ -31,6 +31,7 @@ namespace Common.Logging
             invalidCharacters.AddRange(Path.GetInvalidFileNameChars());
             invalidCharacters.Add(' ');
             invalidCharacters.Add('-');
+            invalidCharacters.Add(':');
 
             // Everything from the last dot on is dropped, so fractional seconds are lost; without
             // a dot the whole text is kept.
