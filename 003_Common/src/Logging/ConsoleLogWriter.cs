@@ -7,8 +7,8 @@ using System.Text;
 namespace Common.Logging
 {
     /// <summary>
-    /// Builds the same line as RemoteClientLogHandler but applies no filter and sends the text
-    /// nowhere.
+    /// Builds the same line as RemoteClientLogHandler but applies no filter and writes the text
+    /// to the console.
     /// </summary>
     public class ConsoleLogWriter : ILogWriter
     {
@@ -121,19 +121,17 @@ namespace Common.Logging
                     string timestring;
                     if(!logEntries.TryGetValue("time", out timestring))
                     {
-                        // "SS" is not a format specifier, so the text differs from the
-                        // "HHmmss.fff" used by the remote handler.
-                        timestring = DateTime.Now.ToString("HHmmSS.fff", CultureInfo.InvariantCulture);
+                        timestring = DateTime.Now.ToString("HHmmss.fff", CultureInfo.InvariantCulture);
                     }
 
                     // format output
                     logEntries.TryGetValue("severity", out logSeverity);
-                    // The built string is never used after this point.
                     stringBuilder.Append(logSeverity + " - " + infileName + " (" +
                                  lineNumber.ToString(CultureInfo.InvariantCulture)
                                  + "): " + timestring + "; "
                                  + (logSeverity ?? "") + ": " +
                                  message);
+                    Console.WriteLine(stringBuilder.ToString());
                 }
             }
         }
