@@ -113,7 +113,7 @@ namespace BrimstoneCore.Decoders
 			string[] ret = new string[keys.Length];
 			for (int i = 0; i < keys.Length; i++)
 			{
-				ret[i] = list.GetString(i);
+				ret[i] = list.GetString(keys[i]);
 			}
 			return ret;
 		}
@@ -124,7 +124,7 @@ namespace BrimstoneCore.Decoders
 			int[] ret = new int[keys.Length];
 			for (int i = 0; i < keys.Length; i++)
 			{
-				ret[i] = list.GetInt32(i);
+				ret[i] = list.GetInt32(keys[i]);
 			}
 			return ret;
 		}

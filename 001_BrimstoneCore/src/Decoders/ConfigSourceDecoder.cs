@@ -26,7 +26,7 @@ namespace BrimstoneCore.Decoders
             get
             {
                 KlvMessage energyMessage = this.Message.GetMessage((int)
-                     ConfigSourceEncoder.AttributeName.SourceInfo);
+                     ConfigSourceEncoder.BaseAttributeName.FileData);
                 if (energyMessage == null)
                 {
                     return null;

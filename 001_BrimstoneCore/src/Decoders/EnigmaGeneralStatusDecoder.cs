@@ -1,6 +1,6 @@
 using BrimstoneCore.Messaging;
 using BrimstoneCore.Encoders;
-using BrimstoneCore.ErrorCodes.MessageTable;
+using static BrimstoneCore.ErrorCodes.MessageTable;
 
 namespace BrimstoneCore.Decoders
 {

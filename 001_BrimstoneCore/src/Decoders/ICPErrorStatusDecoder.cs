@@ -1,7 +1,7 @@
 using System;
 using BrimstoneCore.Messaging;
 using BrimstoneCore.Encoders;
-using BrimstoneCore.ErrorCodes.MessageTable;
+using static BrimstoneCore.ErrorCodes.MessageTable;
 
 namespace BrimstoneCore.Decoders
 {

@@ -1,7 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Text;
 using BrimstoneCore.Messaging;
-using Common.Communication;
 using BrimstoneCore.Encoders;
 using BrimstoneCore.ErrorCodes;
 

@@ -86,9 +86,9 @@ namespace BrimstoneCore.Decoders
             get
             {
                 bool bState = true;
-                // The value is read from the LampEnabled key, not from LampOn. Any nonzero value
+                // The value is read from the LampState key, not from LampOn. Any nonzero value
                 // counts as on.
-                if (this.Message.GetInt32((int)LampEncoder.AttributeName.LampEnabled) == 0)
+                if (this.Message.GetInt32((int)LampEncoder.AttributeName.LampState) == 0)
                     bState = false;
                 
                 return bState;
@@ -157,7 +157,7 @@ namespace BrimstoneCore.Decoders
         /// </summary>
         public float MaxFootlamberts
         {
-            get { return this.Message.GetFloat((int)LampEncoder.AttributeName.MaxIntensityFootlamberts); }
+            get { return this.Message.GetFloat((int)LampEncoder.AttributeName.MaxFootLamberts); }
         }
 
         /// <summary>
@@ -165,7 +165,7 @@ namespace BrimstoneCore.Decoders
         /// </summary>
         public float MinFootlamberts
         {
-            get { return this.Message.GetFloat((int)LampEncoder.AttributeName.MinIntensityFootlamberts); }
+            get { return this.Message.GetFloat((int)LampEncoder.AttributeName.MinFootLamberts); }
         }
 
         /// <summary>
@@ -173,7 +173,7 @@ namespace BrimstoneCore.Decoders
         /// </summary>
         public int MaxLightIntensity
         {
-            get { return this.Message.GetInt32((int)LampEncoder.AttributeName.MaxLightIntensity); }
+            get { return this.Message.GetInt32((int)LampEncoder.AttributeName.MaxSensorRaw); }
         }
 
         /// <summary>
@@ -181,7 +181,7 @@ namespace BrimstoneCore.Decoders
         /// </summary>
         public int MinLightIntensity
         {
-            get { return this.Message.GetInt32((int)LampEncoder.AttributeName.MinLightIntensity); }
+            get { return this.Message.GetInt32((int)LampEncoder.AttributeName.MinSensorRaw); }
         }
 
         /// <summary>
@@ -217,7 +217,7 @@ namespace BrimstoneCore.Decoders
         {
             get
             {
-                KlvMessage msg = this.Message.GetMessage((int)LampEncoder.AttributeName.FileInfo);
+                KlvMessage msg = this.Message.GetMessage((int)LampEncoder.BaseAttributeName.FileData);
                 // A new LampEncoder is built on every read just to get its file factory.
                 BaseConfigEncoder.BaseFileDefinition fileInfo = this.CreateEncoder().FileFactory.CreateFileDefinition(msg);
                 return fileInfo;

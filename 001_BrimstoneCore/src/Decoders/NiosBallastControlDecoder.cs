@@ -15,7 +15,7 @@ namespace BrimstoneCore.Decoders
         const int m_ballast_condition_length = 8;
         protected override byte GetObjectKey()
         {
-            return NiosConfigEncoder.ObjectKey;
+            return (byte)EncoderId.NiosBallastControl;
         }
 
         #region Constructors

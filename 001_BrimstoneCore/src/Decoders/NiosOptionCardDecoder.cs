@@ -1,6 +1,5 @@
 using System;
 using BrimstoneCore.Messaging;
-using Common.Communication;
 using Common.Logging;
 using BrimstoneCore.Encoders;
 using System.Globalization;

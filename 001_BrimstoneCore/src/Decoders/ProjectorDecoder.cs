@@ -4,6 +4,7 @@ using BrimstoneCore.Encoders;
 using BrimstoneCore.Messaging;
 using System;
 using System.Globalization;
+using System.Linq;
 
 namespace BrimstoneCore.Decoders
 {
@@ -42,7 +43,7 @@ namespace BrimstoneCore.Decoders
             get
             {
                 return (ProjectorEncoder.PowerState)this.Message.GetInt32((int)
-                    ProjectorEncoder.AttributeName.PowerStat);
+                    ProjectorEncoder.AttributeName.Power);
             }
         }
 
@@ -60,7 +61,7 @@ namespace BrimstoneCore.Decoders
             get
             {
                 return this.Message.GetInt32((int)
-                    ProjectorEncoder.AttributeName.ForceOffState);
+                    ProjectorEncoder.AttributeName.LastSetPowerState);
             }
         }
 
@@ -93,7 +94,7 @@ namespace BrimstoneCore.Decoders
             get
             {
                 return this.Message.GetBool((int)
-                    ProjectorEncoder.AttributeName.BeeperState);
+                    ProjectorEncoder.AttributeName.BeeperEnable);
             }
         }
 
@@ -102,7 +103,7 @@ namespace BrimstoneCore.Decoders
             get
             {
                 return (ProjectorEncoder.CommunicationLinkType)this.Message.GetInt32((int)
-                    ProjectorEncoder.AttributeName.NiosCommLink);
+                    ProjectorEncoder.AttributeName.NiosCommsLink);
             }
         }
 
@@ -111,7 +112,7 @@ namespace BrimstoneCore.Decoders
             get
             {
                 return this.Message.GetBool((int)
-                    ProjectorEncoder.AttributeName.ScreenSaverState);
+                    ProjectorEncoder.AttributeName.ScreenSaverEnable);
             }
         }
 
@@ -161,7 +162,7 @@ namespace BrimstoneCore.Decoders
         {
             get
             {
-                return this.Message.GetBool((int)ProjectorEncoder.AttributeName.PIBUpgradeStateSent);
+                return this.Message.GetBool((int)ProjectorEncoder.AttributeName.IMBUpgradeState);
             }
         }
 
@@ -170,7 +171,7 @@ namespace BrimstoneCore.Decoders
             get
             {
                 return this.Message.GetInt32((int)
-                    ProjectorEncoder.AttributeName.ScreenSaverInterval);
+                    ProjectorEncoder.AttributeName.ScreenSaverTimeOut);
             }
         }
 
@@ -179,7 +180,7 @@ namespace BrimstoneCore.Decoders
             get
             {
                 return this.Message.GetBool((int)
-                    ProjectorEncoder.AttributeName.IlsMonitorState);
+                    ProjectorEncoder.AttributeName.ILSBoardInstalled);
             }
         }
 
@@ -188,7 +189,7 @@ namespace BrimstoneCore.Decoders
             get
             {
                 return this.Message.GetBool((int)
-                    ProjectorEncoder.AttributeName.LampLocMonitorState);
+                    ProjectorEncoder.AttributeName.LampLocBoardInstalled);
             }
         }
 
@@ -196,7 +197,7 @@ namespace BrimstoneCore.Decoders
         {
             get
             {
-                return this.Message.GetBool((int)ProjectorEncoder.AttributeName.EnigmaMode);
+                return this.Message.GetBool((int)ProjectorEncoder.AttributeName.EnigmaState);
             }
         }
 
@@ -204,7 +205,7 @@ namespace BrimstoneCore.Decoders
         {
             get
             {
-                return this.Message.GetBool((int)ProjectorEncoder.AttributeName.ILSQuickReset);
+                return this.Message.GetBool((int)ProjectorEncoder.AttributeName.ILSQuickResetOnPowerUp);
             }
         }
 
@@ -212,7 +213,7 @@ namespace BrimstoneCore.Decoders
         {
             get
             {
-                return this.Message.GetBool((int)ProjectorEncoder.AttributeName.ICPEnableMode);
+                return this.Message.GetBool((int)ProjectorEncoder.AttributeName.ICPState);
             }
         }
 
@@ -545,7 +546,7 @@ namespace BrimstoneCore.Decoders
             get
             {
                 return this.Message.GetInt32((int)
-                    ProjectorEncoder.AttributeName.EmergAutoOn);
+                    ProjectorEncoder.AttributeName.EmergencyAutoOn);
             }
         }
 
@@ -553,7 +554,7 @@ namespace BrimstoneCore.Decoders
         {
             get
             {
-                return this.Message.GetInt32((int)ProjectorEncoder.AttributeName.SerialBaudRate);
+                return this.Message.GetInt32((int)ProjectorEncoder.AttributeName.BaudRate);
             }
         }
 
@@ -725,7 +726,7 @@ namespace BrimstoneCore.Decoders
 
         public static DateTime GetTPCDateTimeUTC(KlvMessage msg)
         {
-            return msg.GetDateTime(elements.ConfigTimeZone.FieldTPCDateTimeUTC);
+            return msg.GetDateTime(ProjectorEncoder.AttributeName.TPCDateTimeUTC);
         }
 
         public TimeZoneInfo TPCTimeZone
@@ -743,11 +744,9 @@ namespace BrimstoneCore.Decoders
 
         public static TimeZoneInfo GetTPCTimeZone(KlvMessage msg)
         {
-            string id = msg.GetString(elements.ConfigTimeZone.FieldTPCTimeZone);
-            // Looks up the zone by its standard name, not by its Id; FromStandardName is not part
-            // of the TimeZoneInfo class in the framework itself, so this must come from an
-            // extension or helper available to this project.
-            TimeZoneInfo tzi = TimeZoneInfo.FromStandardName(id);
+            string id = msg.GetString(ProjectorEncoder.AttributeName.TPCTimeZone);
+            // Looks up the zone by its standard name (what SetTPCTimeZone sends), then by its Id.
+            TimeZoneInfo tzi = TimeZoneInfo.GetSystemTimeZones().FirstOrDefault(zone => zone.StandardName == id) ?? TimeZoneInfo.FindSystemTimeZoneById(id);
             return tzi;
         }
 
@@ -806,7 +805,7 @@ namespace BrimstoneCore.Decoders
         {
             bool retVal = false;
 
-            retVal= msg.GetBool(elements.ConfigTimeZone.FieldTPCDST);
+            retVal= msg.GetBool(ProjectorEncoder.AttributeName.TPCDST);
 
             return retVal;
         }

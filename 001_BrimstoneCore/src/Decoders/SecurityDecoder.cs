@@ -31,7 +31,7 @@ namespace BrimstoneCore.Decoders
         public string LastSelectedUser {
             get {
                 return this.Message.GetString((int)
-                    SecurityEncoder.AttributeName.LastSelectedUsername);
+                    SecurityEncoder.AttributeName.LastSelectedUser);
             }
         }
 
@@ -66,7 +66,7 @@ namespace BrimstoneCore.Decoders
             {
                 /* get the list */
                 KlvMessage userListObj = this.Message.GetMessage((int)
-                    SecurityEncoder.AttributeName.UsernameList);
+                    SecurityEncoder.AttributeName.Username);
                 int[] keys = userListObj.GetMessageKeys();
                 retVal = new string[keys.Length];
                 int currentIndex = 0;
@@ -106,7 +106,7 @@ namespace BrimstoneCore.Decoders
                 SecurityEncoder.Permission.Status;
 
             KlvMessage listMessage = this.Message.GetMessage((int)
-                SecurityEncoder.AttributeName.UsernameList);
+                SecurityEncoder.AttributeName.Username);
             int[] keys = listMessage.GetMessageKeys();
             bool found = false;
 
@@ -140,7 +140,7 @@ namespace BrimstoneCore.Decoders
         {
             get
             {
-                return Message.GetString((int)SecurityEncoder.AttributeName.CurrentUsername);
+                return Message.GetString((int)SecurityEncoder.AttributeName.ActiveUser);
             }
         }
 

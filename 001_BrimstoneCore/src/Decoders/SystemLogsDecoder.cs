@@ -23,7 +23,7 @@ namespace BrimstoneCore.Decoders
         {
             get
             {
-                return this.Message.GetString((int)SystemLogsEncoder.AttributeName.ReportFileName);
+                return this.Message.GetString((int)SystemLogsEncoder.AttributeName.FileName);
             }
         }
 
@@ -67,13 +67,13 @@ namespace BrimstoneCore.Decoders
         {
             get
             {
-                return this.Message.GetBool((int)SystemLogsEncoder.AttributeName.ReportStatus);
+                return this.Message.GetBool((int)SystemLogsEncoder.AttributeName.ReportBuildState);
             }
         }
 
         public int ProgressPercentage {
             get {
-                return this.Message.GetInt32((int)SystemLogsEncoder.AttributeName.ProgPerc);
+                return this.Message.GetInt32((int)SystemLogsEncoder.AttributeName.Progress);
             }
         }
     }

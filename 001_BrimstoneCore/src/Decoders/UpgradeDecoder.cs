@@ -77,17 +77,17 @@ namespace BrimstoneCore.Decoders
         /// </summary>
         public byte UpgradeExtractProgress
         {
-            get { return Message.GetByte(UpgradeEncoder.AttributeName.ExtractedPercentComplete); }
+            get { return Message.GetByte(UpgradeEncoder.AttributeName.ExtractUpgradeProgress); }
         }
 
         /// <summary>
         /// Get the extract state.
         /// </summary>
-        public UpgradeEncoder.ExtractState UpgradeExtractState { get { return (UpgradeEncoder.ExtractState)Message.GetByte(UpgradeEncoder.AttributeName.ExtractState); } }
+        public UpgradeEncoder.ExtractState UpgradeExtractState { get { return (UpgradeEncoder.ExtractState)Message.GetByte(UpgradeEncoder.AttributeName.ExtractUpgradeState); } }
         /// <summary>
         /// Get the name of the thing we extracted.
         /// </summary>
-        public string ExtractedUpgradePkgFileName { get { return Message.GetString(UpgradeEncoder.AttributeName.ExtractedUpgradeFileName); } }
+        public string ExtractedUpgradePkgFileName { get { return Message.GetString(UpgradeEncoder.AttributeName.ExtractedUpgradePkgFileName); } }
         /// <summary>
         /// Get the install progress state.
         /// </summary>
@@ -138,7 +138,7 @@ namespace BrimstoneCore.Decoders
         /// <summary>
         /// Get the remaining free memory.
         /// </summary>
-        public long MemoryRemaining { get { return Message.GetInt64(UpgradeEncoder.AttributeName.MemoryRemainingMB); } }
+        public long MemoryRemaining { get { return Message.GetInt64(UpgradeEncoder.AttributeName.MemoryRemaining); } }
 
         /// <summary>
         /// Get the startup mode.

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.IO;
 using System.Text;
-using BrimstoneCore.ErrorCodes.MessageTable;
+using static BrimstoneCore.ErrorCodes.MessageTable;
 using BrimstoneCore.Messaging;
 
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
 using Common.ComponentModel;
-using BrimstoneCore.ErrorCodes.MessageTable;
+using static BrimstoneCore.ErrorCodes.MessageTable;
 using BrimstoneCore.Messaging;
 
 namespace BrimstoneCore.Encoders

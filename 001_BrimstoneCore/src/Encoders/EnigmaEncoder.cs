@@ -4,8 +4,7 @@ using System.Globalization;
 
 using BrimstoneCore.Encoders;
 using BrimstoneCore.Messaging;
-using BrimstoneCore.Utility;
-using BrimstoneCore.ErrorCodes.MessageTable;
+using static BrimstoneCore.ErrorCodes.MessageTable;
 
 namespace BrimstoneCore.Encoders
 {

@@ -5,7 +5,7 @@ using System.ComponentModel;
 using System.Globalization;
 using System.Text;
 using BrimstoneCore.Messaging;
-using BrimstoneCore.ErrorCodes.MessageTable;
+using static BrimstoneCore.ErrorCodes.MessageTable;
 
 namespace BrimstoneCore.Encoders
 {

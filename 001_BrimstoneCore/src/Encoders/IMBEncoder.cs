@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using BrimstoneCore.ErrorCodes.MessageTable;
+using static BrimstoneCore.ErrorCodes.MessageTable;
 using BrimstoneCore.Messaging;
 
 namespace BrimstoneCore.Encoders

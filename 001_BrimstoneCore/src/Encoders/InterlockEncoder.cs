@@ -157,7 +157,7 @@ namespace BrimstoneCore.Encoders
 				{
 					// The name lookup can throw for an ID it does not know. The catch below then
 					// prints the raw enum values together with the exception text instead.
-					string idStr = SensorName.GetInterlockName(ID);
+					string idStr = System.ComponentModel.TypeDescriptor.GetConverter(typeof(InterlockID)).ConvertToString(ID);
 					string stateStr = State.ToString();
 					message.Append(idStr);
 					message.Append(": ");

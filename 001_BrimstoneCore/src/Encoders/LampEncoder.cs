@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using BrimstoneCore;
-using BrimstoneCore.ErrorCodes.MessageTable;
+using static BrimstoneCore.ErrorCodes.MessageTable;
 using BrimstoneCore.Messaging;
 using Common.Logging;
 

@@ -3,17 +3,12 @@ using System.Diagnostics.CodeAnalysis;
 using System.Collections;
 using System.Collections.Generic;
 using Common;
-using Common.Diagnostics;
 using Common.ComponentModel;
-using Common.Security.Cryptography;
 
 using BrimstoneCore.Messaging;
-using BrimstoneCore.SdlApi;
-using BrimstoneCore.DeviceConfig;
 using BrimstoneCore.ErrorCodes;
-using BrimstoneCore.ErrorCodes.MessageTable;
+using static BrimstoneCore.ErrorCodes.MessageTable;
 using BrimstoneCore.Properties;
-using BrimstoneCore.Texts;
 
 
 namespace BrimstoneCore.Encoders

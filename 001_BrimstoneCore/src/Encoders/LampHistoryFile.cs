@@ -1,11 +1,8 @@
 using System;
 using System.Text;
 using Common;
-using Common.Diagnostics;
 using BrimstoneCore.ErrorCodes;
-using BrimstoneCore.SdlApi;
 using BrimstoneCore.Messaging;
-using BrimstoneCore.MessageDictionary;
 using System.Diagnostics.CodeAnalysis;
 
 namespace BrimstoneCore.Encoders

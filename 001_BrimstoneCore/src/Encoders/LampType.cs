@@ -1,11 +1,9 @@
 using System;
 using System.Text;
 using Common;
-using Common.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
 
 using BrimstoneCore.Messaging;
-using BrimstoneCore.MessageDictionary;
 
 namespace BrimstoneCore.Encoders
 {

@@ -4,7 +4,6 @@ namespace BrimstoneCore.Encoders
 	using BrimstoneCore.Messaging;
 	using Common;
 	using Common.Logging;
-    using Systems;
 
     /// <summary>
     /// Encodes the Nios Data Store

@@ -1,6 +1,5 @@
 namespace BrimstoneCore.Encoders
 {
-    using Brimstone4.TIEncoders;
     using BrimstoneCore.Messaging;
     using ErrorCode = BrimstoneCore.ErrorCodes.MessageTable.ErrorCode;
 

@@ -1,5 +1,5 @@
 using BrimstoneCore.Messaging;
-using BrimstoneCore.ErrorCodes.MessageTable;
+using static BrimstoneCore.ErrorCodes.MessageTable;
 
 namespace BrimstoneCore.Encoders
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using BrimstoneCore.Messaging;
 using BrimstoneCore.ErrorCodes;
-using BrimstoneCore.Utilities;
 
 namespace BrimstoneCore.Encoders
 {

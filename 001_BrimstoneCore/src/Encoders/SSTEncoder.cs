@@ -2,10 +2,9 @@ namespace BrimstoneCore.Encoders {
     #region Using directives
 
     using BrimstoneCore.ErrorCodes;
-    using BrimstoneCore.ErrorCodes.MessageTable;
+    using static BrimstoneCore.ErrorCodes.MessageTable;
     using BrimstoneCore.Messaging;
     using Common.ComponentModel;
-    using SevenZip;
     using System;
     using System.Collections;
     using System.Collections.Generic;
@@ -13,7 +12,6 @@ namespace BrimstoneCore.Encoders {
     using System.ComponentModel;
     using System.Data;
     using System.Text;
-    using Common.IO;
     using Common;
     using System.Globalization;
     using System.Reflection;
@@ -25,7 +23,7 @@ namespace BrimstoneCore.Encoders {
     public class SSTEncoder : BaseEncoder {
         #region Inner Classes
 
-        [TypeConverter(typeof(EnumConverter))]
+        [TypeConverter(typeof(Common.ComponentModel.EnumConverter))]
         [EnumResourcePrefix("SST_", "BrimstoneCore.Properties.Resources", "BrimstoneCore.dll")]
         [BackupRestoreCategory(BackupRestoreResetCategory.None)]
         public enum SSTItems : byte {
@@ -1284,34 +1282,34 @@ namespace BrimstoneCore.Encoders {
             // needs the board type to choose among them (see TryGetComponent). A duplicate key
             // here would throw during type initialization.
             ComponentToItemMap = new Dictionary<UpgradeEncoder.Component, SSTItems>() {
-                { UpgradeEncoder.Component.BackplaneHardware, SSTItems.VERS_BackplaneModID_Rev_Level },
-                { UpgradeEncoder.Component.LDLoginList, SSTItems.VERS_LDLoginList },
-                { UpgradeEncoder.Component.LDSecurityList, SSTItems.VERS_LDSecurityList },
-                { UpgradeEncoder.Component.LDSoftware, SSTItems.VERS_LDSoftware },
+                { UpgradeEncoder.Component.BackplaneHardwareInfo, SSTItems.VERS_BackplaneModID_Rev_Level },
+                { UpgradeEncoder.Component.EnigmaLoginList, SSTItems.VERS_LDLoginList },
+                { UpgradeEncoder.Component.EnigmaSecurityList, SSTItems.VERS_LDSecurityList },
+                { UpgradeEncoder.Component.EnigmaSoftware, SSTItems.VERS_LDSoftware },
                 { UpgradeEncoder.Component.EVBBoot, SSTItems.VERS_EVBBoot },
                 { UpgradeEncoder.Component.EVBHardware, SSTItems.VERS_EVBHardware },
                 { UpgradeEncoder.Component.EVBMain, SSTItems.VERS_EVBMain },
-                { UpgradeEncoder.Component.FaceplateHardware, SSTItems.VERS_FaceplateModID_Rev_Level },
-                { UpgradeEncoder.Component.ICPPreInstall, SSTItems.VERS_ICPPre_Install },
-                { UpgradeEncoder.Component.ICPFirmwareBoot, SSTItems.VERS_ICPFirmwareBoot },
-                { UpgradeEncoder.Component.ICPFirmwareFPGAConfig, SSTItems.VERS_ICPFirmwareFPGAConfig },
-                { UpgradeEncoder.Component.ICPFirmwareMain, SSTItems.VERS_ICPFirmwareMain },
-                { UpgradeEncoder.Component.FormatterDMDData, SSTItems.VERS_FormatterDMDData },
-                { UpgradeEncoder.Component.FormatterFirmwareBoot, SSTItems.VERS_FormatterFirmwareBoot },
-                { UpgradeEncoder.Component.FormatterFPGAConfig, SSTItems.VERS_FormatterFPGAConfig },
-                { UpgradeEncoder.Component.FormatterFirmwareMain, SSTItems.VERS_FormatterFirmwareMain },
-                { UpgradeEncoder.Component.FormatterSatellite, SSTItems.VERS_FormatterSatellite },
-                { UpgradeEncoder.Component.FormatterSequenceData, SSTItems.VERS_FormatterSequenceData },
-                { UpgradeEncoder.Component.FormatterSoftwareBoot, SSTItems.VERS_FormatterSoftwareBoot },
-                { UpgradeEncoder.Component.FormatterSoftwareMain, SSTItems.VERS_FormatterSoftwareMain },
-                { UpgradeEncoder.Component.ICPKernel, SSTItems.VERS_ICPKernel },
-                { UpgradeEncoder.Component.ICPOS, SSTItems.VERS_ICPOS },
-                { UpgradeEncoder.Component.ICPRAMDisk, SSTItems.VERS_ICPRAMDisk },
-                { UpgradeEncoder.Component.ICPSecureProcessor, SSTItems.VERS_ICPSecureProcessor },
-                { UpgradeEncoder.Component.ICPSoftwareBoot, SSTItems.VERS_ICPSoftwareBoot },
-                { UpgradeEncoder.Component.ICPSoftwareMain, SSTItems.VERS_ICPSoftwareMain },
-                { UpgradeEncoder.Component.ICPSoftware, SSTItems.VERS_ICPSoftware },
-                { UpgradeEncoder.Component.IMBMain, SSTItems.VERS_IMBMain },
+                { UpgradeEncoder.Component.FaceplateHardwareInfo, SSTItems.VERS_FaceplateModID_Rev_Level },
+                { UpgradeEncoder.Component.ICPBootstrap, SSTItems.VERS_ICPPre_Install },
+                { UpgradeEncoder.Component.ICPFirmwareBootVersion, SSTItems.VERS_ICPFirmwareBoot },
+                { UpgradeEncoder.Component.ICPFirmwareFPGAConfigVersion, SSTItems.VERS_ICPFirmwareFPGAConfig },
+                { UpgradeEncoder.Component.ICPFirmwareMainVersion, SSTItems.VERS_ICPFirmwareMain },
+                { UpgradeEncoder.Component.ICPFormatterTIDMDDataVersion, SSTItems.VERS_FormatterDMDData },
+                { UpgradeEncoder.Component.ICPFormatterTIFirmwareBootVersion, SSTItems.VERS_FormatterFirmwareBoot },
+                { UpgradeEncoder.Component.ICPFormatterTIFirmwareFPGAConfigVersion, SSTItems.VERS_FormatterFPGAConfig },
+                { UpgradeEncoder.Component.ICPFormatterTIFirmwareMainVersion, SSTItems.VERS_FormatterFirmwareMain },
+                { UpgradeEncoder.Component.ICPFormatterTIFirmwareSatelliteVersion, SSTItems.VERS_FormatterSatellite },
+                { UpgradeEncoder.Component.ICPFormatterTISequenceDataVersion, SSTItems.VERS_FormatterSequenceData },
+                { UpgradeEncoder.Component.ICPFormatterTISoftwareBootVersion, SSTItems.VERS_FormatterSoftwareBoot },
+                { UpgradeEncoder.Component.ICPFormatterTISoftwareMainVersion, SSTItems.VERS_FormatterSoftwareMain },
+                { UpgradeEncoder.Component.ICPKernelVersion, SSTItems.VERS_ICPKernel },
+                { UpgradeEncoder.Component.ICPOSVersion, SSTItems.VERS_ICPOS },
+                { UpgradeEncoder.Component.ICPRamDiskVersion, SSTItems.VERS_ICPRAMDisk },
+                { UpgradeEncoder.Component.ICPSecureProcessorVersion, SSTItems.VERS_ICPSecureProcessor },
+                { UpgradeEncoder.Component.ICPSoftwareBootVersion, SSTItems.VERS_ICPSoftwareBoot },
+                { UpgradeEncoder.Component.ICPSoftwareMainVersion, SSTItems.VERS_ICPSoftwareMain },
+                { UpgradeEncoder.Component.ICPWorkingVersion, SSTItems.VERS_ICPSoftware },
+                { UpgradeEncoder.Component.IMBMainVersion, SSTItems.VERS_IMBMain },
                 { UpgradeEncoder.Component.IMCBILSBoot, SSTItems.VERS_IMCBILSBoot },
                 { UpgradeEncoder.Component.IMCBILSHardware, SSTItems.VERS_IMCBILSHardware },
                 { UpgradeEncoder.Component.IMCBILSMain, SSTItems.VERS_IMCBILSMain },
@@ -1322,7 +1320,7 @@ namespace BrimstoneCore.Encoders {
                 { UpgradeEncoder.Component.Pib3gCPLDFirmware, SSTItems.VERS_PIBCPLD },
                 { UpgradeEncoder.Component.PIBCPLDFirmware, SSTItems.VERS_PIBCPLD },
                 { UpgradeEncoder.Component.PibS1CPLDFirmware, SSTItems.VERS_PIBCPLD },
-                { UpgradeEncoder.Component.PibHardware, SSTItems.VERS_PIBModID_Rev_Level },
+                { UpgradeEncoder.Component.PIBHardwareInfo, SSTItems.VERS_PIBModID_Rev_Level },
                 { UpgradeEncoder.Component.PibLVDSFirmware, SSTItems.VERS_PIBLVDSFPGA },
                 { UpgradeEncoder.Component.Pib3gLVDSFirmware, SSTItems.VERS_PIBLVDSFPGA },
                 { UpgradeEncoder.Component.PibS1LVDSFirmware, SSTItems.VERS_PIBLVDSFPGA },
@@ -1349,9 +1347,9 @@ namespace BrimstoneCore.Encoders {
                 { UpgradeEncoder.Component.Pib3gRouterSysfs, SSTItems.VERS_RouterSysfs },
                 { UpgradeEncoder.Component.TPCOS, SSTItems.VERS_TPCOS },
                 { UpgradeEncoder.Component.TPCSoftware, SSTItems.VERS_TPCSoftware },
-                { UpgradeEncoder.Component.SFBRed, SSTItems.VERS_SFBRedRevisions },
-                { UpgradeEncoder.Component.SFBBlue, SSTItems.VERS_SFBBlueRevisions },
-                { UpgradeEncoder.Component.SFBGreen, SSTItems.VERS_SFBGreenRevisions },
+                { UpgradeEncoder.Component.SFBRedHwInfo, SSTItems.VERS_SFBRedRevisions },
+                { UpgradeEncoder.Component.SFBBlueHwInfo, SSTItems.VERS_SFBBlueRevisions },
+                { UpgradeEncoder.Component.SFBGreenHwInfo, SSTItems.VERS_SFBGreenRevisions },
                 { UpgradeEncoder.Component.PibNIOS_OptionCardHw, SSTItems.VERS_OptionCardHw },
                 { UpgradeEncoder.Component.PibNIOS_3GIC_Card, SSTItems.VERS_OptionCard3GIC }
             };

@@ -1,7 +1,6 @@
 using System;
 
 using BrimstoneCore.Messaging;
-using BrimstoneCore.Utilities;
 
 namespace BrimstoneCore.Encoders
 {

@@ -4,8 +4,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.IO;
 using Common.ComponentModel;
 using Common.Logging;
-using Common.Strings;
-using BrimstoneCore.ErrorCodes.MessageTable;
+using static BrimstoneCore.ErrorCodes.MessageTable;
 using BrimstoneCore.Messaging;
 
 namespace BrimstoneCore.Encoders

@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using BrimstoneCore.Messaging;
-using Common.Strings.Counting;
 using Common.Logging;
-using Common.Types;
 using Common.ComponentModel;
-using TIApi.Capabilities;
 
 namespace BrimstoneCore.Encoders
 {

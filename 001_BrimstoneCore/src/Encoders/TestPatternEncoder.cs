@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Common.Strings.Counting;
-using BrimstoneCore.ErrorCodes.MessageTable;
+using static BrimstoneCore.ErrorCodes.MessageTable;
 using BrimstoneCore.Messaging;
 using System.Globalization;
 using System.Text;
@@ -21,13 +20,13 @@ namespace BrimstoneCore.Encoders
         /// Types that are not marked otherwise default to no backup or restore handling;
         /// UserSelectedList and KeepTestPatternBetweenChannelChanges opt into Preferences.
         /// </summary>
-        [Common.ComponentModel.BackupRestoreCategory(BackupRestoreResetCategory.None)]
+        [BackupRestoreCategory(BackupRestoreResetCategory.None)]
         public enum AttributeName
         {
             None = 0,
 
             [CacheDataType(typeof(string), "")]
-            [Common.ComponentModel.BackupRestoreCategory(BackupRestoreResetCategory.Preferences)]
+            [BackupRestoreCategory(BackupRestoreResetCategory.Preferences)]
             UserSelectedList = 1,      // 1 Active list
 
             [CacheDataType(typeof(Boolean), false)]
@@ -42,7 +41,7 @@ namespace BrimstoneCore.Encoders
             [CacheDataType(typeof(Byte[]), new Byte[] { (Byte)UncorrectedPattern.None })]
             ShowUncorrectedPattern,   // 4
 
-            [Common.ComponentModel.BackupRestoreCategory(BackupRestoreResetCategory.Preferences)]
+            [BackupRestoreCategory(BackupRestoreResetCategory.Preferences)]
             [CacheDataType(typeof(Boolean), false)]
             KeepTestPatternBetweenChannelChanges = 10,
 

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Common.ComponentModel;
 using BrimstoneCore.Messaging;
-using BrimstoneCore.ErrorCodes.MessageTable;
+using static BrimstoneCore.ErrorCodes.MessageTable;
 using BrimstoneCore.Upgrade;
 using System.Globalization;
 using System;

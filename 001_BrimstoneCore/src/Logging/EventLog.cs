@@ -6,8 +6,8 @@ using System.ComponentModel;
 using Common;
 using Common.Logging;
 
-using BrimstoneCore.Encoders.AlarmEncoder;
-using BrimstoneCore.ErrorCodes.MessageTable;
+using static BrimstoneCore.Encoders.AlarmEncoder;
+using static BrimstoneCore.ErrorCodes.MessageTable;
 
 
 namespace BrimstoneCore.Logging

@@ -1,7 +1,7 @@
 using Common.Logging;
 
-using BrimstoneCore.Encoders.AlarmEncoder;
-using BrimstoneCore.ErrorCodes.MessageTable;
+using static BrimstoneCore.Encoders.AlarmEncoder;
+using static BrimstoneCore.ErrorCodes.MessageTable;
 using TIApi.MCGD;
 
 namespace BrimstoneCore.Logging

@@ -6,7 +6,7 @@ using System.IO;
 using SevenZip;
 
 using BrimstoneCore.ErrorCodes;
-using BrimstoneCore.Encoders.UpgradeEncoder;
+using static BrimstoneCore.Encoders.UpgradeEncoder;
 
 using Common;
 using Common.Logging;
