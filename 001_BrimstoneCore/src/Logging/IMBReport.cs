@@ -177,7 +177,7 @@ namespace BrimstoneCore.Logging
 
             // Static offset shared by every IMBReportData; set after parsing, so it only affects
             // LocalTime reads.
-            IMBReportData._offset = TimeZoneInfo.CurrentTimeZone.CurrentUtcOffset;
+            IMBReportData._offset = TimeZoneInfo.Local.GetUtcOffset(DateTime.Now);
 
             // Add an informational note about no data found
             if (report.SortableLogs.Count == 0)
