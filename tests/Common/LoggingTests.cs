@@ -39,6 +39,10 @@ namespace Tests.Common
                 manager.AddLogWriter(writer);
             }
             manager.AddLogWriter(new ConsoleLogWriter());
+            var remote = new RemoteClientLogHandler();
+            var remoteLines = new List<string>();
+            remote.LogEventReady += (sender, e) => remoteLines.Add(e.LogString);
+            manager.AddLogWriter(remote);
             TextWriter console = Console.Out;
             var consoleText = new StringWriter();
             try
@@ -64,6 +68,8 @@ namespace Tests.Common
             }
 
             Assert.Contains("Error: eng-error", consoleText.ToString());
+            Assert.Contains(remoteLines, l => l.EndsWith("Error: eng-error"));
+            Assert.DoesNotContain(remoteLines, l => l.EndsWith("security"));
             Assert.Equal("eng-error", ReadLog(LogFolder.Engineering));
             Assert.Equal("event-error event-info", ReadLog(LogFolder.Event));
             Assert.Equal("operational", ReadLog(LogFolder.Operational));
