@@ -32,6 +32,7 @@ namespace Tests.Common
         {
             LogFolder.BasePath = NewFolder();
             LogManager manager = LogManager.Instance;
+            manager.Shutdown();   // writers other tests left registered
             var writers = new ILogWriter[] { new EngineeringLogFileWriter(), new EventLogFileWriter(), new MaintenanceLogFileWriter(),
                                              new OperationalLogFileWriter(), new SecurityLogFileWriter() };
             foreach (ILogWriter writer in writers)
