@@ -352,7 +352,8 @@ namespace BrimstoneCore.Encoders
             Failure = 0x04,
             Complete = 0x05,
             Copying = 0x06,
-            Expanding = 0x07
+            Expanding = 0x07,
+            Incomplete = 0x08
         }
 
         /// <summary>

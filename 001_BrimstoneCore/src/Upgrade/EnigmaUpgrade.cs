@@ -92,7 +92,7 @@ namespace BrimstoneCore.Upgrade
             StreamWriter telnetOutput = null;
             try
             {
-                m_TelnetConnection = new TelnetConnection("192.168.254.245", 23);
+                m_TelnetConnection = new TelnetConnection(System.Configuration.ConfigurationManager.AppSettings["EnigmaTelnetHost"] ?? "127.0.0.1", 23);
                 string file = "EnigmaUpgradeTelnet.txt";
                 // The log goes into the FTP root when that folder exists so it can be fetched
                 // remotely; otherwise it lands in the working directory.

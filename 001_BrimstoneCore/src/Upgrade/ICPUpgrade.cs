@@ -4,7 +4,6 @@ namespace BrimstoneCore.Upgrade
     using System.Globalization;
     using System.IO;
     using System.Threading;
-    using BrimstoneCore.Settings;
     using Common;
     using Common.Logging;
     using TIApi;
@@ -399,6 +398,7 @@ namespace BrimstoneCore.Upgrade
                                                     {
                                                         SendUpgradeEvent(this, UpgradeState.Done, 100);
                                                         EngineeringLog.LogEvent(LogManager.Severity.Error, "ICP Install Success");
+                                                        s_running = false;
                                                         return;
                                                     }
 

@@ -182,7 +182,7 @@ namespace BrimstoneCore.Upgrade
             if (string.IsNullOrEmpty(packageFilename) == false)
             {
                 extractedPkgDir = Path.GetFileNameWithoutExtension(packageFilename);
-                extractedPkgDir.Trim();
+                extractedPkgDir = extractedPkgDir.Trim();
 
                 extractedPkgDir += extractedPkgDirPseudoExtension;
             }
