@@ -223,8 +223,10 @@ namespace Tests.BrimstoneCore
                     List<Tuple<UpgradeState, byte>> seen;
                     byte[] answer = new byte[3];
                     using (var upgrade = new EnigmaUpgrade(UpgradeEncoder.Component.EnigmaSoftware))
-                    using (TcpClient module = listener.AcceptTcpClient())
                     {
+                        var accept = listener.AcceptTcpClientAsync();
+                        Assert.True(accept.Wait(5000), "no telnet connection");
+                        TcpClient module = accept.Result;
                         NetworkStream stream = module.GetStream();
                         stream.Write(new byte[] { 255, 253, 3 }, 0, 3);   // IAC DO SGA
                         stream.ReadTimeout = 5000;
@@ -232,6 +234,7 @@ namespace Tests.BrimstoneCore
                         byte[] text = Encoding.ASCII.GetBytes("LD boot\r\n");
                         stream.Write(text, 0, text.Length);
                         seen = Run(upgrade, () => upgrade.Start(work.Write("ld.pkg", "Blue 1.3.0 (13)\npackage")));
+                        module.Close();
                     }
 
                     Assert.Equal(new byte[] { 255, 251, 3 }, answer);   // IAC WILL SGA

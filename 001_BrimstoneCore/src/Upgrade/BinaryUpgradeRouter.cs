@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using Common.Logging;
 using BrimstoneCore.Messaging;
-using BrimstonePropertyEnumeration;
+using BrimstoneCore.Encoders;
 
 namespace BrimstoneCore.Upgrade
 {
@@ -226,7 +226,7 @@ namespace BrimstoneCore.Upgrade
         {
             // construct an empty packet to send to the target NIOS device
             KlvMessage empty = new KlvMessage();
-            empty.ObjectKey = (int)EDeviceKeys.UpgradeFile;
+            empty.ObjectKey = (int)EncoderId.RouterUpgrade;
             empty.Command = KlvMessageCommandId.Delete;
             empty.SetInt32(0, 0);
             // send the packet
@@ -242,7 +242,7 @@ namespace BrimstoneCore.Upgrade
         {
             // construct and send the data packet to the device
             KlvMessage packet = new KlvMessage();
-            packet.ObjectKey = (int)EDeviceKeys.UpgradeFile;
+            packet.ObjectKey = (int)EncoderId.RouterUpgrade;
             packet.Command = KlvMessageCommandId.Set;
             packet.SetProperty(address, data);
             if (m_initialsend)
@@ -274,7 +274,7 @@ namespace BrimstoneCore.Upgrade
             // construct a packet with total count of bytes transferred
             KlvMessage commandpacket = new KlvMessage();
             commandpacket = new KlvMessage();
-            commandpacket.ObjectKey = (int)EDeviceKeys.UpgradeFile;
+            commandpacket.ObjectKey = (int)EncoderId.RouterUpgrade;
             commandpacket.Command = KlvMessageCommandId.Add;
             // Sends the base address with the acknowledged byte count, which equals the part size
             // once every chunk is acknowledged.

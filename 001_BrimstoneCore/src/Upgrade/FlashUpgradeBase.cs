@@ -110,7 +110,7 @@ namespace BrimstoneCore.Upgrade
         {
             // handle message -- most of them will be 'Set' messages in response to
             // device acknowldgements of the download
-            if (msg.ErrorState == BrimstonePropertyEnumeration.EResponseCode.Success)
+            if (msg.ErrorState == BrimstoneCore.ErrorCodes.MessageTable.ErrorCode.Ok)
             {
                 // status received from device
                 if (msg.Command == KlvMessageCommandId.Set)
@@ -131,7 +131,7 @@ namespace BrimstoneCore.Upgrade
 
                                 // For example 4096 of 917504 bytes gives 0, and 9175 bytes gives
                                 // 1; m_filesize must be non-zero here.
-                                byte percent = (byte)((m_processedbytes * 100) / m_filesize);
+                                byte percent = (byte)Math.Min(100, (m_processedbytes * 100) / m_filesize);
                                 if (m_old_percent != percent)                                   //We have processed all packets before we fully transmit, just send if our number is higher.
                                 {
 
@@ -161,7 +161,7 @@ namespace BrimstoneCore.Upgrade
             // timers and reports Error.
             if (msg.Command == KlvMessageCommandId.Add)
             {
-                if (msg.ErrorState == BrimstonePropertyEnumeration.EResponseCode.Success)
+                if (msg.ErrorState == BrimstoneCore.ErrorCodes.MessageTable.ErrorCode.Ok)
                 {
                     //Commit has taken place, kill timers
                     if (m_CommitTimeout != null)
@@ -350,7 +350,7 @@ namespace BrimstoneCore.Upgrade
         private void m_CommitTimeout_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
         {
             m_CommitTimeout.Stop();
-            m_CommitTimeout.Elapsed += this.m_CommitTimeout_Elapsed;
+            m_CommitTimeout.Elapsed -= this.m_CommitTimeout_Elapsed;
             m_CommitTimeout = null;
 
             EngineeringLog.LogEvent(LogManager.Severity.Error, "Timeout occurred commiting upgrade to flash. No response received.");

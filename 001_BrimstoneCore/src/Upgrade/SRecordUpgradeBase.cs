@@ -1,10 +1,7 @@
 using System;
 using System.Threading;
 using System.IO;
-using BrimstoneCore.Util;
-using BrimstoneCore.FileHandling;
 using BrimstoneCore.Messaging;
-using Common.CommonMessaging;
 using Common.Logging;
 
 namespace BrimstoneCore.Upgrade
