@@ -7,6 +7,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Threading;
 using BrimstoneCore.Encoders;
 using BrimstoneCore.ErrorCodes;
 using BrimstoneCore.Upgrade;
@@ -159,7 +160,7 @@ namespace Tests.BrimstoneCore
 
                 Assert.Equal(UpgradeEncoder.ExtractState.Failure, seen.Last().Item1);
                 Assert.False(extractor.FileDetails["fw.bin"].PassVerify);
-                Assert.False(Directory.Exists(extractor.ExtractionLocation));
+                Assert.True(SpinWait.SpinUntil(() => !Directory.Exists(extractor.ExtractionLocation), 5000));   // removed after Failure is sent
             }
         }
     
