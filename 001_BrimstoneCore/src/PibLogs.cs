@@ -71,6 +71,8 @@ namespace BrimstoneCore
             if (m_NiosComms.IsConnected)
             {
                 m_state = PIBLOG_STATE.Idle;
+                m_NiosLogFileRcvBytes = 0;
+                m_NiosLogBuffer = null;
                 int attempts = 0;
                 // The handler is subscribed before the first request so a quick reply cannot be
                 // missed. It is detached again after the loop.
@@ -162,7 +164,7 @@ namespace BrimstoneCore
         /// </summary>
         public void NiosLogFileData(object sender, BrimstoneCore.Decoders.NiosLogFileDecoder msg)
         {
-            if (msg.ErrorState == KlvMessageErrorId.None)
+            if (msg.ErrorState == BrimstoneCore.ErrorCodes.MessageTable.ErrorCode.Ok)
             {
                 m_msgerror = false;
 
@@ -184,9 +186,7 @@ namespace BrimstoneCore
                         {
                             m_NiosLogBuffer = new byte[m_NiosLogFileSizeBytes];
                         }
-                        // The chunk is placed at the running received count, not at offset. This
-                        // relies on chunks arriving in request order.
-                        chunk.CopyTo(m_NiosLogBuffer, m_NiosLogFileRcvBytes);
+                        chunk.CopyTo(m_NiosLogBuffer, offset);
                         m_NiosLogFileRcvBytes += chunk.Length;
                     }
                     else

@@ -114,5 +114,7 @@ namespace BrimstoneCore.Encoders
         SST = 208,
         PCT = 209,
         Automation = 210,
+        NACK = 250,
+        BIT = 251,
     }
 }

@@ -47,6 +47,7 @@ namespace BrimstoneCore.Encoders
         public enum Permission
         {
             Status = 0,
+            Anonymous = 5,
             SNMP = 10,
             Operator = 20,
             Advanced = 30,

@@ -64,8 +64,8 @@ namespace BrimstoneCore.Handlers
       protected override void Update(KlvMessage message)
       {
          if (message.KeyExists(BaseFileEncoder.FileHandlerAttributes.FileData)) {
-         BaseFileEncoder fileData = (BaseFileEncoder)message.GetMessage(BaseFileEncoder.FileHandlerAttributes.FileData);
-         Int32 index = GetFileIndex(fileData.FileName);
+         KlvMessage fileData = message.GetMessage(BaseFileEncoder.FileHandlerAttributes.FileData);
+         Int32 index = GetFileIndex(fileData.GetString(BaseFileEncoder.FileAttributes.Filename));
          if (index != -1) {
             Cache.Add(index, message.ToBytes());
              }
@@ -104,10 +104,10 @@ namespace BrimstoneCore.Handlers
       // The range is offset by 1023, so with MaxItems 200 the loop visits keys 1023 to 1222.
       for (Int32 c = 1023; c < MaxItems + 1023; c++) {
          if (Cache.Exists(c)) {
-            BaseFileEncoder fileData = (BaseFileEncoder)KlvMessage.FromBytes(Cache.Get(c));
+            KlvMessage fileData = KlvMessage.FromBytes(Cache.Get(c));
             // Name comparison is ordinal and case-sensitive.
-            if (fileData.FileName.Equals(filename)) {
-               index = -1;
+            if (fileData.GetString(BaseFileEncoder.FileAttributes.Filename).Equals(filename)) {
+               index = c;
             }
          }
       }

@@ -637,7 +637,7 @@ namespace BrimstoneCore.Handlers
             }
             finally
             {
-                if (ds != null)
+                if (ds != null && !restored)
                 {
                     ds.Dispose();
                     ds = null; 

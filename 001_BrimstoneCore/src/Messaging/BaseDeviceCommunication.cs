@@ -218,13 +218,13 @@ namespace BrimstoneCore.Messaging
                 m_Port = port;
                 m_IpAddr = sIpAddr;
 
-                ConnectToEthernet();
-
                 m_ConnectionType = ProjectorEncoder.CommunicationLinkType.TCPIP;
                 m_EthernetLink.OnReceiveData += new NiosLinkEthernet.ReceiveData(this.ReceiveData);
                 m_EthernetLink.OnConnection += new NiosTcpHandler(EthernetLink_OnConnection);
                 
                 m_EthernetLink.OnDisconnection += new NiosTcpHandler(EthernetLink_OnDisconnection);
+
+                ConnectToEthernet();
             }
         }
         /// <summary>
@@ -271,12 +271,12 @@ namespace BrimstoneCore.Messaging
                 m_AlternateIP = AlternateIPAddr;
                 m_AlternatePort = AlternateIPPort;
 
-                ConnectToEthernet();
-
                 m_ConnectionType = ProjectorEncoder.CommunicationLinkType.TCPIP;
                 m_EthernetLink.OnReceiveData += new NiosLinkEthernet.ReceiveData(this.ReceiveData);
                 m_EthernetLink.OnConnection += new NiosTcpHandler(EthernetLink_OnConnection);
                 m_EthernetLink.OnDisconnection += new NiosTcpHandler(EthernetLink_OnDisconnection);
+
+                ConnectToEthernet();
             }
         }
 
@@ -397,22 +397,21 @@ namespace BrimstoneCore.Messaging
             {
                 EngineeringLog.LogEvent(LogManager.Severity.Debug, "Starting TCP/IP Nios communication.");
                 m_EthernetLink = new NiosLinkEthernet();
+                m_EthernetLink.OnReceiveData += new NiosLinkEthernet.ReceiveData(this.ReceiveData);
+                m_EthernetLink.OnConnection += new NiosTcpHandler(EthernetLink_OnConnection);
+                m_EthernetLink.OnDisconnection += new NiosTcpHandler(EthernetLink_OnDisconnection);
+                // Reset before Connect, whose first connect event already marks the link connected.
+                m_Connected = false;
+                m_RecvBufferAvailableData = 0;
 
                 ConnectToEthernet();
 
                 // Same rule as the serial branch, using the connected state after Connect.
                 if ((m_EthernetLink.Connected == true) || (m_ProcessingThread == null))
                 {
-                    m_Connected = false;
-
                     m_ConnectionPingCount = 0;
                     m_ConnectionPingTimer = new Timer(ConnectionPing, null, m_ConnectionPingTimeout, m_ConnectionPingTimeout);
 
-
-                    m_RecvBufferAvailableData = 0;
-                    m_EthernetLink.OnReceiveData += new NiosLinkEthernet.ReceiveData(this.ReceiveData);
-                    m_EthernetLink.OnConnection += new NiosTcpHandler(EthernetLink_OnConnection);
-                    m_EthernetLink.OnDisconnection += new NiosTcpHandler(EthernetLink_OnDisconnection);
 
                     m_ProcessingThread = BrimstoneThread.CreateThread(
                         m_DeviceLogText + " Communications Thread",
@@ -529,11 +528,10 @@ namespace BrimstoneCore.Messaging
             }            
         }
 
-        private void ParseDataToKLV(byte[] data)
+        private void ParseDataToKLV(byte[] data, int count)
         {
             try
             {
-                int count = data.Length;
                 int dataSliceIndex;
 
                 //ensure we have room in the buffer for the new data
@@ -553,7 +551,7 @@ namespace BrimstoneCore.Messaging
                     {
                         //drop old data on the floor to make room for the new data, we have filled nearly the entire buffer     
                         dataSliceIndex = count - (s_BufferSize - m_RecvBufferAvailableData);
-                        m_RecvBufferAvailableData = s_BufferSize - dataSliceIndex;
+                        m_RecvBufferAvailableData -= dataSliceIndex;
                         Buffer.BlockCopy(m_RecvBuffer, dataSliceIndex, m_RecvBuffer, 0, m_RecvBufferAvailableData);
                     }
                 }
@@ -875,13 +873,13 @@ namespace BrimstoneCore.Messaging
             // thread. Chunks are parsed and the status updated one at a time.
             m_rxMutex.WaitOne();
             PerformanceMonitor.IncrementPibDataBytesReceived(len);
-            // A length mismatch is only logged; the whole array is parsed whatever len says.
+            // A length mismatch is only logged; only the first len bytes are parsed.
             if (data.Length != len)
             {
                 EngineeringLog.LogEvent(LogManager.Severity.Warning,
                 "serial port read: " + len + " bytes, was supposed to read: " + data.Length);
             }
-            ParseDataToKLV(data);
+            ParseDataToKLV(data, len);
             // Any received chunk counts as a sign of life, whether or not it held a whole message.
             ResetConnectionStatus();
 

@@ -128,8 +128,7 @@ namespace BrimstoneCore.Messaging
                         }
                         else
                         {
-                            // The sequence number of a dropped message is not put back into the
-                            // pool here.
+                            m_AvailableSequenceNumbers.Enqueue(crm.SequenceID);
                             PerformanceMonitor.IncrementTotalPIBMsgDropped();
                             TotalUnsuccessfulTransmissions++;
                             EngineeringLog.LogEvent(LogManager.Severity.Error, "Unsuccessful communication after " + m_MaxRetryCount.ToString(CultureInfo.InvariantCulture) + " retries.  Throwing away message: " + crm.MessageObject.ToString());
@@ -188,6 +187,7 @@ namespace BrimstoneCore.Messaging
                 {
                     CommunicationRetryMessages commReqResp = new CommunicationRetryMessages((byte)sequenceID, msg);
                     m_TransmittedMessages.Add(commReqResp);
+                    rc = true;
                     if (!m_RetryTimer.Enabled)
                         m_RetryTimer.Start();
                 }

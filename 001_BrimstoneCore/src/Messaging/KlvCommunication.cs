@@ -471,7 +471,7 @@ namespace BrimstoneCore.Messaging
                                         if (!CheckMessageSecurity(message))
                                         {
                                             if ((SecurityPermission >= (byte)SecurityEncoder.Permission.Admin) ||
-                                                ((message.ObjectKey == (UInt16)BrimstoneElement.Security) && (message.KeyExists(SecurityEncoder.AttributeName.ActiveUser) || message.KeyExists(SecurityEncoder.AttributeName.ConnectionAddress))))
+                                                ((message.ObjectKey == (UInt16)EncoderId.Security) && (message.KeyExists(SecurityEncoder.AttributeName.ActiveUser) || message.KeyExists(SecurityEncoder.AttributeName.ConnectionAddress))))
                                             {
                                                 OnNotify(message);
                                             }
@@ -655,7 +655,7 @@ namespace BrimstoneCore.Messaging
         private bool CheckMessageSecurity(KlvMessage klvMsg)
         {
             // Exclude configure message
-            return (klvMsg.ObjectKey == (UInt16)BrimstoneElement.Diagnostic) &&
+            return (klvMsg.ObjectKey == (UInt16)EncoderId.Diagnostics) &&
                    (klvMsg.Command == KlvMessageCommandId.Set) &&
                    klvMsg.GetMessageKeys().Length == 1 &&
                    klvMsg.KeyExists(DiagnosticEncoder.AttributeName.InterrogatorBasic);

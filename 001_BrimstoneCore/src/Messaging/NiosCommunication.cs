@@ -79,9 +79,8 @@ namespace BrimstoneCore.Messaging
         protected override void ProcessingIncomingMessage()
         {
             IDictionary<int, int> summaryList = new Dictionary<int, int>();
-            // msg is declared outside the loop and never reset to null, so if the locked dequeue
-            // finds the queue empty, the message from the previous pass is handled again and
-            // garbageCnt only counts the case where no message was dequeued at all.
+            // msg is reset on every pass, so garbageCnt counts the passes where the locked dequeue
+            // found the queue already empty.
             KlvMessage msg = null;
             DateTime startTime = DateTime.Now;
             DateTime startTimeMessage;
@@ -101,6 +100,7 @@ namespace BrimstoneCore.Messaging
                 // Any incoming message counts as proof the link is alive, so the ping counter kept
                 // by the base class is reset for every message, not only for ping replies.
                 m_ConnectionPingCount = 0;
+                msg = null;
                 lock (m_IncomingMsgQueue)
                 {
                     if (m_IncomingMsgQueue.Count > 0)
@@ -455,11 +455,9 @@ namespace BrimstoneCore.Messaging
                     if (anyAck)
                     {
                         TimeSpan ts = DateTime.Now - startTimeMessage;
-                        // TimeSpan.Seconds is only the seconds component, not the total, so a
-                        // message that took 0.9 s is not logged and one that took 61 s logs 1.
-                        // Only whole-second components of at least one are reported.
-                        if (ts.Seconds > 0)
-                            EngineeringLog.LogEvent(EngineeringLog.Event, "ProcessingIncomingMessage NIOS msg Time" + ts.Seconds + " " + msg.ToString());
+                        // Messages that took a second or more are reported.
+                        if (ts.TotalSeconds >= 1)
+                            EngineeringLog.LogEvent(LogManager.Severity.Event, "ProcessingIncomingMessage NIOS msg Time" + ts.Seconds + " " + msg.ToString());
                     }
                 }
                 else
@@ -471,10 +469,10 @@ namespace BrimstoneCore.Messaging
             if (anyAck)
             {
                 TimeSpan ts = DateTime.Now - startTime;
-                // The same Seconds rule applies to the whole loop. For example, 2.4 s spent
-                // draining the queue logs "Total Time2", followed by one "OIDkey, Count: n" line
-                // for each pack seen.
-                if (ts.Seconds > 0)
+                // The same rule applies to the whole loop. For example, 2.4 s spent draining the
+                // queue logs "Total Time2", followed by one "OIDkey, Count: n" line for each pack
+                // seen.
+                if (ts.TotalSeconds >= 1)
                 {
                     StringBuilder builder = new StringBuilder();
                     builder.Append("ProcessingIncomingMessage NIOS Total Time" + ts.Seconds + " " + totalMessageCount +
@@ -483,7 +481,7 @@ namespace BrimstoneCore.Messaging
                     {
                         builder.Append("OID" + pair.Key + ", Count: " + pair.Value + "\n");
                     }
-                    EngineeringLog.LogEvent(EngineeringLog.Event, builder.ToString());
+                    EngineeringLog.LogEvent(LogManager.Severity.Event, builder.ToString());
                 }
             }
         }

@@ -1,5 +1,3 @@
-using Communication;
-
 namespace BrimstoneCore.Messaging
 {
     /// <summary>
@@ -41,6 +39,7 @@ namespace BrimstoneCore.Messaging
                 // Any received message counts as proof the router is alive, so the ping counter
                 // resets on every loop pass, including ping replies.
                 m_ConnectionPingCount = 0;
+                msg = null;
                 lock (m_IncomingMsgQueue)
                 {
                     if (m_IncomingMsgQueue.Count > 0)
@@ -49,8 +48,6 @@ namespace BrimstoneCore.Messaging
                     }
                 }
 
-                // msg is not reset per pass, so if the locked re-check finds the queue empty, the
-                // previous message is dispatched again.
                 if (msg != null)
                 {
                     switch (msg.ObjectKey)

@@ -219,6 +219,7 @@ namespace Common.Logging
             Warning = 4,
             Error = 5,
             Clear = 6,
+            Event = 16,
         }
 
         public const string TypeKey = "logtype";
