@@ -56,9 +56,9 @@ namespace Tests.BrimstoneCore
         }
 
         /// <summary>
-        /// Starts the upgrade and collects its events up to Done or Error.
+        /// Starts the upgrade and collects its events up to Done or the given end (Error).
         /// </summary>
-        private static List<Tuple<UpgradeState, byte>> Run(UpgradeBase upgrade, Action start)
+        internal static List<Tuple<UpgradeState, byte>> Run(UpgradeBase upgrade, Action start, UpgradeState end = UpgradeState.Error)
         {
             var events = new BlockingCollection<Tuple<UpgradeState, byte>>();
             upgrade.OnUpgradeEvent += (sender, state, progress) => events.Add(Tuple.Create(state, progress));
@@ -69,7 +69,7 @@ namespace Tests.BrimstoneCore
             {
                 Assert.True(events.TryTake(out last, 30000), "no upgrade event");
                 seen.Add(last);
-            } while (last.Item1 != UpgradeState.Done && last.Item1 != UpgradeState.Error);
+            } while (last.Item1 != UpgradeState.Done && last.Item1 != end);
             return seen;
         }
 
