@@ -37,6 +37,11 @@ namespace Common
         public event UploadProgressChanged OnUploadProgressChanged;
 
         /// <summary>
+        /// An event to notify that a file upload is complete.
+        /// </summary>
+        public event UploadComplete OnUploadComplete;
+
+        /// <summary>
         /// How many Bytes have been sent.
         /// </summary>
         private long m_iBytesSent;
@@ -89,9 +94,12 @@ namespace Common
             this.m_FtpAddress = new Uri(ftpAddress);
             this.m_UserName = userName;
             this.m_Password = password;
-            // The port is stored but never applied to requests; the URI, including any port
-            // written in it, decides where requests go.
+            // A port written in the address wins; otherwise requests go to this port.
             this.m_iPort = port;
+            if (this.m_FtpAddress.IsDefaultPort)
+            {
+                this.m_FtpAddress = new UriBuilder(this.m_FtpAddress) { Port = port }.Uri;
+            }
         }
 
         /// <summary>
@@ -110,9 +118,9 @@ namespace Common
 
             string listing = GetFtpStringResponse(request);
 
-            // Splits on the local newline sequence and drops blank entries, so an empty listing
-            // returns an empty array, not null.
-            directoryListing = listing.Split(new string[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
+            // Splits on the FTP line end or the local newline sequence and drops blank entries, so an
+            // empty listing returns an empty array, not null.
+            directoryListing = listing.Split(new string[] { "\r\n", Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
 
             return directoryListing;
         }
@@ -138,31 +146,32 @@ namespace Common
         }
 
         /// <summary>
-        /// <c>NOT YET IMPLEMENTED</c>
         /// Deletes a file on the FTP server.
         /// </summary>
         /// <param name="fileName">The file to delete.</param>
         /// <returns><c>true</c> if the file was deleted, <c>false</c> otherwise.</returns>
-        [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Performance", "CA1822:MarkMembersAsStatic")]
-        [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Usage", "CA1801:ReviewUnusedParameters", MessageId = "fileName")]
         public bool DeleteFile(string fileName)
         {
             bool fDeleted = false;
+
+            // As with CreateDirectory, server errors surface as WebException.
+            FtpWebRequest request = this.CreateFtpRequest(WebRequestMethods.Ftp.DeleteFile, "/" + fileName);
+            fDeleted = GetFtpResponse(request);
 
             return fDeleted;
         }
 
         /// <summary>
-        /// <c>NOT YET IMPLEMENTED</c>
         /// Deletes a directory on the FTP server.
         /// </summary>
         /// <param name="directoryName">The directory to delete.</param>
         /// <returns><c>true</c> if the directory was deleted, <c>false</c> otherwise.</returns>
-        [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Usage", "CA1801:ReviewUnusedParameters", MessageId = "directoryName")]
-        [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Performance", "CA1822:MarkMembersAsStatic")]
         public bool DeleteDirectory(string directoryName)
         {
             bool fDeleted = false;
+
+            FtpWebRequest request = this.CreateFtpRequest(WebRequestMethods.Ftp.RemoveDirectory, "/" + directoryName);
+            fDeleted = GetFtpResponse(request);
 
             return fDeleted;
         }
@@ -259,35 +268,51 @@ namespace Common
             FtpWebRequest request = this.CreateFtpRequest(WebRequestMethods.Ftp.UploadFile, "/" + ftpFileName);
             request.UseBinary = true;
 
-            using (FileStream fileReader = File.Open(localFileName, FileMode.Open))
+            // Server refusals (login, permissions, transfer) are logged and give false.
+            try
             {
-                byte[] bytes = new byte[65536];
-                // Tells the server the exact size before the data stream is opened.
-                request.ContentLength = fileReader.Length;
-
-                using (Stream stream = request.GetRequestStream())
+                using (FileStream fileReader = File.Open(localFileName, FileMode.Open))
                 {
-                    int bytesSent = 0;
+                    byte[] bytes = new byte[65536];
+                    // Tells the server the exact size before the data stream is opened.
+                    request.ContentLength = fileReader.Length;
 
-                    do
+                    using (Stream stream = request.GetRequestStream())
                     {
-                        // The loop ends after the first read shorter than the buffer, so a file
-                        // whose length is an exact multiple of 65536 bytes ends with one extra
-                        // empty write.
-                        bytesSent = fileReader.Read(bytes, 0, bytes.Length);
-                        stream.Write(bytes, 0, bytesSent);
+                        int bytesSent = 0;
 
-                        // The counter is not reset here, so for a single upload it keeps growing
-                        // across calls and the reported total stays whatever the last directory
-                        // upload set.
-                        this.m_iBytesSent += bytesSent;
+                        do
+                        {
+                            // The loop ends after the first read shorter than the buffer, so a file
+                            // whose length is an exact multiple of 65536 bytes ends with one extra
+                            // empty write.
+                            bytesSent = fileReader.Read(bytes, 0, bytes.Length);
+                            stream.Write(bytes, 0, bytesSent);
 
-                        this.UpdateUploadProgress();
-                    } while (bytesSent >= bytes.Length);
+                            // The counter is not reset here, so for a single upload it keeps growing
+                            // across calls and the reported total stays whatever the last directory
+                            // upload set.
+                            this.m_iBytesSent += bytesSent;
+
+                            this.UpdateUploadProgress();
+                        } while (bytesSent >= bytes.Length);
+                    }
                 }
+
+                // The server's reply to the finished transfer; an error reply throws.
+                request.GetResponse().Close();
+            }
+            catch (WebException e)
+            {
+                EngineeringLog.LogEvent(LogManager.Severity.Error, "FTP upload of '" + localFileName + "' failed: " + e.Message);
+                return false;
             }
 
-            // Always true; failures throw instead of returning false.
+            if (this.OnUploadComplete != null)
+            {
+                this.OnUploadComplete();
+            }
+
             return true;
         }
 
@@ -312,6 +337,7 @@ namespace Common
                 }
             }
 
+            bool fUploaded = true;
             foreach (string file in filesToUpload)
             {
                 // Only top-level files are sent; subdirectories are not walked.
@@ -320,10 +346,11 @@ namespace Common
                 if (UploadFile(file, fileDestination) == false)
                 {
                     EngineeringLog.LogEvent(LogManager.Severity.Error, "Could not upload file: '" + fileDestination + "'");
+                    fUploaded = false;
                 }
             }
 
-            return true;
+            return fUploaded;
         }
 
         /// <summary>
@@ -342,7 +369,7 @@ namespace Common
                 EngineeringLog.LogEvent(LogManager.Severity.Error, "Could not create directory: '" + targetDirectory + "'");
             }
 
-            // This branch is never taken because UploadAllFilesInDirectory always returns true.
+            // Taken when any file of the directory failed to upload.
             if (!this.UploadAllFilesInDirectory(sourceDirectory, targetDirectory))
             {
                 EngineeringLog.LogEvent(LogManager.Severity.Error, "Could not upload directory contents.");
