@@ -21,15 +21,20 @@ namespace Tests.Common
 
         public FtpClientTests()
         {
-            var info = new ProcessStartInfo("/usr/bin/python3", $"-m pyftpdlib -i 127.0.0.1 -p {m_Port} -w -u user -P secret -d \"{m_Root}\"")
-            {
-                UseShellExecute = false,
-                RedirectStandardError = true,
-            };
-            m_Server = Process.Start(info);
-            m_Server.ErrorDataReceived += (sender, e) => { };
-            m_Server.BeginErrorReadLine();
-            WaitForPort(m_Port);
+            m_Server = StartServer($"-m pyftpdlib -i 127.0.0.1 -p {m_Port} -w -u user -P secret -d \"{m_Root}\"", m_Port);
+        }
+
+        /// <summary>
+        /// Starts a Python server (Debian's python3) and waits until it listens on the port.
+        /// </summary>
+        internal static Process StartServer(string arguments, int port)
+        {
+            var info = new ProcessStartInfo("/usr/bin/python3", arguments) { UseShellExecute = false, RedirectStandardError = true };
+            Process server = Process.Start(info);
+            server.ErrorDataReceived += (sender, e) => { };
+            server.BeginErrorReadLine();
+            WaitForPort(port);
+            return server;
         }
 
         public void Dispose()
@@ -54,7 +59,7 @@ namespace Tests.Common
             return port;
         }
 
-        internal static void WaitForPort(int port)
+        private static void WaitForPort(int port)
         {
             for (int i = 0; ; i++)
             {

@@ -100,7 +100,7 @@ namespace Common.IMBPlugin
 
                         if (assembly != null)
                         {
-                            m_plugin = (IIMBPlugin)Activator.CreateInstance(pluginType);
+                            m_plugin = (IIMBPlugin)Activator.CreateInstance(pluginType, m_pluginHost);
                         }
                     }
                     catch (Exception e)
@@ -131,7 +131,7 @@ namespace Common.IMBPlugin
 
                             if (assembly != null)
                             {
-                                m_plugin = (IIMBPlugin)Activator.CreateInstance(pluginType);
+                                m_plugin = (IIMBPlugin)Activator.CreateInstance(pluginType, m_pluginHost);
                             }
                         }
                         catch (Exception e)
@@ -187,7 +187,7 @@ namespace Common.IMBPlugin
             }
             else if (expectedObjectType == typeof(bool))
             {
-                value = bool.Parse((string)value);
+                value = Convert.ToBoolean(value);   // a Boolean object or its text
                 if ((bool)value)
                 {
                     value = 1; // cdmbStateOn
@@ -381,7 +381,7 @@ namespace Common.IMBPlugin
                     for (int nasrow = 0; nasrow < numNASRows; nasrow++)
                     {
                         //now find out how many HDs are in each NAS so we know how inner dimension
-                        object numHDRowsObject = m_plugin.GetStatusValue(PluginOIDMaps.NASStart + (nasrow * PluginOIDMaps.NASOffset) + 5);  // first get the number of rows in hd table
+                        object numHDRowsObject = m_plugin.GetStatusValue(PluginOIDMaps.NASStart + (nasrow * PluginOIDMaps.NASOffset) + PluginOIDMaps.KeyHDCount);  // first get the number of rows in hd table
                         int numHDRows = 0;
                         if (numHDRowsObject != null)
                         {
@@ -651,8 +651,8 @@ namespace Common.IMBPlugin
         /// otherwise no new version available</returns>
         public Boolean DownloadPlugin()
         {
-            String downloadFileName = _filesLocation + PLUGIN_FILENAME_ROOT + ".candidate";
-            String newDownloadFileName = _filesLocation + PLUGIN_FILENAME_ROOT + ".new";
+            String downloadFileName = Path.Combine(_filesLocation, PLUGIN_FILENAME_ROOT) + ".candidate";
+            String newDownloadFileName = Path.Combine(_filesLocation, PLUGIN_FILENAME_ROOT) + ".new";
 
             AppDomain candidateAppDomain = null;
             WebClient client = null;
@@ -665,7 +665,7 @@ namespace Common.IMBPlugin
 
                 client = new WebClient();
                 
-                client.DownloadFile("http://" + _downloadHost + PLUGIN_FILENAME_ROOT, downloadFileName);
+                client.DownloadFile("http://" + _downloadHost + "/" + PLUGIN_FILENAME_ROOT, downloadFileName);
 
                 //  download to a temporary app domain to check version
 
@@ -748,9 +748,9 @@ namespace Common.IMBPlugin
         /// <returns>assembly loaded</returns>
         private Assembly LoadAssembly(out Type pluginType)
         {
-            String downloadFile = _filesLocation + PLUGIN_FILENAME_ROOT + ".new";
-            String permanentFile = _filesLocation + PLUGIN_FILENAME_ROOT;
-            String backupFile = _filesLocation + "IMBPlugin.dll.old";
+            String downloadFile = Path.Combine(_filesLocation, PLUGIN_FILENAME_ROOT) + ".new";
+            String permanentFile = Path.Combine(_filesLocation, PLUGIN_FILENAME_ROOT);
+            String backupFile = Path.Combine(_filesLocation, "IMBPlugin.dll.old");
        
             try
             {
