@@ -185,7 +185,10 @@ int GetPrivateProfileStringW(const WCHAR *app, const WCHAR *key, const WCHAR *de
             ((char *)value)[len - 1] = 0; /* a quoted value loses its quotes */
             value++;
         } else if (value == NULL) {
-            value = given ? trim(given) : "";
+            /* the default, less its trailing blanks */
+            for (char *e = given ? given + strlen(given) : NULL; e != NULL && e > given && e[-1] == ' ';)
+                *--e = 0;
+            value = given ? given : "";
         }
         pos = put_utf16(value, buffer, size - 1);
         buffer[pos] = 0;
