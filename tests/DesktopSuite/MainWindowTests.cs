@@ -56,6 +56,37 @@ namespace Tests.DesktopSuite
         }
 
         [Fact]
+        public void PluginConfigurationKeepsAPluginFromLoading()
+        {
+            PluginManager manager = PluginManager.Instance;
+            FieldInfo available = typeof(PluginManager).GetField("m_AvailablePlugins", BindingFlags.NonPublic | BindingFlags.Instance);
+            object loaded = available.GetValue(manager);
+            string config = Path.Combine(m_Fixture.WorkDir, "PluginConfig.xml");
+            string savedConfig = File.ReadAllText(config);
+            string folder = Path.Combine(m_Fixture.WorkDir, "other", "plugins");
+            Directory.CreateDirectory(folder);
+            File.Copy(typeof(TestPlugin).Assembly.Location, Path.Combine(folder, "Off.plugin"), true);
+            try
+            {
+                File.WriteAllText(config, "<PluginConfig><PluginAssembly AssemblyFile=\"plugins/Off.plugin\"><Plugin Name=\"Test Plugin\" Load=\"False\" /></PluginAssembly></PluginConfig>");
+                m_Fixture.Ui(() =>
+                {
+                    manager.DetectPlugins(folder);
+                    manager.LoadPluginConfiguration();
+                    manager.LoadPlugins();
+                });
+                PluginDetails plugin = manager.PluginAssemblyDetails.Single().PluginList.Single();
+                Assert.False(plugin.LoadRequested);
+                Assert.False(plugin.IsLoaded);
+            }
+            finally
+            {
+                available.SetValue(manager, loaded);
+                File.WriteAllText(config, savedConfig);
+            }
+        }
+
+        [Fact]
         public void OpensFilesThroughTheHandlersAndReportsTheRest()
         {
             string supported = Path.Combine(m_Fixture.WorkDir, "open.tst");
