@@ -578,7 +578,7 @@ namespace BrimstoneCore.Encoders
         public bool RequestIntensityUnits()
         {
             bool result = false;
-            result = SetInt32(LampEncoder.AttributeName.IntensityUnits, (int)0);
+            result = SetByte(LampEncoder.AttributeName.IntensityUnits, (byte)0);
             Command = KlvMessageCommandId.Get;
             return result;
         }
@@ -626,7 +626,7 @@ namespace BrimstoneCore.Encoders
         public bool SetIntensityUnits(int value)
         {
             bool result = false;
-            result = SetInt32(LampEncoder.AttributeName.IntensityUnits, value);
+            result = SetByte(LampEncoder.AttributeName.IntensityUnits, (byte)value);
             Command = KlvMessageCommandId.Set;
             return result;
         }
