@@ -198,11 +198,6 @@ namespace BrimstoneCore.Messaging
             return BitConverter.ToUInt32(Get(key, 4), 0);
         }
 
-        public uint GetUInt32(Enum key)
-        {
-            return GetUInt32(ToKey(key));
-        }
-
         public bool SetInt64(int key, long value)
         {
             return Set(key, BitConverter.GetBytes(value));
