@@ -90,6 +90,32 @@ namespace Tests.BrimstoneCore
                 return new object[] { d.UpgradeExtractProgress, d.UpgradeExtractState, d.ExtractedUpgradePkgFileName, d.MemoryRemaining };
             }, (byte)50, UpgradeEncoder.ExtractState.Verifying, "pkg.bin", 1234L);
 
+            yield return Case("config file", () =>
+            {
+                ConfigSourceEncoder e = new ConfigSourceEncoder();
+                e.SetFileData(new ConfigSourceEncoder.SourceItem("flat", true, start) { XResolution = 1998, AspectRatio = 1.85f });
+                return e;
+            }, m =>
+            {
+                ConfigSourceEncoder.SourceItem item = new ConfigSourceDecoder(m).SourceInfo;
+                return new object[] { item.FileName, item.ReadOnly, item.LastModified, item.XResolution, item.AspectRatio };
+            }, "flat", true, start, 1998, 1.85f);
+
+            yield return Case("environmental", () =>
+            {
+                EnvironmentalEncoder sensor = new EnvironmentalEncoder();
+                sensor.ID = EnvironmentalEncoder.SensorID.GreenDmdThermal;
+                sensor.SensorValue = 41;
+                EnvironmentalEncoder list = EnvironmentalEncoder.CreateMiddleTierMessage();
+                list.AddSensorMessage(new EnvironmentalEncoder());
+                list.AddSensorMessage(sensor);
+                return EnvironmentalEncoder.CreateTopTierMessage(EnvironmentalEncoder.AttributeName.ThermalList, list);
+            }, m =>
+            {
+                EnvironmentalDecoder d = new EnvironmentalDecoder(m.GetMessageCollection(EnvironmentalEncoder.AttributeName.ThermalList)[1]);
+                return new object[] { d.ID, d.SensorValue };
+            }, EnvironmentalEncoder.SensorID.GreenDmdThermal, 41);
+
             yield return Case("nios data store", () =>
             {
                 KlvMessage store = new KlvMessage();
