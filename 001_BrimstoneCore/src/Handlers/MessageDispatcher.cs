@@ -67,7 +67,7 @@ namespace BrimstoneCore.Handlers
          for (int x = 0; x < keys.Length; x++) {
             // A Set carrying an error state stops all processing and reports failure, even if
             // earlier keys were already handled.
-            if (command == KlvMessageCommandId.Set && message.ErrorState != KlvMessageErrors.NoError) {
+            if (command == KlvMessageCommandId.Set && message.ErrorState != ErrorCodes.MessageTable.ErrorCode.Ok) {
                isProcessed = false;
                break;
             }

@@ -47,7 +47,7 @@ namespace BrimstoneCore.Upgrade
         /// </summary>
         public void RouterUpgradeData(object sender, KlvMessage msg)
         {
-            if (msg.ErrorState == KlvMessage.ErrorStates.NoError)
+            if (msg.ErrorState == ErrorCodes.MessageTable.ErrorCode.Ok)
             {
                 SendUpgradeEvent(this, UpgradeState.Done, 100);
                 m_upgrading = false;
