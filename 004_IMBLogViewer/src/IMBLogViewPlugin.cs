@@ -34,6 +34,8 @@ namespace IMBLogViewer
             // Add support for the file interfaces for opening the xml files and the logs directory.
             m_ApplicationInterface.AddFileOpenSupport("JaldetroIMBLogViewer", new FileInterfaces(m_PluginObject, new FileOpenDelegate(this.OpenIMBLogFiles), "IMB Log Report Files (*.xml)|*.xml", ".xml"));
             m_ApplicationInterface.AddDirectoryOpenSupport(m_directorySupport);
+
+            addAdditionMenuItems();
         }
 
         /// <summary>

@@ -25,25 +25,10 @@ namespace Tests.DesktopSuite
             return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
         }
 
-        /// <summary>Waits for an open form of the given type other than the main window.</summary>
-        private Form WaitForForm(Func<Form, bool> match)
-        {
-            for (int i = 0; i < 200; i++)
-            {
-                Form form = m_Fixture.Ui(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && match(f)));
-                if (form != null)
-                {
-                    return form;
-                }
-                Thread.Sleep(50);
-            }
-            throw new TimeoutException("form did not open");
-        }
-
         /// <summary>Fills the open device dialog and presses OK; returns the refusal's caption, if any.</summary>
         private string SubmitDevice(string name, string address, string model)
         {
-            AddEditDevice dialog = (AddEditDevice)WaitForForm(f => f is AddEditDevice);
+            AddEditDevice dialog = (AddEditDevice)m_Fixture.WaitForForm(f => f is AddEditDevice);
             m_Fixture.Ui(() =>
             {
                 Field<TextBox>(dialog, "m_tbxName").Text = name;
@@ -79,7 +64,7 @@ namespace Tests.DesktopSuite
             m_Fixture.Ui(() => m_Fixture.Window.OpenFile(file));
 
             m_Fixture.Ui(() => m_Fixture.Window.ActivateMenuItemByTag("Find"));
-            FindDialog find = (FindDialog)WaitForForm(f => f is FindDialog);
+            FindDialog find = (FindDialog)m_Fixture.WaitForForm(f => f is FindDialog);
             foreach (string term in new[] { "lamp", "ballast" })
             {
                 m_Fixture.Ui(() => { find.FindValue = term; Field<Button>(find, "m_btnFindNext").PerformClick(); });
@@ -88,7 +73,7 @@ namespace Tests.DesktopSuite
             m_Fixture.Ui(() => find.Close());
 
             m_Fixture.Ui(() => m_Fixture.Window.ActivateMenuItemByTag("Find"));
-            FindDialog reopened = (FindDialog)WaitForForm(f => f is FindDialog);
+            FindDialog reopened = (FindDialog)m_Fixture.WaitForForm(f => f is FindDialog);
             string[] history = m_Fixture.Ui(() => Field<ComboBox>(reopened, "m_tbxFindValue").Items.Cast<string>().ToArray());
             m_Fixture.Ui(() => reopened.Close());
             Assert.Contains("lamp", history);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using DesktopSuite;
@@ -21,7 +22,8 @@ namespace Tests.DesktopSuite
 
         public MainWindowFixture()
         {
-            WorkDir = Path.Combine(Path.GetTempPath(), "DesktopSuiteTests_" + Guid.NewGuid().ToString("N"));
+            // The name holds "DesktopSuite_", so the IMB log viewer passes its folders by without a message.
+            WorkDir = Path.Combine(Path.GetTempPath(), "DesktopSuite_Tests_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(WorkDir);
             Environment.CurrentDirectory = WorkDir;
 
@@ -56,6 +58,21 @@ namespace Tests.DesktopSuite
         public void Ui(Action call)
         {
             Window.Invoke(call);
+        }
+
+        /// <summary>Waits for an open form that matches, such as a dialog or message box.</summary>
+        public Form WaitForForm(Func<Form, bool> match)
+        {
+            for (int i = 0; i < 200; i++)
+            {
+                Form form = Ui(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && match(f)));
+                if (form != null)
+                {
+                    return form;
+                }
+                Thread.Sleep(50);
+            }
+            throw new TimeoutException("form did not open");
         }
 
         /// <summary>Finds a control or menu item of the window by its field name.</summary>

@@ -44,7 +44,7 @@ namespace Tests.DesktopSuite
                 ToolStripMenuItem file = PluginHelpers.FindToolStripMenuItemByName(menu.Items, "menuMainFile");
                 return file.DropDownItems.Cast<ToolStripItem>().Select(i => i.Text).ToArray();
             });
-            Assert.Equal(new[] { "&Open...", "Open Directory...", "", "E&xit" }, fileItems);
+            Assert.Equal(new[] { "&Open...", "Open IMB Logs &Directory", "Open Directory...", "", "E&xit" }, fileItems);
 
             PluginDetails plugin = PluginManager.Instance.PluginAssemblyDetails.SelectMany(a => a.PluginList).Single(p => p.Name == "Test Plugin");
             Assert.True(plugin.IsLoaded);

@@ -7,13 +7,13 @@ namespace BrimstoneCore.Logging
 
 
     /// <summary>
-    /// Writes environmental alarms tagged with the "Environmental" log type.
+    /// Writes environmental alarms to the event log, which the log writers accept.
     /// </summary>
     public class EnvironmentalLog : BaseLog
     {
         #region Constants
 
-        public const String TypeEnvironmental = "Environmental";
+        public const String TypeEnvironmental = EventLog.Tag;
 
         #endregion
 

@@ -158,7 +158,7 @@ namespace BrimstoneCore.Logging
             data.Add("severity", LogManager.Severity.Info.ToString());
             // The text is fixed rather than read from m_errorStrings, so this entry does not
             // depend on the resource table.
-            data.Add("message", ((int)ErrorCode.AlmAcknowledge).ToString(CultureInfo.InvariantCulture).PadLeft(4, '0') + " Critical Alarm Acknowledge");
+            data.Add("message", ((int)ErrorCode.ErrorAcknowledged).ToString(CultureInfo.InvariantCulture).PadLeft(4, '0') + " Critical Alarm Acknowledge");
 
             Log(data);
         }
@@ -173,7 +173,7 @@ namespace BrimstoneCore.Logging
             data.Add("severity", LogManager.Severity.Error.ToString());
             // This entry always has ERROR severity and a fixed message with the padded ballast
             // code.
-            data.Add("message", ((int)ErrorCode.AlmBallastSerialComm).ToString(CultureInfo.InvariantCulture).PadLeft(4, '0') + " " + "Lamp Power Supply (Ballast) serial communication failure");
+            data.Add("message", ((int)ErrorCode.BallastCommunicationFailed).ToString(CultureInfo.InvariantCulture).PadLeft(4, '0') + " " + "Lamp Power Supply (Ballast) serial communication failure");
 
             Log(data);
         }
@@ -186,7 +186,7 @@ namespace BrimstoneCore.Logging
             IDictionary<string, string> data = new Dictionary<string, string>();
             data.Add("logtype", EventLog.Tag);
             data.Add("severity", LogManager.Severity.Error.ToString());
-            data.Add("message", ((int)ErrorCode.AlmLampStrikeFail).ToString(CultureInfo.InvariantCulture).PadLeft(4, '0') + " " + "Lamp Strike Failed");
+            data.Add("message", ((int)ErrorCode.LampStrikeFailure).ToString(CultureInfo.InvariantCulture).PadLeft(4, '0') + " " + "Lamp Strike Failed");
 
             Log(data);
         }

@@ -162,7 +162,7 @@ namespace BrimstoneCore.Logging
         {
             IMBReport report = new IMBReport();
 
-            string path = xmlTag + "/" + SMSLogTypeTag;
+            string path = xmlTag + "/" + summaryTag;
             XPathNavigator handle = xmlNode.CreateNavigator();
             XPathNavigator node = handle.SelectSingleNode(path);
             if (node != null)
@@ -245,6 +245,7 @@ namespace BrimstoneCore.Logging
             // A null resolver keeps LoadXml from fetching external entities or DTDs.
             document.XmlResolver = null;
             FileInfo[] fileInfo = LogFileInfo.GetFiles(path);
+            m_LogFileTotal += fileInfo.Length;
             foreach (FileInfo file in fileInfo)
             {
                 // Only ".log" files in any letter case are read.

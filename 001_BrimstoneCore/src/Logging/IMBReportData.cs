@@ -97,35 +97,42 @@ namespace BrimstoneCore.Logging
                 {
                          
                     case "0":
+                    case "Trace":
                         message.Severity = "Trace";
                         break;
 
                     case "1":
+                    case "Debug":
                         message.Severity = "Debug";
                         break;
 
                     case "2":
+                    case "Info":
                         message.Severity = "Info";
                         break;
 
                     case "3":
+                    case "Notice":
                         message.Severity = "Notice";
                         break;
 
                     case "4":
+                    case "Warning":
                         message.Severity = "Warning";
                         break;
 
                     case "5":
+                    case "Error":
                         message.Severity = "Error";
                         break;
 
                     case "6":
+                    case "Clear":
                         message.Severity = "Clear";
                         break;
 
-                    // Codes outside 0 to 6 are shown as Info; with no severity element, Severity
-                    // stays null.
+                    // The codes 0 to 6 and the severity names the logs write are mapped; other
+                    // values are shown as Info; with no severity element, Severity stays null.
                     default:
                         message.Severity = "Info";
                         break;
