@@ -11,6 +11,7 @@ using Common.Logging;
 using DesktopSuite.Dialogs;
 using PluginCommon;
 using Tests.DesktopSuite;
+using TIApi.MCGD;
 using Xunit;
 using static BrimstoneCore.ErrorCodes.MessageTable;
 
@@ -68,6 +69,7 @@ namespace Tests.IMBLogViewer
 
             Assert.True(m_Fixture.Ui(() => m_Fixture.Window.OpenFile(file)));
             Assert.Equal(file, m_Fixture.Ui(() => m_Fixture.Window.ActiveDocument.TextTab));
+            Assert.EndsWith(Path.Combine("plugins", "IMBLogViewer.plugin"), m_Fixture.Ui(() => m_Fixture.Window.ActiveDocument.GetType().Assembly.Location));
             Control control = DocumentControl();
             DataGridView grid = Find<DataGridView>(control, "m_grid");
 
@@ -115,6 +117,7 @@ namespace Tests.IMBLogViewer
                 MaintenanceLog.AirFilterChanged();
                 SecurityLog.UserLogin("ana", "admin", "127.0.0.1", 3);
                 EnvironmentalLog.FanFailed(2);
+                LogActiveDataMCGD.ActiveCalibrationFile(() => "cal.mcgd", (string name, out Data data) => data = new Data { red_x = 0.68f, red_y = 0.32f });
             }
             finally
             {
@@ -136,7 +139,8 @@ namespace Tests.IMBLogViewer
             string[] rows = Rows(Find<DataGridView>(control, "m_grid"));
             Assert.Contains(rows, r => r.StartsWith("Error|") && r.EndsWith("|0514 Lamp strike failed"));
             foreach (string message in new[] { "Power: ON", "Air Filter Changed", "Environmental Log - Fan Failed - Fan: 2",
-                                               "User Login [username=ana, permission=admin, address=127.0.0.1, ConnectionID=3]" })
+                                               "User Login [username=ana, permission=admin, address=127.0.0.1, ConnectionID=3]",
+                                               "Red Color Calibration - [Active File: cal.mcgd]: [x=0.68, y=0.32]" })
             {
                 Assert.Contains(rows, r => r.EndsWith("|" + message));
             }
