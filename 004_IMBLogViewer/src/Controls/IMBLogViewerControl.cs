@@ -65,6 +65,10 @@ namespace IMBLogViewer.Controls
                 gridColumn.HeaderText = column.ColumnName;
                 gridColumn.DataPropertyName = column.ColumnName;
                 gridColumn.Visible = (column.ColumnName != ColourColumn) && (column.ColumnName != HeightColumn);
+                if (column.DataType == typeof(DateTime))
+                {
+                    gridColumn.DefaultCellStyle.Format = "yyyy-MM-dd HH:mm:ss.fff";
+                }
                 int size;
                 if (sizes.TryGetValue(column.ColumnName, out size))
                 {
@@ -79,7 +83,6 @@ namespace IMBLogViewer.Controls
                 }
                 m_grid.Columns.Add(gridColumn);
             }
-            m_grid.Columns["Date"].DefaultCellStyle.Format = "yyyy-MM-dd HH:mm:ss.fff";
 
             foreach (KeyValuePair<string, List<string>> column in reader.FilterableColumns())
             {
@@ -239,7 +242,7 @@ namespace IMBLogViewer.Controls
         private void SelectRow(int index)
         {
             m_grid.ClearSelection();
-            m_grid.CurrentCell = m_grid.Rows[index].Cells["Date"];
+            m_grid.CurrentCell = m_grid.Rows[index].Cells[0];
             m_grid.Rows[index].Selected = true;
         }
 
