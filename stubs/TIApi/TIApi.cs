@@ -1,4 +1,4 @@
-// Stand-in for the TI ICP/Enigma device library (TIApi): the members the upgrades and logs call,
+// Stand-in for the TI ICP/Enigma device library (TIApi): the members the ICP and Enigma upgrades call,
 // over a device held in memory. A test sets the device's state (connection, login, security level,
 // running version) and its failure (Install.Failure).
 using System;
@@ -252,23 +252,5 @@ namespace TIApi.Install
         {
             return m_InstallState;
         }
-    }
-}
-
-namespace TIApi.MCGD
-{
-    /// <summary>
-    /// Colour calibration (measured colour gamut) chromaticities.
-    /// </summary>
-    public class Data
-    {
-        public float red_x;
-        public float red_y;
-        public float green_x;
-        public float green_y;
-        public float blue_x;
-        public float blue_y;
-        public float white_x;
-        public float white_y;
     }
 }
