@@ -163,7 +163,7 @@ namespace Tests.BrimstoneCore
                 Assert.True(SpinWait.SpinUntil(() => !Directory.Exists(extractor.ExtractionLocation), 5000));   // removed after Failure is sent
             }
         }
-    
+
         [Fact]
         public void IcpInstallRunsToDone()
         {
