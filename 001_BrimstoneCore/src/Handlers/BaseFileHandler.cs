@@ -7,14 +7,14 @@ namespace BrimstoneCore.Handlers
    using Encoders;
 
    /// <summary>
-   /// Handles the stored-file element: file records are cached under keys from 1023 up to 1023 +
-   /// MaxItems - 1, and the active file is kept as an index into that range.
+   /// Handles the stored-file element: file records are cached under keys from 1025 (FirstFile) up
+   /// to 1025 + MaxItems - 1, and the active file is kept as an index into that range.
    /// </summary>
    public class BaseFileHandler : BaseHandler
    {
       #region Fields
       /// <summary>
-      /// Default capacity of 200 gives cache keys 1023 through 1222.
+      /// Default capacity of 200 gives cache keys 1025 through 1224.
       /// </summary>
       private int m_MaxItems = 200;
       #endregion
@@ -58,8 +58,8 @@ namespace BrimstoneCore.Handlers
       }
 
       /// <summary>
-      /// File data is cached only when its file name is already found in the cache; the whole
-      /// message, not just the file record, is stored under that index.
+      /// File data is cached only when its file name is already found in the cache; the file
+      /// record replaces the one stored under that index.
       /// </summary>
       protected override void Update(KlvMessage message)
       {
@@ -67,7 +67,7 @@ namespace BrimstoneCore.Handlers
          KlvMessage fileData = message.GetMessage(BaseFileEncoder.FileHandlerAttributes.FileData);
          Int32 index = GetFileIndex(fileData.GetString(BaseFileEncoder.FileAttributes.Filename));
          if (index != -1) {
-            Cache.Add(index, message.ToBytes());
+            Cache.Add(index, fileData.ToBytes());
              }
          }
 
@@ -101,8 +101,9 @@ namespace BrimstoneCore.Handlers
       private Int32 GetFileIndex(String filename)
     {
       Int32 index = -1;
-      // The range is offset by 1023, so with MaxItems 200 the loop visits keys 1023 to 1222.
-      for (Int32 c = 1023; c < MaxItems + 1023; c++) {
+      // Files start at FirstFile, past the count and active index keys, so with MaxItems 200 the
+      // loop visits keys 1025 to 1224.
+      for (Int32 c = 1025; c < MaxItems + 1025; c++) {
          if (Cache.Exists(c)) {
             KlvMessage fileData = KlvMessage.FromBytes(Cache.Get(c));
             // Name comparison is ordinal and case-sensitive.
