@@ -1,14 +1,19 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
+using BrimstoneCore;
 using BrimstoneCore.Decoders;
 using BrimstoneCore.Encoders;
+using BrimstoneCore.ErrorCodes;
 using BrimstoneCore.Messaging;
 
 namespace BrimstoneCoreExample
 {
     /// <summary>
-    /// Connects to a projector's KLV port and reads its serial number, e.g. against the stand-in:
+    /// Builds a projector request, sends it through KLV bytes (with and without CRC16), reads it
+    /// back with the decoder, and prints an alarm text and a model mapping. Given an address and
+    /// port, it then connects to that projector's KLV port and reads its serial number, e.g.
+    /// against the stand-in:
     ///   mono stubs/ProjectorStandIn/bin/Debug/net48/ProjectorStandIn.exe 5100 5101 SerialNumber=SN-1
     ///   mono examples/BrimstoneCore/bin/Debug/net48/BrimstoneCoreExample.exe 127.0.0.1 5100
     /// </summary>
@@ -16,8 +21,29 @@ namespace BrimstoneCoreExample
     {
         public static int Main(string[] args)
         {
-            string address = args.Length > 0 ? args[0] : "127.0.0.1";
-            int port = args.Length > 1 ? int.Parse(args[1]) : 5100;
+            ProjectorEncoder request = new ProjectorEncoder();
+            request.SetScreenSaverTimeOut(30);
+            request.SetBeeperEnable(true);
+
+            byte[] frame = request.ToBytesWithCRC16();
+            Console.WriteLine("Frame: " + BitConverter.ToString(frame));
+
+            KlvMessage received = KlvMessage.FromBytesWithCRC16(frame);
+            Console.WriteLine("Header: " + received.ToHeaderString());
+
+            ProjectorDecoder decoder = new ProjectorDecoder(received);
+            Console.WriteLine("Screen saver time-out: " + decoder.ScreenSaverTimeOut + ", beeper: " + decoder.BeeperEnabled);
+
+            Console.WriteLine("Alarm text: " + MessageTable.AlarmToString(MessageTable.ErrorCode.LampLocCrcFail));
+
+            ModelType model = new ModelType(4);
+            Console.WriteLine("Model 4: " + model + ", " + model.Family + ", ballast " + model.Ballast);
+
+            return args.Length < 2 ? 0 : ReadSerialNumber(args[0], int.Parse(args[1]));
+        }
+
+        private static int ReadSerialNumber(string address, int port)
+        {
             using (ManualResetEvent connected = new ManualResetEvent(false))
             using (KlvCommunication link = new KlvCommunication(address, port))
             {

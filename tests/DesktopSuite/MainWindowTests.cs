@@ -44,7 +44,7 @@ namespace Tests.DesktopSuite
                 ToolStripMenuItem file = PluginHelpers.FindToolStripMenuItemByName(menu.Items, "menuMainFile");
                 return file.DropDownItems.Cast<ToolStripItem>().Select(i => i.Text).ToArray();
             });
-            Assert.Equal(new[] { "&Open...", "Open Directory...", "", "E&xit" }, fileItems);
+            Assert.Equal(new[] { "&Open...", "Open IMB Logs &Directory", "Open Directory...", "", "E&xit" }, fileItems);
 
             PluginDetails plugin = PluginManager.Instance.PluginAssemblyDetails.SelectMany(a => a.PluginList).Single(p => p.Name == "Test Plugin");
             Assert.True(plugin.IsLoaded);
@@ -53,6 +53,37 @@ namespace Tests.DesktopSuite
             // The command line's file and folder were opened through the plugin's handlers.
             Assert.Contains("start.tst", TabTexts());
             Assert.Contains("TST_start", TabTexts());
+        }
+
+        [Fact]
+        public void PluginConfigurationKeepsAPluginFromLoading()
+        {
+            PluginManager manager = PluginManager.Instance;
+            FieldInfo available = typeof(PluginManager).GetField("m_AvailablePlugins", BindingFlags.NonPublic | BindingFlags.Instance);
+            object loaded = available.GetValue(manager);
+            string config = Path.Combine(m_Fixture.WorkDir, "PluginConfig.xml");
+            string savedConfig = File.ReadAllText(config);
+            string folder = Path.Combine(m_Fixture.WorkDir, "other", "plugins");
+            Directory.CreateDirectory(folder);
+            File.Copy(typeof(TestPlugin).Assembly.Location, Path.Combine(folder, "Off.plugin"), true);
+            try
+            {
+                File.WriteAllText(config, "<PluginConfig><PluginAssembly AssemblyFile=\"plugins/Off.plugin\"><Plugin Name=\"Test Plugin\" Load=\"False\" /></PluginAssembly></PluginConfig>");
+                m_Fixture.Ui(() =>
+                {
+                    manager.DetectPlugins(folder);
+                    manager.LoadPluginConfiguration();
+                    manager.LoadPlugins();
+                });
+                PluginDetails plugin = manager.PluginAssemblyDetails.Single().PluginList.Single();
+                Assert.False(plugin.LoadRequested);
+                Assert.False(plugin.IsLoaded);
+            }
+            finally
+            {
+                available.SetValue(manager, loaded);
+                File.WriteAllText(config, savedConfig);
+            }
         }
 
         [Fact]
