@@ -131,7 +131,7 @@ namespace Tests.BrimstoneCore
             Random random = new Random(5);
             using (PibLogs logs = new PibLogs(nios))
             {
-                foreach (int size in new[] { 5000, 3000 })
+                foreach (int size in new[] { 3000, 5000 })
                 {
                     byte[] log = new byte[size];
                     random.NextBytes(log);
