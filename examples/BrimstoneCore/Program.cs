@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Threading;
 using BrimstoneCore;
 using BrimstoneCore.Decoders;
 using BrimstoneCore.Encoders;
@@ -9,11 +11,15 @@ namespace BrimstoneCoreExample
 {
     /// <summary>
     /// Builds a projector request, sends it through KLV bytes (with and without CRC16), reads it
-    /// back with the decoder, and prints an alarm text and a model mapping.
+    /// back with the decoder, and prints an alarm text and a model mapping. Given an address and
+    /// port, it then connects to that projector's KLV port and reads its serial number, e.g.
+    /// against the stand-in:
+    ///   mono stubs/ProjectorStandIn/bin/Debug/net48/ProjectorStandIn.exe 5100 5101 SerialNumber=SN-1
+    ///   mono examples/BrimstoneCore/bin/Debug/net48/BrimstoneCoreExample.exe 127.0.0.1 5100
     /// </summary>
     public static class Program
     {
-        public static void Main()
+        public static int Main(string[] args)
         {
             ProjectorEncoder request = new ProjectorEncoder();
             request.SetScreenSaverTimeOut(30);
@@ -32,6 +38,37 @@ namespace BrimstoneCoreExample
 
             ModelType model = new ModelType(4);
             Console.WriteLine("Model 4: " + model + ", " + model.Family + ", ballast " + model.Ballast);
+
+            return args.Length < 2 ? 0 : ReadSerialNumber(args[0], int.Parse(args[1]));
+        }
+
+        private static int ReadSerialNumber(string address, int port)
+        {
+            using (ManualResetEvent connected = new ManualResetEvent(false))
+            using (KlvCommunication link = new KlvCommunication(address, port))
+            {
+                link.ConnectionStateChanged += (com, up) => { if (up) connected.Set(); };
+                link.Init();
+                if (!connected.WaitOne(5000))
+                {
+                    Console.WriteLine("No projector at " + address + ":" + port);
+                    return 1;
+                }
+
+                ProjectorEncoder request = new ProjectorEncoder();
+                request.RequestSerialNumber();
+                using (SynchCall call = new SynchCall(request, link))
+                {
+                    IList<KlvMessage> replies = call.GetResponse(5);
+                    if (replies == null)
+                    {
+                        Console.WriteLine("No answer from " + address + ":" + port);
+                        return 1;
+                    }
+                    Console.WriteLine("Serial number: " + new ProjectorDecoder(replies[0]).SerialNumber);
+                }
+            }
+            return 0;
         }
     }
 }
