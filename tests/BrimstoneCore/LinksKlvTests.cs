@@ -86,10 +86,7 @@ namespace Tests.BrimstoneCore
         [Fact]
         public void NoDeviceTimesOut()
         {
-            TcpListener unused = new TcpListener(IPAddress.Loopback, 0);
-            unused.Start();
-            int port = ((IPEndPoint)unused.LocalEndpoint).Port;
-            unused.Stop();
+            int port = Tests.Common.FtpClientTests.FreePort();
 
             AutoResetEvent down = new AutoResetEvent(false);
             KlvCommunication link = Connect(port, new AutoResetEvent(false), down);

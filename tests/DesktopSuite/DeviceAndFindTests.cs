@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using DesktopSuite.Dialogs;
@@ -20,21 +19,16 @@ namespace Tests.DesktopSuite
             m_Fixture = fixture;
         }
 
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
-
         /// <summary>Fills the open device dialog and presses OK; returns the refusal's caption, if any.</summary>
         private string SubmitDevice(string name, string address, string model)
         {
             AddEditDevice dialog = (AddEditDevice)m_Fixture.WaitForForm(f => f is AddEditDevice);
             m_Fixture.Ui(() =>
             {
-                Field<TextBox>(dialog, "m_tbxName").Text = name;
-                Field<TextBox>(dialog, "m_ipControl").Text = address;
-                Field<ComboBox>(dialog, "m_cmbDevices").Text = model;
-                m_Fixture.Window.BeginInvoke(new Action(() => Field<Button>(dialog, "m_btnOK").PerformClick()));
+                MainWindowFixture.Field<TextBox>(dialog, "m_tbxName").Text = name;
+                MainWindowFixture.Field<TextBox>(dialog, "m_ipControl").Text = address;
+                MainWindowFixture.Field<ComboBox>(dialog, "m_cmbDevices").Text = model;
+                m_Fixture.Window.BeginInvoke(new Action(() => MainWindowFixture.Field<Button>(dialog, "m_btnOK").PerformClick()));
             });
             for (int i = 0; i < 100 && !m_Fixture.Ui(() => dialog.IsDisposed); i++)
             {
@@ -43,7 +37,7 @@ namespace Tests.DesktopSuite
                 {
                     string caption = m_Fixture.Ui(() => message.Text);
                     m_Fixture.Ui(() => message.Close());
-                    m_Fixture.Ui(() => Field<Button>(dialog, "m_btnCancel").PerformClick());
+                    m_Fixture.Ui(() => MainWindowFixture.Field<Button>(dialog, "m_btnCancel").PerformClick());
                     return caption;
                 }
                 Thread.Sleep(50);
@@ -67,14 +61,14 @@ namespace Tests.DesktopSuite
             FindDialog find = (FindDialog)m_Fixture.WaitForForm(f => f is FindDialog);
             foreach (string term in new[] { "lamp", "ballast" })
             {
-                m_Fixture.Ui(() => { find.FindValue = term; Field<Button>(find, "m_btnFindNext").PerformClick(); });
+                m_Fixture.Ui(() => { find.FindValue = term; MainWindowFixture.Field<Button>(find, "m_btnFindNext").PerformClick(); });
             }
             Assert.Equal("Search:lamp;Search:ballast;", m_Fixture.Ui(() => (string)m_Fixture.Window.ActiveDocument.GetDocumentControl().Tag));
             m_Fixture.Ui(() => find.Close());
 
             m_Fixture.Ui(() => m_Fixture.Window.ActivateMenuItemByTag("Find"));
             FindDialog reopened = (FindDialog)m_Fixture.WaitForForm(f => f is FindDialog);
-            string[] history = m_Fixture.Ui(() => Field<ComboBox>(reopened, "m_tbxFindValue").Items.Cast<string>().ToArray());
+            string[] history = m_Fixture.Ui(() => MainWindowFixture.Field<ComboBox>(reopened, "m_tbxFindValue").Items.Cast<string>().ToArray());
             m_Fixture.Ui(() => reopened.Close());
             Assert.Contains("lamp", history);
             Assert.Contains("ballast", history);

@@ -78,7 +78,13 @@ namespace Tests.DesktopSuite
         /// <summary>Finds a control or menu item of the window by its field name.</summary>
         public T Field<T>(string name)
         {
-            return (T)typeof(MainWindow).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Window);
+            return Field<T>(Window, name);
+        }
+
+        /// <summary>Reads a private field of a window or dialog by its name.</summary>
+        public static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(owner);
         }
 
         public void Dispose()

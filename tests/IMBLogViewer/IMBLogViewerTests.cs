@@ -233,7 +233,7 @@ namespace Tests.IMBLogViewer
             // Find, down from the current row.
             menu("Find");
             FindDialog find = (FindDialog)m_Fixture.WaitForForm(f => f is FindDialog);
-            m_Fixture.Ui(() => { find.FindValue = "ROW TWO"; ((Button)typeof(FindDialog).GetField("m_btnFindNext", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(find)).PerformClick(); });
+            m_Fixture.Ui(() => { find.FindValue = "ROW TWO"; MainWindowFixture.Field<Button>(find, "m_btnFindNext").PerformClick(); });
             m_Fixture.Ui(() => find.Close());
             Assert.Equal(1, current());
 

@@ -24,6 +24,7 @@ namespace IMBLogViewer.Controls
         private DataView m_View;
         private List<LogReaderRowHighLight> m_HighLights = new List<LogReaderRowHighLight>();
         private List<ComboBox> m_Filters = new List<ComboBox>();
+        private Font m_BoldFont;
 
         /// <summary>
         /// Projector facts, set by the document after the report is shown; they are displayed when
@@ -270,7 +271,7 @@ namespace IMBLogViewer.Controls
                     row.DefaultCellStyle.ForeColor = rule.HighLightColor;
                     if (rule.BoldFont)
                     {
-                        row.DefaultCellStyle.Font = new Font(m_grid.Font, FontStyle.Bold);
+                        row.DefaultCellStyle.Font = m_BoldFont ?? (m_BoldFont = new Font(m_grid.Font, FontStyle.Bold));
                     }
                     break;
                 }
