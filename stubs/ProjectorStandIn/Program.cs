@@ -1,7 +1,9 @@
-// Stand-in for a projector: runs ProjectorDevice on 127.0.0.1 until Enter is pressed.
+// Stand-in for a projector: runs ProjectorDevice on 127.0.0.1 until Enter is pressed, or, when
+// standard input is at its end (started in the background), until the process is stopped.
 using System;
 using System.IO;
 using System.Text;
+using System.Threading;
 
 using BrimstoneCore.Encoders;
 
@@ -48,7 +50,10 @@ namespace ProjectorStandIn
                     device.ServeNios(new FileStream(serial, FileMode.Open, FileAccess.ReadWrite));
                     Console.WriteLine("NIOS on " + serial);
                 }
-                Console.ReadLine();
+                if (Console.ReadLine() == null)
+                {
+                    Thread.Sleep(Timeout.Infinite);
+                }
             }
             return 0;
         }
