@@ -1,12 +1,14 @@
 // Stand-in for the IMB device plug-in (IMBPlugin.dll): a plain media block that answers the status
-// values Common's PluginManager and PluginOIDMaps ask for (numbers as text, states as Booleans, as
-// PluginManager reads them), and raises an alert through its host when the projector link drops.
+// values Common's PluginManager and PluginOIDMaps ask for (numbers and states as text, as PluginManager
+// reads them), and raises an alert through its host when the projector link drops. Loaded by
+// PluginManager with no arguments, it reaches its host through PluginManager.GetInstance().
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
+using Common.IMBPlugin;
 using PluginInterface;
 
 namespace IMBPlugin
@@ -18,14 +20,14 @@ namespace IMBPlugin
         private readonly IIMBPluginHost m_host;
         private readonly Dictionary<int, object> m_status = new Dictionary<int, object>();
 
-        public Plugin(IIMBPluginHost host)
+        public Plugin()
         {
-            m_host = host;
+            m_host = PluginManager.GetInstance().GetPluginHost();
             m_status[200] = GetType().Assembly.GetName().Version.ToString();   // cdmbVersionsIMB
             m_status[208] = Environment.OSVersion.ToString();                 // cdmbVersionsOS
             m_status[300] = "0";                                               // playback stopped
-            m_status[308] = false;                                             // loop mode
-            m_status[KeyICPCommsError] = !host.GetProjectorPowerOn();
+            m_status[308] = "False";                                           // loop mode
+            m_status[KeyICPCommsError] = (!m_host.GetProjectorPowerOn()).ToString();
             DriveInfo drive = new DriveInfo(Path.GetPathRoot(Path.GetTempPath()));
             m_status[400] = drive.TotalSize.ToString();                        // bytes
             m_status[401] = drive.AvailableFreeSpace.ToString();
@@ -68,12 +70,15 @@ namespace IMBPlugin
 
         public int TimeOffset { get; private set; }
 
-        public string Timezone { get; private set; }
-
-        public bool DstEnabled { get; private set; }
-
+        /// <summary>
+        /// Answers the clock's UTC time (cdmbSystemTimeUTC, 5) when asked; the rest as last stored.
+        /// </summary>
         public object GetStatusValue(int key)
         {
+            if (key == 5)
+            {
+                return DateTime.UtcNow.ToString("u");
+            }
             object value;
             return m_status.TryGetValue(key, out value) ? value : null;
         }
@@ -84,7 +89,7 @@ namespace IMBPlugin
         /// </summary>
         public void ProjectorStateChanged(bool powerOn)
         {
-            m_status[KeyICPCommsError] = !powerOn;
+            m_status[KeyICPCommsError] = (!powerOn).ToString();
             m_host.SendStatusAlert(KeyICPCommsError, powerOn ? "ICP communication restored" : "ICP communication lost", (byte)(powerOn ? 1 : 3));
         }
 
@@ -101,10 +106,14 @@ namespace IMBPlugin
             return true;
         }
 
+        /// <summary>
+        /// Keeps the zone (cdmbSystemTimezone, 4) and whether DST is on (cdmbSystemDSTEnabled, 20,
+        /// a number: 1 on, 2 off, as the host's other states).
+        /// </summary>
         public void SetTimezone(string timezone, bool dstEnabled)
         {
-            Timezone = timezone;
-            DstEnabled = dstEnabled;
+            m_status[4] = timezone;
+            m_status[20] = dstEnabled ? "1" : "2";
         }
     }
 }

@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Reflection.Emit;
 using Common.IMBPlugin;
 using PluginInterface;
 using Xunit;
@@ -11,7 +14,8 @@ namespace Tests.Common
 {
     /// <summary>
     /// Job 14: the IMB plug-in host downloads IMBPlugin.dll (stubs/IMBPlugin) from an HTTP server on
-    /// 127.0.0.1, loads it, reads status values by OID, passes on its SNMP alerts, time and zone.
+    /// 127.0.0.1, installs it over the earlier one through ngen (stubs/Ngen), loads it, reads status
+    /// values by OID, passes on its SNMP alerts, time and zone.
     /// </summary>
     public class IMBPluginHostTests
     {
@@ -28,31 +32,41 @@ namespace Tests.Common
         }
 
         [Fact]
-        public void PluginHostLoadsThePluginAndServesStatusAlertsAndTime()
+        public void PluginHostUpdatesThePluginAndServesStatusAlertsAndTime()
         {
-            string files = FtpClientTests.NewFolder(), served = FtpClientTests.NewFolder();
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "IMBPlugin.dll"), Path.Combine(served, "IMBPlugin.dll"));
+            string files = FtpClientTests.NewFolder(), served = FtpClientTests.NewFolder(), systemRoot = FtpClientTests.NewFolder();
+            string bin = AppDomain.CurrentDomain.BaseDirectory, systemRootBefore = Environment.GetEnvironmentVariable("SystemRoot");
+            File.Copy(Path.Combine(bin, "IMBPlugin.dll"), Path.Combine(served, "IMBPlugin.dll"));
+            string framework = Directory.CreateDirectory(Path.Combine(systemRoot, "Microsoft.NET", "Framework", "v2.0.50727")).FullName;
+            File.Copy(Path.Combine(bin, "ngen.exe"), Path.Combine(framework, "ngen.exe"));
             PluginManager manager = PluginManager.GetInstance();
             Process http = ServeFolder(served, out int port);
+            IIMBPlugin plugin;
             try
             {
                 PluginManager.Initialize(files, "127.0.0.1:" + port);
                 Assert.Null(manager.GetPluginInstance());   // not there yet
                 Assert.Null(manager.GetOIDStatusValue("cdmbVersionsIMB"));
                 Assert.False(manager.ChangeTimeOffset(60));
+                // An earlier plug-in (0.9) lies in place from a past run; the server has 1.0.
+                AssemblyBuilder earlier = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("IMBPlugin") { Version = new Version(0, 9) }, AssemblyBuilderAccess.Save, files);
+                earlier.DefineDynamicModule("IMBPlugin", "IMBPlugin.dll");
+                earlier.Save("IMBPlugin.dll");
                 Assert.True(manager.DownloadPlugin());
                 Assert.False(manager.DownloadPlugin());     // that version is already waiting
+                Environment.SetEnvironmentVariable("SystemRoot", systemRoot);
+                plugin = manager.GetPluginInstance();
             }
             finally
             {
                 Stop(http);
+                Environment.SetEnvironmentVariable("SystemRoot", systemRootBefore);
             }
-            // The download waits as IMBPlugin.dll.new for the Windows-only ngen step; put it in place here.
-            File.Move(Path.Combine(files, "IMBPlugin.dll.new"), Path.Combine(files, "IMBPlugin.dll"));
+            Assert.Equal("0.9.0.0", AssemblyName.GetAssemblyName(Path.Combine(files, "IMBPlugin.dll.old")).Version.ToString());
+            Assert.False(File.Exists(Path.Combine(files, "IMBPlugin.dll.new")));
             var alerts = new List<SNMPAlertEventArgs>();
             manager.GetPluginHost().SNMPAlertEvent += (sender, e) => alerts.Add(e);
 
-            IIMBPlugin plugin = manager.GetPluginInstance();
             Assert.Equal("IMBPlugin.Plugin", plugin.GetType().FullName);
             Assert.Equal("1.0.0.0", manager.GetOIDStatusValue("cdmbVersionsIMB"));
             Assert.Equal(0, manager.GetOIDStatusValue("cdmbPlaybackState"));
@@ -76,7 +90,10 @@ namespace Tests.Common
             Assert.True(manager.ChangeTimeOffset(60));
             Assert.False(manager.ChangeTimeOffset(15 * 60));
             manager.updateTimeData("Europe/Berlin", true);
-            Assert.Equal("Europe/Berlin", plugin.GetType().GetProperty("Timezone").GetValue(plugin));
+            Assert.Equal("Europe/Berlin", manager.GetOIDStatusValue("cdmbSystemTimezone"));
+            Assert.Equal(1, manager.GetOIDStatusValue("cdmbSystemDSTEnabled"));
+            Assert.InRange(DateTime.Parse((string)manager.GetOIDStatusValue("cdmbSystemTimeUTC"), null, DateTimeStyles.AdjustToUniversal),
+                           DateTime.UtcNow.AddSeconds(-5), DateTime.UtcNow);
         }
 
         [Fact]

@@ -100,7 +100,7 @@ namespace Common.IMBPlugin
 
                         if (assembly != null)
                         {
-                            m_plugin = (IIMBPlugin)Activator.CreateInstance(pluginType, m_pluginHost);
+                            m_plugin = (IIMBPlugin)Activator.CreateInstance(pluginType);
                         }
                     }
                     catch (Exception e)
@@ -131,7 +131,7 @@ namespace Common.IMBPlugin
 
                             if (assembly != null)
                             {
-                                m_plugin = (IIMBPlugin)Activator.CreateInstance(pluginType, m_pluginHost);
+                                m_plugin = (IIMBPlugin)Activator.CreateInstance(pluginType);
                             }
                         }
                         catch (Exception e)
@@ -187,7 +187,7 @@ namespace Common.IMBPlugin
             }
             else if (expectedObjectType == typeof(bool))
             {
-                value = Convert.ToBoolean(value);   // a Boolean object or its text
+                value = bool.Parse((string)value);
                 if ((bool)value)
                 {
                     value = 1; // cdmbStateOn
@@ -381,7 +381,7 @@ namespace Common.IMBPlugin
                     for (int nasrow = 0; nasrow < numNASRows; nasrow++)
                     {
                         //now find out how many HDs are in each NAS so we know how inner dimension
-                        object numHDRowsObject = m_plugin.GetStatusValue(PluginOIDMaps.NASStart + (nasrow * PluginOIDMaps.NASOffset) + PluginOIDMaps.KeyHDCount);  // first get the number of rows in hd table
+                        object numHDRowsObject = m_plugin.GetStatusValue(PluginOIDMaps.NASStart + (nasrow * PluginOIDMaps.NASOffset) + 5);  // first get the number of rows in hd table
                         int numHDRows = 0;
                         if (numHDRowsObject != null)
                         {

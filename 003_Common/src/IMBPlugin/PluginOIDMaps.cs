@@ -7,33 +7,31 @@ namespace Common.IMBPlugin
     internal class PluginOIDMaps
     {
         /// <summary>
-        /// Counts come from the plug-in as text, as PluginManager reads them; the parse throws if the
-        /// status value is missing.
+        /// The cast throws if the status value is missing or not a boxed int.
         /// </summary>
         private static int GetNumConfiguredNAS()
         {
-            return int.Parse((string)PluginManager.GetInstance().GetPluginInstance().GetStatusValue(PluginOIDMaps.KeyNumConfiguredNAS));
+            return (int)PluginManager.GetInstance().GetPluginInstance().GetStatusValue(PluginOIDMaps.KeyNumConfiguredNAS);
         }
 
         private static int GetNumConfiguredDAS()
         {
-            return int.Parse((string)PluginManager.GetInstance().GetPluginInstance().GetStatusValue(PluginOIDMaps.KeyNumContentDrives));
+            return (int)PluginManager.GetInstance().GetPluginInstance().GetStatusValue(PluginOIDMaps.KeyNumContentDrives);
         }
 
         private static int GetNumHarddrives(int nasNum)
         {
             // Per-device blocks are 1000 apart starting at 4000; for example device 2 reads its
-            // drive count at 4000 + 2000 + 5 = 6005, beside its model, serial, firmware, temperature
-            // and alive state at +0 to +4.
+            // drive count at 4000 + 2000 + 25 = 6025.
             int index = PluginOIDMaps.NASStart + (PluginOIDMaps.NASOffset * nasNum) + PluginOIDMaps.KeyHDCount;
-            return int.Parse((string)PluginManager.GetInstance().GetPluginInstance().GetStatusValue(index));
+            return (int)PluginManager.GetInstance().GetPluginInstance().GetStatusValue(index);
         }
 
         private static int GetNumRAIDs(int nasNum)
         {
             // The device number is not used, so this reads the device count at 610, not a
             // per-device value.
-            return int.Parse((string)PluginManager.GetInstance().GetPluginInstance().GetStatusValue(KeyNumConfiguredNAS));
+            return (int)PluginManager.GetInstance().GetPluginInstance().GetStatusValue(KeyNumConfiguredNAS);
         }
 
         /// <summary>
@@ -49,7 +47,7 @@ namespace Common.IMBPlugin
         public static int NASOffset = 1000;
         public static int NASStart = 4000;
         public static int KeyHDStart = 10;
-        public static int KeyHDCount = 5;
+        private static int KeyHDCount = 25;
         public static int KeyHDInc = 10;
 
         public static int KeyRAIDsFoundCount = 400;
