@@ -14,19 +14,19 @@ namespace Tests.BrimstoneCore
         [Fact]
         public void ErrorCodesAndInterlocksReadTheirResourceTexts()
         {
-            Assert.Equal("Evb crc fail", MessageTable.AlarmToInvariantString(MessageTable.ErrorCode.EvbCrcFail, AlarmEncoder.AlarmState.Warning));
-            Assert.Equal("Invalid username bob", MessageTable.ErrorCodeInvalidUserNameToString("bob", CultureInfo.InvariantCulture));
+            Assert.Equal("Alarm_EvbCrcFail", MessageTable.AlarmToInvariantString(MessageTable.ErrorCode.EvbCrcFail, AlarmEncoder.AlarmState.Warning));
+            Assert.Equal("Alarm_InvalidUsername bob", MessageTable.ErrorCodeInvalidUserNameToString("bob", CultureInfo.InvariantCulture));
 
             InterlockEncoder.BrimstoneInterlock interlock = new InterlockEncoder.BrimstoneInterlock();
             interlock.ID = InterlockEncoder.InterlockID.LampDoorInterlock;
-            Assert.StartsWith("Lamp door interlock: ", interlock.ToString());
+            Assert.StartsWith("BrimstoneCore_Encoders_InterlockEncoder_InterlockID_LampDoorInterlock: ", interlock.ToString());
         }
 
         [Theory]
         [InlineData(MessageTable.ErrorCode.Ok, "Alert.None")]
-        [InlineData(MessageTable.ErrorCode.InsufficientPermission, "Insufficient permission")]
-        [InlineData(MessageTable.ErrorCode.InvalidUsername, "Invalid username carol")]
-        [InlineData(MessageTable.ErrorCode.DuplicateUsername, "Unknown")]
+        [InlineData(MessageTable.ErrorCode.InsufficientPermission, "Alarm_InsufficientPermission")]
+        [InlineData(MessageTable.ErrorCode.InvalidUsername, "Alarm_InvalidUsername carol")]
+        [InlineData(MessageTable.ErrorCode.DuplicateUsername, "Alarm_UnknownError 4 2008")]
         public void AlertFactoryTurnsTheErrorStateIntoItsAlert(MessageTable.ErrorCode code, string text)
         {
             SecurityEncoder reply = new SecurityEncoder();

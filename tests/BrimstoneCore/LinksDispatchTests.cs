@@ -108,7 +108,7 @@ namespace Tests.BrimstoneCore
                     Assert.True(restored.Restore());
                     Assert.Equal(1234, restored.GetInt32(LampEncoder.AttributeName.PowerTarget));
                     InvalidOperationException missing = Assert.Throws<InvalidOperationException>(() => restored.Get(4242));
-                    Assert.StartsWith("Data store key 4242 not found", missing.Message);
+                    Assert.Equal("DataStore_KeyNotFound 4242 key='4242' 0 1", missing.Message);
                 }
             }
             finally

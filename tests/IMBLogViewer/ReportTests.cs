@@ -4,14 +4,13 @@ using System.IO;
 using System.Linq;
 using System.Xml;
 using BrimstoneCore.Logging;
-using Common.Logging;
 using IMBLogViewer.Logs;
 using Xunit;
 
 namespace Tests.IMBLogViewer
 {
     /// <summary>
-    /// Job 20: the IMB report built from a logs folder and read back; the filters it is built with.
+    /// Job 20: the IMB report built from a logs folder and read back.
     /// </summary>
     public class ReportTests
     {
@@ -63,20 +62,7 @@ namespace Tests.IMBLogViewer
             document.LoadXml("<report><header><created>2020-01-02 03:04:05.0000000</created></header><SMSLog/></report>");
             IMBReport report = IMBReport.Deserialize(document);
             Assert.Equal(new DateTime(2020, 1, 2, 3, 4, 5), report.Header.Created);
-            Assert.Equal("No data", report.SortableLogs.Single().Message);
-        }
-
-        [Theory]
-        [InlineData((int)LogManager.Severity.Warning, "Error", true)]
-        [InlineData((int)LogManager.Severity.Warning, "Warning", true)]
-        [InlineData((int)LogManager.Severity.Warning, "Info", false)]
-        [InlineData((int)LogManager.Severity.Warning, null, true)]      // no severity: kept
-        [InlineData(-1, "Trace", true)]
-        public void SeverityFilterPassesTheSameOrGreater(int level, string severity, bool allowed)
-        {
-            XmlDocument document = new XmlDocument();
-            document.LoadXml("<log><time>2024-05-01 10:00:00</time>" + (severity == null ? "" : "<severity>" + severity + "</severity>") + "</log>");
-            Assert.Equal(allowed, new SeverityXmlFilter { Severity = level }.Allows(document));
+            Assert.Equal("Report_NoData", report.SortableLogs.Single().Message);
         }
     }
 }

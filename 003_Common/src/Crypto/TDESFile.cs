@@ -5,8 +5,8 @@ using System.Security.Cryptography;
 namespace Common.Crypto
 {
     /// <summary>
-    /// Encrypts and decrypts the files of an upgrade package with Triple DES, using the one key
-    /// and IV that the packages are made with.
+    /// Encrypts and decrypts the files of an upgrade package with Triple DES; the packages this
+    /// code reads are made with this key and IV (EncryptData).
     /// </summary>
     public static class TDESFile
     {

@@ -5,7 +5,7 @@ using System.Xml.XPath;
 namespace Common.Logging
 {
     /// <summary>
-    /// Filters all entries below the specified severity.
+    /// Filters all entries that do not match the specified severity.
     /// </summary>
     public class SeverityXmlFilter : IXmlFilter
     {
@@ -106,7 +106,7 @@ namespace Common.Logging
                         int severity = SeverityToLevel(target.ToString());
 
                         if ((-1 == Severity)
-                             || (Severity <= severity))
+                             || (Severity == severity))
                         {
                             allow = true;
                         }
