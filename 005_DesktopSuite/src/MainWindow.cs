@@ -236,11 +236,17 @@ namespace DesktopSuite
             {
                 if (Directory.Exists(argument))
                 {
-                    OpenDirectory(argument, argument);
+                    // Without the trailing separator shell completion writes, as the plugins expect.
+                    string directory = argument.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
+                    OpenDirectory(directory, directory);
+                }
+                else if (File.Exists(argument))
+                {
+                    OpenFile(argument);
                 }
                 else
                 {
-                    OpenFile(argument);
+                    m_statusLabel.Text = "File or folder not found: " + argument;
                 }
             }
         }

@@ -11,17 +11,20 @@ namespace IPAddressControlLib
         public bool AutoHeight { get; set; }
 
         /// <summary>
-        /// The four octets of the text; an empty or unreadable octet counts as 0, so the empty
-        /// address "..." gives 0.0.0.0.
+        /// The four octets of the text; text that is not four octets 0-255, such as the empty
+        /// address "...", gives 0.0.0.0.
         /// </summary>
         public byte[] GetAddressBytes()
         {
             byte[] bytes = new byte[4];
             string[] fields = Text.Split('.');
 
-            for (int i = 0; i < bytes.Length && i < fields.Length; i++)
+            for (int i = 0; i < bytes.Length; i++)
             {
-                byte.TryParse(fields[i].Trim(), out bytes[i]);
+                if (fields.Length != bytes.Length || !byte.TryParse(fields[i].Trim(), out bytes[i]))
+                {
+                    return new byte[4];
+                }
             }
 
             return bytes;

@@ -201,7 +201,7 @@ namespace ProjectorStandIn
         }
 
         /// <summary>
-        /// Takes the first whole frame off pending; frames whose CRC fails are skipped.
+        /// Takes the first whole frame off pending; a malformed frame, or one whose CRC fails, is skipped.
         /// </summary>
         private static KlvMessage NextFrame(List<byte> pending)
         {
@@ -288,6 +288,20 @@ namespace ProjectorStandIn
                     SetValue(key, attribute, request.GetProperty(attribute));
                 }
             }
+            else if (request.Command == KlvMessageCommandId.Delete)
+            {
+                // A flash clear: the whole area held under the object key is emptied.
+                lock (m_Values)
+                {
+                    foreach (long stored in new List<long>(m_Values.Keys))
+                    {
+                        if ((stored >> 32) == key)
+                        {
+                            m_Values.Remove(stored);
+                        }
+                    }
+                }
+            }
             else if (request.Command != KlvMessageCommandId.Add)
             {
                 reply.ErrorState = MessageTable.ErrorCode.UnknownError;
@@ -322,6 +336,7 @@ namespace ProjectorStandIn
             else
             {
                 reply.ErrorState = m_Users.ContainsKey(name) ? MessageTable.ErrorCode.InvalidPassword : MessageTable.ErrorCode.InvalidUsername;
+                reply.SetString(SecurityEncoder.AttributeName.Username, name);
             }
         }
 

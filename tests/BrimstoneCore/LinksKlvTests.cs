@@ -54,6 +54,10 @@ namespace Tests.BrimstoneCore
             KlvCommunication link = Connect(m_Device.StartKlv(0), up, new AutoResetEvent(false));
             Assert.True(up.WaitOne(5000));
 
+            SecurityEncoder refused = new SecurityEncoder();
+            Assert.True(refused.LogIn("nobody", "secret"));
+            Assert.IsType<InvalidUserName>(AlertFactory.NewAlert(Call(refused, link, 5)));
+
             SecurityEncoder login = new SecurityEncoder();
             Assert.True(login.LogIn("service", "secret"));
             KlvMessage reply = Call(login, link, 5);

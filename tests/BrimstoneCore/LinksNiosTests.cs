@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using BrimstoneCore;
 using BrimstoneCore.Decoders;
@@ -100,6 +103,35 @@ namespace Tests.BrimstoneCore
             Assert.True(m_Down.WaitOne(8000));
             Assert.False(nios.IsConnected);
             Assert.True(m_Device.PingCount > 0);
+        }
+
+        /// <summary>
+        /// A frame whose CRC holds but whose attribute length runs past its end is skipped, and
+        /// the frame after it is still delivered.
+        /// </summary>
+        [Fact]
+        public void MalformedFrameWithAGoodCrcIsSkipped()
+        {
+            TcpListener board = new TcpListener(IPAddress.Loopback, 0);
+            board.Start();
+            NiosCommunication nios = new NiosCommunication(string.Empty, 115200, "127.0.0.1", ((IPEndPoint)board.LocalEndpoint).Port, string.Empty, 0);
+            m_Links.Add(nios);
+            nios.OnNegotiation = (sender, e) => nios.NegotiationComplete();
+            AutoResetEvent typed = new AutoResetEvent(false);
+            nios.OnStatusData += (sender, decoder) => typed.Set();
+            Assert.True(nios.Start(ProjectorEncoder.CommunicationLinkType.TCPIP));
+            using (TcpClient client = board.AcceptTcpClient())
+            {
+                board.Stop();
+                byte[] good = NiosStatusControlEncoder.CreateStatusInputRequest().ToBytesWithCRC16();
+                byte[] bad = (byte[])good.Clone();
+                bad[bad.Length - 7] = 0x7F;
+                object crc = typeof(KlvMessage).GetMethod("Crc16", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { bad, 0, bad.Length - 2 });
+                BitConverter.GetBytes((ushort)crc).CopyTo(bad, bad.Length - 2);
+                client.GetStream().Write(bad, 0, bad.Length);
+                client.GetStream().Write(good, 0, good.Length);
+                Assert.True(typed.WaitOne(5000));
+            }
         }
 
         [Fact]

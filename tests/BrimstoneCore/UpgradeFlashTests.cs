@@ -6,6 +6,7 @@ using System.Threading;
 using BrimstoneCore.Encoders;
 using BrimstoneCore.Messaging;
 using BrimstoneCore.Upgrade;
+using Common.Logging;
 using ProjectorStandIn;
 using Xunit;
 using static BrimstoneCore.Upgrade.UpgradeBase;
@@ -101,9 +102,15 @@ namespace Tests.BrimstoneCore
             Assert.True(SpinWait.SpinUntil(() => router.IsConnected, 5000));
             router.NegotiationComplete();
 
+            var errors = new List<string>();
+            var log = new RemoteClientLogHandler();
+            log.LogEventReady += (sender, e) => { lock (errors) if (e.LogString.StartsWith("Error")) errors.Add(e.LogString); };
+            LogManager.Instance.AddLogWriter(log);
             using (var upgrade = new BinaryUpgradeRouter(router, BinaryUpgradeRouter.EFileType.UBOOT_SYSFS))
             {
                 var seen = UpgradeTests.Run(upgrade, () => upgrade.Start(file));
+                LogManager.Instance.RemoveLogWriter(log);
+                Assert.Empty(errors);
 
                 Assert.Equal(Tuple.Create(UpgradeState.Done, (byte)100), seen.Last());
                 Assert.Contains(UpgradeState.Transferring, seen.Select(e => e.Item1));

@@ -104,9 +104,9 @@ namespace Tests.DesktopSuite
         }
 
         [Theory]
-        [InlineData("...", "CP2220", "Invalid Address")]
+        [InlineData("300.1.1.1", "CP2220", "Invalid Address")]
         [InlineData("127.0.0.1", "CP9999", "Invalid Device")]
-        public void DeviceDialogRefusesAnEmptyAddressOrUnknownModel(string address, string model, string refusal)
+        public void DeviceDialogRefusesAnInvalidAddressOrUnknownModel(string address, string model, string refusal)
         {
             int count = m_Fixture.Ui(() => Devices.Items.Count);
             m_Fixture.Window.BeginInvoke(new Action(() => m_Fixture.Window.ActivateMenuItemByTag("AddDevice")));

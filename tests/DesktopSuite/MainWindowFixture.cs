@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using DesktopSuite;
+using PluginCommon;
 using Xunit;
 
 namespace Tests.DesktopSuite
@@ -18,6 +19,7 @@ namespace Tests.DesktopSuite
     {
         public MainWindow Window { get; private set; }
         public string WorkDir { get; private set; }
+        public string StartStatus { get; private set; }
         private readonly Thread m_UiThread;
 
         public MainWindowFixture()
@@ -31,10 +33,11 @@ namespace Tests.DesktopSuite
             Directory.CreateDirectory(plugins);
             File.Copy(typeof(TestPlugin).Assembly.Location, Path.Combine(plugins, "DesktopSuiteTests.plugin"), true);
 
-            // Opened from the command line, as Program.Main hands its arguments on.
+            // Opened from the command line, as Program.Main hands its arguments on: a missing name,
+            // and a folder with the trailing separator shell completion writes.
             File.WriteAllText(Path.Combine(WorkDir, "start.tst"), "start");
             Directory.CreateDirectory(Path.Combine(WorkDir, "TST_start"));
-            List<string> arguments = new List<string> { Path.Combine(WorkDir, "start.tst"), Path.Combine(WorkDir, "TST_start") };
+            List<string> arguments = new List<string> { Path.Combine(WorkDir, "missing.xml"), Path.Combine(WorkDir, "start.tst"), Path.Combine(WorkDir, "TST_start") + "/" };
 
             ManualResetEvent shown = new ManualResetEvent(false);
             m_UiThread = new Thread(() =>
@@ -47,6 +50,7 @@ namespace Tests.DesktopSuite
             m_UiThread.IsBackground = true;
             m_UiThread.Start();
             Assert.True(shown.WaitOne(60000), "main window did not show");
+            StartStatus = Ui(() => ((IApplicationInterface)Window).StatusStrip().Items[0].Text);
         }
 
         /// <summary>Runs the call on the UI thread and returns its result.</summary>

@@ -50,9 +50,10 @@ namespace Tests.DesktopSuite
             Assert.True(plugin.IsLoaded);
             Assert.Contains("Name=\"Test Plugin\" Load=\"True\"", File.ReadAllText(Path.Combine(m_Fixture.WorkDir, "PluginConfig.xml")));
 
-            // The command line's file and folder were opened through the plugin's handlers.
+            // The command line's file and folder were opened through the plugin's handlers; the missing name was reported.
             Assert.Contains("start.tst", TabTexts());
             Assert.Contains("TST_start", TabTexts());
+            Assert.Contains("missing.xml", m_Fixture.StartStatus);
         }
 
         [Fact]

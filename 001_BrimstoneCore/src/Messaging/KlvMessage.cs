@@ -536,7 +536,8 @@ namespace BrimstoneCore.Messaging
         }
 
         /// <summary>
-        /// InvalidDataException when the frame is too short or its CRC does not match.
+        /// InvalidDataException when the frame is too short, its CRC does not match or it is
+        /// otherwise malformed.
         /// </summary>
         public static KlvMessage FromBytesWithCRC16(byte[] data)
         {
@@ -551,7 +552,14 @@ namespace BrimstoneCore.Messaging
                 throw new InvalidDataException(string.Format(CultureInfo.InvariantCulture,
                     "KLV frame CRC16 mismatch: computed 0x{0:X4}, received 0x{1:X4}", crc, received));
             }
-            return Decode(data, 2);
+            try
+            {
+                return Decode(data, 2);
+            }
+            catch (ArgumentException ex)
+            {
+                throw new InvalidDataException(ex.Message, ex);
+            }
         }
 
         private static KlvMessage Decode(byte[] data, int crcSize)
