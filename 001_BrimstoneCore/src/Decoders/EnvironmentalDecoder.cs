@@ -42,26 +42,26 @@ namespace BrimstoneCore.Decoders
 
 
         /// <summary>
-        /// Returns the raw value stored under BallastTemperatureGood, so the flag reads true when
-        /// that attribute is set, not inverted to match the property name.
+        /// Returns the inverse of the value stored under BallastTemperatureGood, so the flag reads
+        /// true when the ballast temperature is not good, matching the property name.
         /// </summary>
         public bool BallastOverTemperature
         {
             get
             {
-                return this.Message.GetBool(BrimstoneCore.Encoders.EnvironmentalEncoder.AttributeName.BallastTemperatureGood);
+                return !this.Message.GetBool(BrimstoneCore.Encoders.EnvironmentalEncoder.AttributeName.BallastTemperatureGood);
             }
         }
 
         /// <summary>
-        /// Returns the raw BallastFanGood value with no inversion, so callers must read true as
-        /// what the message key means, whatever the property name says.
+        /// Returns the inverse of the value stored under BallastFanGood, so the flag reads true
+        /// when the ballast fan is not good, matching the property name.
         /// </summary>
         public bool BallastFanFailure
         {
             get
             {
-                return this.Message.GetBool(BrimstoneCore.Encoders.EnvironmentalEncoder.AttributeName.BallastFanGood);
+                return !this.Message.GetBool(BrimstoneCore.Encoders.EnvironmentalEncoder.AttributeName.BallastFanGood);
             }
         }
 
