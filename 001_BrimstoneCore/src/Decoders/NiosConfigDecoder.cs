@@ -26,7 +26,7 @@ namespace BrimstoneCore.Decoders
         }
 
         /// <summary>
-        /// Returns null when the property is absent or empty; otherwise the first 12 bytes are
+        /// Returns null when the property is absent or empty; otherwise up to the first 12 bytes are
         /// taken as ASCII text.
         /// </summary>
         public string MacAddress
@@ -39,10 +39,9 @@ namespace BrimstoneCore.Decoders
 
                 if (macAddress != null && macAddress.Length > 0)
                 {
-                    // The copy always takes exactly 12 bytes, so a property with between 1 and 11
-                    // bytes makes BlockCopy throw.
-                    byte[] value = new byte[12];
-                    System.Buffer.BlockCopy(macAddress, 0, value, 0, 12);
+                    // The copy takes at most 12 bytes, fewer when the property is shorter.
+                    byte[] value = new byte[Math.Min(macAddress.Length, 12)];
+                    System.Buffer.BlockCopy(macAddress, 0, value, 0, value.Length);
                     strMacAddress = Encoding.ASCII.GetString(value);
                 }
 
