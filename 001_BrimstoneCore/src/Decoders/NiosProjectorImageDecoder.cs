@@ -92,19 +92,19 @@ namespace BrimstoneCore.Decoders
                     typeCode = Message.GetInt32(NiosProjectorImageEncoder.AttributeNames.AutoDetectedScanTypes);
 
                     //Progressive
-                    if ((typeCode & 0x01) == 0x01)
+                    if ((typeCode & 0x03) == 0x01)
                     {
                         return ScanType.Progressive;
                     }
 
                     //Interlaced
-                    if ((typeCode & 0x02) == 0x01)
+                    if ((typeCode & 0x02) == 0x02)
                     {
                         return ScanType.Interlaced;
                     }
 
                     //Progressive Segmented Frame
-                    if ((typeCode & 0x03) == 0x01)
+                    if ((typeCode & 0x03) == 0x03)
                     {
                         return ScanType.PSF;
                     }
