@@ -47,9 +47,9 @@ namespace BrimstoneCore.Decoders
             Int32 theValue = m_message.GetInt32(NiosStatusControlEncoder.AttributeNames.StatusInput);
             Int32 friendlyNameIndex = 4;
 
-            // Masking with 4 can only give 0 or 4, so comparing with 1 makes this return false
-            // every time.
-            return ((theValue & friendlyNameIndex) == 1);
+            // Masking with 4 can only give 0 or 4, so the result is compared with the mask
+            // itself.
+            return ((theValue & friendlyNameIndex) == friendlyNameIndex);
         }
 
         public bool EmergencyStart()
