@@ -63,6 +63,10 @@ namespace BrimstoneCore.Decoders
                 {
                     EngineeringLog.LogEvent(LogManager.Severity.Error, "Invalid IP address received (" + value + ")");
                 }
+                catch (FormatException)
+                {
+                    EngineeringLog.LogEvent(LogManager.Severity.Error, "Invalid IP address received (" + value + ")");
+                }
             }
             return ipaddress;
         }
