@@ -34,7 +34,7 @@ namespace BrimstoneCore.Encoders
             /// <param name="inData">A byte array to get the attributes from.</param>
             public BrimstoneAlarm( Byte[] inData )
             {
-                KlvMessage.FromBytes( inData );
+                FromMessage( KlvMessage.FromBytes( inData ) );
             }
 
             private int m_Id;
