@@ -226,9 +226,9 @@ namespace BrimstoneCore.Encoders
         {
             var success = true;
             success = success && SetString(BaseAttributeName.SaveActiveDataToFile, fileName);
-            // The definition message goes under FileAttributes, while SaveTIActiveToFile puts the
-            // same message under FileData. Receivers must read the matching key.
-            success = success && SetMessage(BaseAttributeName.FileAttributes, baseFile.ToMessage());
+            // The definition message goes under FileData, as SaveTIActiveToFile also does.
+            // Receivers must read the matching key.
+            success = success && SetMessage(BaseAttributeName.FileData, baseFile.ToMessage());
             Command = KlvMessageCommandId.Set;
             ErrorState = ErrorCode.Ok;
             return success;
