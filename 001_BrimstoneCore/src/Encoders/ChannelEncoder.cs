@@ -136,8 +136,8 @@ namespace BrimstoneCore.Encoders
 
         /// <summary>
         /// Every per-channel setter routes through here: the change travels as a nested message
-        /// keyed by Number, and that nested message carries both the channel number and the one
-        /// attribute being changed.
+        /// keyed by the channel's own attribute, and that nested message carries both the channel
+        /// number and the one attribute being changed.
         /// </summary>
         private void SetChannelNumber(int channel, KlvMessage msg)
         {
@@ -151,7 +151,7 @@ namespace BrimstoneCore.Encoders
                 // The channel number is written into the inner message beside the changed value,
                 // so the receiver learns which channel the value belongs to.
                 msg.SetInt32(AttributeName.Number, channel);
-                SetMessage(AttributeName.Number, msg);
+                SetMessage((AttributeName)channel, msg);
                 ErrorState = ErrorCode.Ok;
             }
             else
