@@ -412,6 +412,7 @@ namespace BrimstoneCore.Encoders
                 catch (KeyNotFoundException e)
                 {
                     EngineeringLog.LogEvent(LogManager.Severity.Debug, "ConfigMCGDEncoder:ToGivenMessage(..) " + e.ToString());
+                    good = false;
                 }
 
                 return good;
