@@ -111,9 +111,9 @@ namespace BrimstoneCore.Encoders
 
             if (CommandCheck(KlvMessageCommandId.Update))
             {
-                // The value is stored under BallastTemperatureGood exactly as passed, with no
-                // inversion of the flag.
-                retVal = SetBool(AttributeName.BallastTemperatureGood, over);
+                // The value is stored under BallastTemperatureGood inverted, since the attribute
+                // reports a good temperature.
+                retVal = SetBool(AttributeName.BallastTemperatureGood, !over);
                 Command = KlvMessageCommandId.Update;
             }
 
@@ -126,9 +126,9 @@ namespace BrimstoneCore.Encoders
 
             if (CommandCheck(KlvMessageCommandId.Update))
             {
-                // The value is stored under BallastFanGood exactly as passed, with no inversion of
-                // the flag.
-                retVal = SetBool(AttributeName.BallastFanGood, failure);
+                // The value is stored under BallastFanGood inverted, since the attribute reports a
+                // good fan.
+                retVal = SetBool(AttributeName.BallastFanGood, !failure);
                 Command = KlvMessageCommandId.Update;
             }
 
