@@ -151,7 +151,7 @@ namespace BrimstoneCore.Encoders
 			bool result = false;
 			if (CommandCheck(KlvMessageCommandId.Get))
 			{
-                result = SetBool(LampEncoder.AttributeName.PowerTarget, false);
+                result = SetInt32(LampEncoder.AttributeName.PowerTarget, 0);
 				Command = KlvMessageCommandId.Get;
 			}
 			return result;
