@@ -1074,9 +1074,9 @@ namespace BrimstoneCore.Encoders
             if (this.CommandCheck(KlvMessageCommandId.Get) == true)
             {
                 // For a Get, the value written is only a placeholder. The message differs from
-                // other requests only in the attribute key and the encoded type, so the 0 here
+                // other requests only in the attribute key and the encoded type, so the false here
                 // carries no meaning.
-                bRet = this.SetByte((byte)AttributeName.MalmState, 0);
+                bRet = this.SetBool((uint)AttributeName.MalmState, false);
                 this.Command = KlvMessageCommandId.Get;
             }
             return bRet;
