@@ -153,18 +153,21 @@ namespace BrimstoneCore.Encoders
             }
             PowerNominalMin = iValue;
 
+            iValue = 0;
             if (message.KeyExists((int)LampHistoryEncoder.AttributeName.PowerNominalMax))
             {
                 iValue = message.GetInt32((int)LampHistoryEncoder.AttributeName.PowerNominalMax);
             }
             PowerNominalMax = iValue;
 
+            iValue = 0;
             if (message.KeyExists((int)LampHistoryEncoder.AttributeName.Range2220))
             {
                 iValue = message.GetInt32((int)LampHistoryEncoder.AttributeName.Range2220);
             }
             Range2220 = iValue;
 
+            iValue = 0;
             if (message.KeyExists((int)LampHistoryEncoder.AttributeName.Range2230))
             {
                 iValue = message.GetInt32((int)LampHistoryEncoder.AttributeName.Range2230);
