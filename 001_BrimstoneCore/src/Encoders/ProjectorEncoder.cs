@@ -1096,8 +1096,8 @@ namespace BrimstoneCore.Encoders
         /// </summary>
         public void SetTICommunication(bool enable)
         {
-            // The bool goes straight into DisableTICommunication without being inverted.
-            this.SetBool(ProjectorEncoder.AttributeName.DisableTICommunication, enable);
+            // The bool is inverted before it goes into DisableTICommunication.
+            this.SetBool(ProjectorEncoder.AttributeName.DisableTICommunication, !enable);
             Command = KlvMessageCommandId.Set;
         }
 
@@ -1724,9 +1724,9 @@ namespace BrimstoneCore.Encoders
         {
 			bool retVal = false;
 
-            // The command here is Set, so this builds a Set of TPCDateTimeUTC with a byte zero.
+            // The command here is Get, so this builds a Get of TPCDateTimeUTC with a byte zero.
             retVal = SetByte((int)AttributeName.TPCDateTimeUTC, (byte)0);
-            Command = KlvMessageCommandId.Set;
+            Command = KlvMessageCommandId.Get;
 			return retVal;
         }
 
