@@ -147,10 +147,10 @@ namespace BrimstoneCore.Encoders
                 case Permission.SNMP:
                     retVal = 2;
                     break;
-                // SNMP and Operator both become 2, so those two levels cannot be told apart after
+                // Each level translates to its own value, so SNMP and Operator stay distinct after
                 // translation.
                 case Permission.Operator:
-                    retVal = 2;
+                    retVal = 3;
                     break;
                 case Permission.Advanced:
                     retVal = 4;
