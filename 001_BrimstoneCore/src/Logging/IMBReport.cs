@@ -307,6 +307,10 @@ namespace BrimstoneCore.Logging
                                         badRecord.Length = 0;
                                         if (filter == null || filter.Allows(document))
                                         {
+                                            if (!IsValidXmlText(document.InnerText))
+                                            {
+                                                RemoveInvalidChars(document);
+                                            }
                                             document.Save(writer);
                                         }
                                     }
@@ -549,7 +553,7 @@ namespace BrimstoneCore.Logging
             }
 
             /// <summary>
-            /// Sorts the inner list in place when it is a List, then raises one ItemMoved event for
+            /// Sorts the inner list in place when it is a List, then raises one Reset event for
             /// the whole sort.
             /// </summary>
             protected override void ApplySortCore(System.ComponentModel.PropertyDescriptor prop, ListSortDirection direction)
@@ -564,7 +568,7 @@ namespace BrimstoneCore.Logging
                     itemsList.Sort(comparer);
                     m_IsSortedCore = true;
                 }
-                ListChangedEventArgs arg = new ListChangedEventArgs(ListChangedType.ItemMoved, prop);
+                ListChangedEventArgs arg = new ListChangedEventArgs(ListChangedType.Reset, -1);
                 OnListChanged(arg);
             }
             protected override void RemoveSortCore()
