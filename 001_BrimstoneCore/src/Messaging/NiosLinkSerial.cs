@@ -101,10 +101,15 @@ namespace BrimstoneCore.Messaging
 
         private void DataReceived(object sender, SerialDataReceivedEventArgs e)
         {
-            int byteCount = m_SerialPort.BytesToRead;
+            SerialPort port = m_SerialPort;
+            if (port == null)
+            {
+                return;
+            }
+            int byteCount = port.BytesToRead;
             byte[] data = new byte[byteCount];
 
-            byteCount = m_SerialPort.Read(data, /* offset */ 0, byteCount);
+            byteCount = port.Read(data, /* offset */ 0, byteCount);
             // DataReceived runs on a thread-pool thread, so subscribers are called off the
             // caller's thread. Read may return fewer bytes than requested, so subscribers must use
             // length rather than data.Length.
