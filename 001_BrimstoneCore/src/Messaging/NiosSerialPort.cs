@@ -207,7 +207,12 @@ namespace BrimstoneCore.Messaging
         /// </summary>
         public override int FlushReceiveBuffer()
         {
-            // Returns the count that Discard reports for this port type.
+            // Returns the count that Discard reports for this port type, or 0 when there is no
+            // communication object.
+            if (m_NiosCommunication == null)
+            {
+                return 0;
+            }
             return m_NiosCommunication.Discard(m_SerialPortType);
         }
         #endregion // Public Methods
