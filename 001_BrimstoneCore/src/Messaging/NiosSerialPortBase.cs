@@ -192,6 +192,10 @@ namespace BrimstoneCore.Messaging
 			{
 				lock (m_ReceiveLock)
 				{
+					//-> make room for the new data if the buffer is too small
+					if (m_ReceiveBufferAvailable + inDataLength > m_ReceiveBuffer.Length)
+						Array.Resize(ref m_ReceiveBuffer, Math.Max(m_ReceiveBuffer.Length * 2, m_ReceiveBufferAvailable + inDataLength));
+
 					//-> move the new data into the buffer
 					System.Buffer.BlockCopy(inData, 0, m_ReceiveBuffer, m_ReceiveBufferAvailable, inDataLength);
 					m_ReceiveBufferAvailable += inDataLength;
