@@ -153,6 +153,10 @@ namespace BrimstoneCore.Messaging
         {
             // ReadExisting takes what is buffered and DiscardInBuffer drops anything left in the
             // driver. The count is in characters of the port's Encoding, not bytes.
+            if ((m_SerialPort == null) || !m_SerialPort.IsOpen)
+            {
+                return 0;
+            } // if
             string flushed = m_SerialPort.ReadExisting();
             m_SerialPort.DiscardInBuffer();
             return flushed.Length;
