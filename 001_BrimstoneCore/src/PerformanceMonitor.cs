@@ -187,14 +187,6 @@ namespace BrimstoneCore
         /// </summary>
         public static void SetupPerformanceCounters(string instanceName)
         {
-            // Any existing category is deleted and rebuilt so its counter set always matches the
-            // list below. Deleting it drops the category for every instance and process using it,
-            // and creating or deleting a category normally needs administrative rights.
-            if (PerformanceCounterCategory.Exists(PERF_CNT_CATEGORY))
-            {
-                PerformanceCounterCategory.Delete(PERF_CNT_CATEGORY);
-            }
-
             CounterCreationDataCollection counters = new CounterCreationDataCollection();
             // NumberOfItems32 shows the raw value as it is, so this and the other totals are plain
             // 32-bit running counts since setup.
@@ -272,9 +264,25 @@ namespace BrimstoneCore
 
             // MultiInstance lets each counter below be opened under instanceName, so several
             // processes can publish side by side as long as they use different instance names.
-            PerformanceCounterCategory.Create(PERF_CNT_CATEGORY, PERF_CNT_CATEGORY_DESC,
-                PerformanceCounterCategoryType.MultiInstance,
-                counters);
+            // An existing category is kept when it already holds every counter in the list, so
+            // other processes' instances stay intact. Otherwise it is deleted and rebuilt so its
+            // counter set matches the list, which drops it for every instance and process using
+            // it. Creating or deleting a category normally needs administrative rights.
+            bool categoryMatches = PerformanceCounterCategory.Exists(PERF_CNT_CATEGORY);
+            foreach (CounterCreationData data in counters)
+            {
+                categoryMatches = categoryMatches && PerformanceCounterCategory.CounterExists(data.CounterName, PERF_CNT_CATEGORY);
+            }
+            if (!categoryMatches)
+            {
+                if (PerformanceCounterCategory.Exists(PERF_CNT_CATEGORY))
+                {
+                    PerformanceCounterCategory.Delete(PERF_CNT_CATEGORY);
+                }
+                PerformanceCounterCategory.Create(PERF_CNT_CATEGORY, PERF_CNT_CATEGORY_DESC,
+                    PerformanceCounterCategoryType.MultiInstance,
+                    counters);
+            }
 
             // Opened writable (readOnly false) so it can be incremented. RawValue is set to 0
             // because a named instance starts from a clean value here.
