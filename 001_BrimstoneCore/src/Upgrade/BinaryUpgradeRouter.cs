@@ -117,7 +117,7 @@ namespace BrimstoneCore.Upgrade
             // read in the file and send packets till end of file
             try
             {
-                FileStream stream = new FileStream(m_filename, FileMode.Open);
+                FileStream stream = new FileStream(m_filename, FileMode.Open, FileAccess.Read);
                 MemoryStream memStream = null;
                 int streamLength = 0;
 
