@@ -201,6 +201,7 @@ namespace BrimstoneCore.Upgrade
                 throw new InvalidOperationException("Another instance of the LD Upgrade is already running");
             }
 
+            m_running = true;
             UpgradeThread = BrimstoneThread.CreateThread("EnigmaUpgradeThread", Run);
             UpgradeThread.Start();
         }
@@ -257,8 +258,8 @@ namespace BrimstoneCore.Upgrade
         #endregion
         public void Run()
         {
-            // The static m_running guard is set only once this thread runs, so two Start calls
-            // made close together can both get past the check in Start.
+            // The static m_running guard is already set by Start before this thread runs, so a
+            // second Start call is rejected by the check in Start.
             SendUpgradeEvent(this, UpgradeState.Programming, 0);
             bool result = true;
             bool PackageInstalled = false;
@@ -309,8 +310,14 @@ namespace BrimstoneCore.Upgrade
                             m_progressTimer.Start();
                             // This call blocks while the package loads, so the timer keeps the bar
                             // moving meanwhile and is stopped as soon as the call returns.
-                            result = Enigma.Install.LoadReleasePackage(pkg, Slots.Running);
-                            m_progressTimer.Stop();
+                            try
+                            {
+                                result = Enigma.Install.LoadReleasePackage(pkg, Slots.Running);
+                            }
+                            finally
+                            {
+                                m_progressTimer.Stop();
+                            }
 
                             if (result)
                             {
@@ -437,9 +444,13 @@ namespace BrimstoneCore.Upgrade
                         EngineeringLog.LogEvent(LogManager.Severity.Error, "LD Install Error TI Exception" + Environment.NewLine + te.ToString());
                     }
                 }
+                catch (IOException ioe)
+                {
+                    EngineeringLog.LogEvent(LogManager.Severity.Error, "LD Install Error reading file" + Environment.NewLine + ioe.ToString());
+                }
 
                 // This point is reached after a failed load or install, a device that was not
-                // ready, a missing file, or a TI error before the install started.
+                // ready, a missing or unreadable file, or a TI error before the install started.
                 Enigma.Installing = false;
                 
                 Thread.Sleep(10000);
