@@ -199,8 +199,8 @@ namespace BrimstoneCore.Upgrade
         }
 
         /// <summary>
-        /// The running check happens here, but m_running is only set once Run starts, so two quick
-        /// calls can both pass it.
+        /// The running check happens here, and m_running is set before the thread starts, so a
+        /// second quick call is rejected.
         /// </summary>
         public override void Start(string filename)
         {
@@ -210,6 +210,7 @@ namespace BrimstoneCore.Upgrade
             {
                 throw new InvalidOperationException("Another instance of the Flash Upgrade is already running");
             }
+            m_running = true;
             UpgradeThread = BrimstoneThread.CreateThread("FlashUpgradeThread", Run);
             UpgradeThread.Start();
         }
@@ -253,6 +254,7 @@ namespace BrimstoneCore.Upgrade
             {
                 EngineeringLog.LogEvent(LogManager.Severity.Error, "Unable to determine size of the incoming file.  Upgrade failed.");
                 SendUpgradeEvent(this, UpgradeState.Error, m_old_percent);
+                m_running = false;
                 return;
             }
 
