@@ -368,6 +368,7 @@ namespace BrimstoneCore.Upgrade
                                         if ((!versionInLoadedSlot.Equals(versionInRunningSlot))  || ( m_upgradeVersion.Equals(versionInLoadedSlot) ) )
                                         {
 
+                                            installSucceeded = false;
                                             bool installedSuccess = ICP.Install.InstallReleasePackage(slot);
 
                                             if (installedSuccess)
