@@ -144,8 +144,21 @@ namespace BrimstoneCore.Upgrade
                             commitaddress = record.Address;
                         }
 
-                        // A record carrying more than 32 data bytes would overwrite the next slot,
-                        // and one in the final slot would overflow the buffer.
+                        // A record carrying more than 32 data bytes cannot fit its slot, so the
+                        // whole upload stops rather than writing past it.
+                        if (record.Data.Length > 32)
+                        {
+                            m_running = false;
+                            EngineeringLog.LogEvent(LogManager.Severity.Error,
+                                "Flash upgrade S-Record carries more than 32 data bytes. Upgrade processing will end.");
+                            SendUpgradeEvent(this,
+                                UpgradeBase.UpgradeState.Error,
+                                m_old_percent);
+
+                            reader.Close();
+                            return;
+                        }
+
                         Buffer.BlockCopy(record.Data, 0, data, packetcount * 32, record.Data.Length);
                         packetcount += 1;
 
