@@ -977,12 +977,25 @@ namespace BrimstoneCore.Upgrade
         {
             if (File.Exists(versionInfo))
             {
-                if (File.Exists(m_VersionInfoFileCopy))
+                try
                 {
-                    File.Delete(m_VersionInfoFileCopy);
+                    if (File.Exists(m_VersionInfoFileCopy))
+                    {
+                        File.Delete(m_VersionInfoFileCopy);
+                    }
+
+                    File.Copy(versionInfo, m_VersionInfoFileCopy);
                 }
-                
-                File.Copy(versionInfo, m_VersionInfoFileCopy);
+                catch (IOException ex)
+                {
+                    EngineeringLog.LogEvent(LogManager.Severity.Error,
+                        "Could not copy [" + versionInfo + "] to [" + m_VersionInfoFileCopy + "] (" + ex.Message + ")");
+                }
+                catch (UnauthorizedAccessException ex)
+                {
+                    EngineeringLog.LogEvent(LogManager.Severity.Error,
+                        "Could not copy [" + versionInfo + "] to [" + m_VersionInfoFileCopy + "] (" + ex.Message + ")");
+                }
                 return;
             }
 
