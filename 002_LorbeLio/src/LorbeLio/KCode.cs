@@ -174,9 +174,9 @@ namespace LorbeLio
         {
             int rawCode = kcode.Code;
 
-            // This mask tests only that the bits of 'C' and of '0' are present. It does not prove
-            // the bytes are a 'C' and digits, so the parse below does the real check.
-            if ((rawCode & 0x43303030) == 0x43303030) // 'C' followed by digit bit patterns
+            // This tests that the first byte is 'C' and that the bits of '0' are present in the
+            // rest. It does not prove those bytes are digits, so the parse below does the real check.
+            if ((rawCode & 0x43303030) == 0x43303030 && (rawCode >> 24) == 0x43) // 'C' followed by digit bit patterns
             {
                 // Parses the three low bytes as a decimal number. "C101" yields 101, which is
                 // stored as channel 0.
