@@ -149,7 +149,7 @@ namespace LorbeLio {
 						int copyAmount = byteCount;
 						// Only copy up to the beginning of the message...
 						// Although later we may want to scan the bytes.
-						if(mIdx >= 0 && sd.eIndex <= 0){
+						if(mIdx >= 0 && sd.eIndex <= 0 && (mIdx > 0 || byteCount < buffer.Length)){
 							copyAmount = mIdx;
 						}
 						byte[] xarray = new byte[ copyAmount ];
