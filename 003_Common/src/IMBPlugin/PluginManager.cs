@@ -187,7 +187,7 @@ namespace Common.IMBPlugin
             }
             else if (expectedObjectType == typeof(bool))
             {
-                value = bool.Parse((string)value);
+                value = (value is bool) ? (bool)value : bool.Parse((string)value);
                 if ((bool)value)
                 {
                     value = 1; // cdmbStateOn
