@@ -96,9 +96,9 @@ namespace Common.Logging {
 		private void WorkerMethod() {
 			do {
 				var data = Read();
-				// An empty dictionary is the shutdown marker queued by ShutdownWorker; any empty
-				// entry that reaches the queue ends the thread the same way.
-				if(data != null && data.Count == 0) {
+				// The shutdown marker queued by ShutdownWorker is a dedicated instance, matched by
+				// reference, so an empty entry written by a caller does not end the thread.
+				if(ReferenceEquals(data, shutdownMarker)) {
 					break;
 				}
 				if(data != null) {
@@ -122,6 +122,7 @@ namespace Common.Logging {
 
 		private Queue<IDictionary<string, string>> incomingQueue;
 		private Thread worker;
+		private readonly IDictionary<string, string> shutdownMarker = new Dictionary<string, string>();
 
 		/// <summary>
 		/// Default constructor using a PassAllLogFilter.
@@ -170,7 +171,7 @@ namespace Common.Logging {
 
 		private void ShutdownWorker() {
 			lock(((ICollection)incomingQueue).SyncRoot) {
-				incomingQueue.Enqueue(new Dictionary<string, string>());
+				incomingQueue.Enqueue(shutdownMarker);
 			}
 
 			waitHandle.Set();
