@@ -137,6 +137,10 @@ namespace IMBLogViewer
                 catch (XmlException)
                 {
                 }
+                finally
+                {
+                    reader.Close();
+                }
             }
 
             return retVal;
