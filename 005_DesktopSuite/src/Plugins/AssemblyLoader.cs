@@ -53,14 +53,15 @@ namespace DesktopSuite.Plugins
             m_Path = Path.GetDirectoryName(filePath);
             AppDomain curDomain = AppDomain.CurrentDomain;
 
-            //add assembly resolver
+            //add assembly resolver, detaching first so repeated loads keep a single handler
+            curDomain.AssemblyResolve -= ResolveAssembly;
             curDomain.AssemblyResolve += new ResolveEventHandler(ResolveAssembly);
 
             Assembly assembly = null;
 
-            // The resolver stays attached only while the load and GetTypes run. The finally
-            // detaches it even when either call throws, so a failed load leaves no handler on the
-            // domain.
+            // The resolver stays attached after a successful load, because method bodies may need
+            // dependencies when they are first compiled. The catch detaches it when either call
+            // throws, so a failed load leaves no handler on the domain.
             try
             {
                 //Load plugin
@@ -69,9 +70,10 @@ namespace DesktopSuite.Plugins
                 // resolver is still attached.
                 referencedTypes = assembly.GetTypes();
             }
-            finally
+            catch
             {
                 curDomain.AssemblyResolve -= ResolveAssembly;
+                throw;
             }
 
             return assembly;
@@ -89,8 +91,8 @@ namespace DesktopSuite.Plugins
             // Returns null when nothing matches, so the runtime reports the original load failure.
             Assembly dependantAssembly = null;
 
-            // Any exception, such as a file that is not a managed assembly, abandons the rest of
-            // the search and returns null.
+            // A file that is not a managed assembly is skipped. Any other exception abandons the
+            // rest of the search and returns null.
             try
             {
                 foreach (string file in Directory.GetFiles(m_Path))
@@ -107,7 +109,15 @@ namespace DesktopSuite.Plugins
                         extention.Equals(EXT_EXE, StringComparison.OrdinalIgnoreCase))
                     {
                         //get name from assembly
-                        AssemblyName assemblyName = AssemblyName.GetAssemblyName(file);
+                        AssemblyName assemblyName;
+                        try
+                        {
+                            assemblyName = AssemblyName.GetAssemblyName(file);
+                        }
+                        catch (BadImageFormatException)
+                        {
+                            continue;
+                        }
                         string retrievedAssemblyName = assemblyName.FullName;
 
                         // Compares the full display name exactly and case-sensitively, so name,
