@@ -146,7 +146,7 @@ namespace DesktopSuite.Plugins
                 // The name is whatever the attribute's ToString returns.
                 strPluginName = type.GetCustomAttributes(
                     typeof(PluginNameAttribute),
-                    false)[0].ToString();
+                    true)[0].ToString();
             }
 
             return strPluginName;
@@ -164,7 +164,7 @@ namespace DesktopSuite.Plugins
             // Exactly one attribute is required. Otherwise the description stays empty.
             if (type.GetCustomAttributes(typeof(PluginDescriptionAttribute), true).Length == 1)
             {
-                description = type.GetCustomAttributes(typeof(PluginDescriptionAttribute), false)[0].ToString();
+                description = type.GetCustomAttributes(typeof(PluginDescriptionAttribute), true)[0].ToString();
             }
 
             return description;
