@@ -219,7 +219,7 @@ namespace DesktopSuite.Plugins
             try
             {
                 //Open File Stream
-                using (System.IO.FileStream fs = new System.IO.FileStream(m_ConfigFile, System.IO.FileMode.Open))
+                using (System.IO.FileStream fs = new System.IO.FileStream(m_ConfigFile, System.IO.FileMode.Open, System.IO.FileAccess.Read))
                 {
                     try
                     {
@@ -330,10 +330,9 @@ namespace DesktopSuite.Plugins
                     string relativeFilePath = "";
                     writer.WriteStartElement("PluginAssembly");
                     // Keeps the path from the first lowercase "plugins" onward, so
-                    // C:\App\plugins\Tools\A.plugin is saved as plugins\Tools\A.plugin. The
-                    // location must contain that text, because Remove throws when IndexOf returns
-                    // -1.
-                    int indexOfPlugin = assembly.AssemblyFile.IndexOf("plugins", 0);
+                    // C:\App\plugins\Tools\A.plugin is saved as plugins\Tools\A.plugin. When the
+                    // location does not contain that text, the whole path is saved.
+                    int indexOfPlugin = Math.Max(0, assembly.AssemblyFile.IndexOf("plugins", 0));
                     relativeFilePath = assembly.AssemblyFile.Remove(0, indexOfPlugin);
                     writer.WriteAttributeString("AssemblyFile", relativeFilePath);
 
