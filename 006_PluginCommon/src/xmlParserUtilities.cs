@@ -82,7 +82,7 @@ namespace PluginCommon
                 {
                     while (it.MoveNext())
                     {
-                        XPathNavigator cNav = it.Current;
+                        XPathNavigator cNav = it.Current.Clone();
                         QueryStruct tempStruct;
 
                         tempStruct = new QueryStruct();
