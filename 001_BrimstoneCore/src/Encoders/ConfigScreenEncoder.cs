@@ -417,6 +417,7 @@ namespace BrimstoneCore.Encoders
                     // the caller.
                     EngineeringLog.LogEvent(LogManager.Severity.Error, 
                         @"ConfigMCGDEncoder:ToGivenMessage(..) " + e.ToString());
+                    retval = false;
                 }
                 return retval;
             } // ToGivenMessage()
