@@ -106,6 +106,18 @@ namespace Tests.Common
             Assert.Equal(kept, ReadLog(folder));
         }
 
+        [Fact]
+        public void AnEmptyEntryDoesNotStopTheWriter()
+        {
+            string folder = NewFolder();
+            var writer = new RollingFileLogWriter(new RolloverSizeStrategy(folder, "{0}.log", 100000, 2));
+            writer.Write(new Dictionary<string, string>());
+            writer.Write(new Dictionary<string, string> { { "time", "2020-01-01 00:00:01.0000000" }, { "message", "after" } });
+            writer.Dispose();
+
+            Assert.Equal("after", ReadLog(folder));
+        }
+
         [Theory]
         [InlineData(LogManager.Severity.Warning, 5)]
         [InlineData(LogManager.Severity.Error, 5)]

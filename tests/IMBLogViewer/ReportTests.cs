@@ -56,6 +56,19 @@ namespace Tests.IMBLogViewer
         }
 
         [Fact]
+        public void ARecordSplitOverTwoLinesKeepsItsTextWithoutControlCharacters()
+        {
+            string folder = NewFolder("IMB_4");
+            string smsLog = Path.Combine(folder, "SMSLog");
+            Directory.CreateDirectory(smsLog);
+            File.WriteAllText(Path.Combine(smsLog, "a.log"), "<log><time>2024-05-01 12:00:00</time><message>split&#1;\n</message></log>\n");
+            string report = Path.Combine(folder, "..", "report.xml");
+
+            Assert.True(new IMBLogReportWriter().GenerateLogReport(report, folder));
+            Assert.Equal("split", Load(report).SelectSingleNode("report/SMSLog/log/message").InnerText.Trim());
+        }
+
+        [Fact]
         public void ReadingAReportTakesItsHeaderAndNotesAnEmptyOne()
         {
             XmlDocument document = new XmlDocument();

@@ -71,6 +71,15 @@ namespace Tests
             Assert.Equal(2, msg.GetValue(1));
         }
 
+        [Fact]
+        public void OverlongFrameIsPassedOnAsStrayBytes()
+        {
+            SerialMsgFormatter formatter = new SerialMsgFormatter();
+            string overlong = "(" + new string('x', 1023);
+            Assert.Equal(Encoding.ASCII.GetBytes(overlong), Read(formatter, overlong));
+            Assert.Equal(2, ((SerialMsg)Read(formatter, "(PWR_ 1 2)")).GetValue(1));
+        }
+
         [Theory]
         [InlineData(true, false, "(ACK_)")]
         [InlineData(false, true, "(NACK)")]
@@ -117,6 +126,7 @@ namespace Tests
         [InlineData("C165", -1)]
         [InlineData("C100", -1)]
         [InlineData("CX01", -1)]
+        [InlineData("K101", -1)]
         public void CodesMapToChannels(string code, int channel)
         {
             Assert.Equal(channel, new ChannelCode(new KCode(code)).ChannelNumber);
