@@ -11,7 +11,7 @@ using Xunit;
 namespace Tests.BrimstoneCore
 {
     /// <summary>
-    /// Job 19: message dispatch, the file handler's cache and the DataStore; and the retry rules
+    /// Message dispatch, the file handler's cache and the DataStore; and the retry rules
     /// the serial NIOS link rests on.
     /// </summary>
     public class LinksDispatchTests

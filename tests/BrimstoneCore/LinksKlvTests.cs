@@ -14,7 +14,7 @@ using Xunit;
 namespace Tests.BrimstoneCore
 {
     /// <summary>
-    /// Job 17: the KLV link over TCP against the projector stand-in, and its server side.
+    /// The KLV link over TCP against the projector stand-in, and its server side.
     /// </summary>
     public class LinksKlvTests : IDisposable
     {

@@ -14,7 +14,7 @@ using Xunit;
 namespace Tests.BrimstoneCore
 {
     /// <summary>
-    /// Job 18: the NIOS and router links over TCP against the projector stand-in, PIB log download
+    /// The NIOS and router links over TCP against the projector stand-in, PIB log download
     /// and serial ports tunnelled over NIOS.
     /// </summary>
     public class LinksNiosTests : IDisposable

@@ -14,7 +14,7 @@ using static BrimstoneCore.Upgrade.UpgradeBase;
 namespace Tests.BrimstoneCore
 {
     /// <summary>
-    /// Job 22: S-record firmware to the NIOS board, router images, router TFTP drop, against the projector stand-in.
+    /// S-record firmware to the NIOS board, router images, router TFTP drop, against the projector stand-in.
     /// </summary>
     public class UpgradeFlashTests : IDisposable
     {

@@ -20,7 +20,7 @@ using static BrimstoneCore.Upgrade.UpgradeBase;
 namespace Tests.BrimstoneCore
 {
     /// <summary>
-    /// Jobs 21-23: package extraction, Enigma/ICP installs, Enigma telnet, TPC installer, simulator.
+    /// Package extraction, Enigma/ICP installs, Enigma telnet, TPC installer, simulator.
     /// </summary>
     public class UpgradeTests
     {

@@ -6,7 +6,7 @@ using Xunit;
 namespace Tests.Common
 {
     /// <summary>
-    /// Job 15: EventUtilities on a real event of Common (PluginHost.SNMPAlertEvent).
+    /// EventUtilities on a real event of Common (PluginHost.SNMPAlertEvent).
     /// </summary>
     public class EventUtilitiesTests
     {

@@ -11,7 +11,7 @@ using Xunit;
 namespace Tests.Common
 {
     /// <summary>
-    /// Job 12: FtpClient against an FTP server (Debian's pyftpdlib) that each test starts on 127.0.0.1.
+    /// FtpClient against an FTP server (Debian's pyftpdlib) that each test starts on 127.0.0.1.
     /// </summary>
     public sealed class FtpClientTests : IDisposable
     {

@@ -13,7 +13,7 @@ using Xunit;
 namespace Tests.Common
 {
     /// <summary>
-    /// Job 14: the IMB plug-in host downloads IMBPlugin.dll (stubs/IMBPlugin) from an HTTP server on
+    /// The IMB plug-in host downloads IMBPlugin.dll (stubs/IMBPlugin) from an HTTP server on
     /// 127.0.0.1, installs it over the earlier one through ngen (stubs/Ngen), loads it, reads status
     /// values by OID, passes on its SNMP alerts, time and zone.
     /// </summary>

@@ -6,7 +6,7 @@ using Xunit;
 namespace Tests.Common
 {
     /// <summary>
-    /// Job 13: INI files read and written through IniFile (kernel32's INI calls; under Mono the stubs/IniProfile stand-in).
+    /// INI files read and written through IniFile (kernel32's INI calls; under Mono the stubs/IniProfile stand-in).
     /// </summary>
     public class IniFileTests
     {

@@ -8,7 +8,7 @@ using Xunit;
 namespace Tests.Common
 {
     /// <summary>
-    /// Job 11: LogManager with the file writers, filters, rollover and console writer; upkeep.
+    /// LogManager with the file writers, filters, rollover and console writer; upkeep.
     /// </summary>
     public class LoggingTests
     {

@@ -18,7 +18,7 @@ using static BrimstoneCore.ErrorCodes.MessageTable;
 namespace Tests.IMBLogViewer
 {
     /// <summary>
-    /// Jobs 8-10: the IMB log viewer, loaded by the shared main window from plugins/IMBLogViewer.plugin.
+    /// The IMB log viewer, loaded by the shared main window from plugins/IMBLogViewer.plugin.
     /// </summary>
     [Collection("MainWindow")]
     public class IMBLogViewerTests

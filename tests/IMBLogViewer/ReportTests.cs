@@ -10,7 +10,7 @@ using Xunit;
 namespace Tests.IMBLogViewer
 {
     /// <summary>
-    /// Job 20: the IMB report built from a logs folder and read back.
+    /// The IMB report built from a logs folder and read back.
     /// </summary>
     public class ReportTests
     {

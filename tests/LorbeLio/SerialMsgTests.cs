@@ -13,7 +13,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job25_MessageIsFormattedAndParsedBack()
+        public void MessageIsFormattedAndParsedBack()
         {
             SerialMsgFormatter formatter = new SerialMsgFormatter();
             SerialMsg msg = new SerialMsg();
