@@ -24,9 +24,9 @@ namespace BrimstoneCore.Decoders
         {
 
             Int32 theValue = m_message.GetInt32(NiosStatusControlEncoder.AttributeNames.StatusInput);
-            Int32 friendlyNameIndex = 2;
+            Int32 theMask = 2;
 
-            return ((theValue & friendlyNameIndex) == 2);
+            return ((theValue & theMask) == 2);
         }
 
         /// <summary>
@@ -36,29 +36,29 @@ namespace BrimstoneCore.Decoders
         {
 
             Int32 theValue = m_message.GetInt32(NiosStatusControlEncoder.AttributeNames.StatusInput);
-            Int32 friendlyNameIndex = 4;
+            Int32 theMask = 4;
 
-            return ((theValue & friendlyNameIndex) == 4);
+            return ((theValue & theMask) == 4);
         }
 
         public bool CardDetect()
         {
 
             Int32 theValue = m_message.GetInt32(NiosStatusControlEncoder.AttributeNames.StatusInput);
-            Int32 friendlyNameIndex = 4;
+            Int32 theMask = 4;
 
             // Masking with 4 can only give 0 or 4, so the result is compared with the mask
             // itself.
-            return ((theValue & friendlyNameIndex) == friendlyNameIndex);
+            return ((theValue & theMask) == theMask);
         }
 
         public bool EmergencyStart()
         {
 
             Int32 theValue = m_message.GetInt32(NiosStatusControlEncoder.AttributeNames.StatusInput);
-            Int32 friendlyNameIndex = 8;
+            Int32 theMask = 8;
 
-            return ((theValue & friendlyNameIndex) == friendlyNameIndex);
+            return ((theValue & theMask) == theMask);
         }
 
         /// <summary>

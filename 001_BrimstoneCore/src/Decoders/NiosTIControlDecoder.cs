@@ -298,18 +298,18 @@ namespace BrimstoneCore.Decoders
         {
 
             Int32 theValue = m_message.GetInt32(NiosTIControlEncoder.AttributeName.ICPStatus);
-            Int32 friendlyNameIndex = 1;
+            Int32 theMask = 1;
 
-            return ((theValue & friendlyNameIndex) == 1);
+            return ((theValue & theMask) == 1);
         }
 
         public bool ICPPowerDown()
         {
 
             Int32 theValue = m_message.GetInt32(NiosTIControlEncoder.AttributeName.ICPControl);
-            Int32 friendlyNameIndex = 1;
+            Int32 theMask = 1;
 
-            return ((theValue & friendlyNameIndex) == 1);
+            return ((theValue & theMask) == 1);
         }
 
         /// <summary>
@@ -319,18 +319,18 @@ namespace BrimstoneCore.Decoders
         {
 
             Int32 theValue = m_message.GetInt32(NiosTIControlEncoder.AttributeName.ICPControl);
-            Int32 friendlyNameIndex = 2;
+            Int32 theMask = 2;
 
-            return ((theValue & friendlyNameIndex) == friendlyNameIndex);
+            return ((theValue & theMask) == theMask);
         }
 
         public bool EnigmaBatPowerCharge()
         {
 
             Int32 theValue = m_message.GetInt32(NiosTIControlEncoder.AttributeName.EnigmaControl);
-            Int32 friendlyNameIndex = 1;
+            Int32 theMask = 1;
 
-            return ((theValue & friendlyNameIndex) == 1);
+            return ((theValue & theMask) == 1);
         }
 
         /// <summary>
@@ -344,9 +344,9 @@ namespace BrimstoneCore.Decoders
             if (m_message.KeyExists(NiosTIControlEncoder.AttributeName.EnigmaControl))
             {
                 Int32 theValue = m_message.GetInt32(NiosTIControlEncoder.AttributeName.EnigmaControl);
-                Int32 friendlyNameIndex = 1;
+                Int32 theMask = 1;
 
-                return ((theValue & friendlyNameIndex) == 1);
+                return ((theValue & theMask) == 1);
             }
             return false;
         }
@@ -355,9 +355,9 @@ namespace BrimstoneCore.Decoders
         {
 
             Int32 theValue = m_message.GetInt32(NiosTIControlEncoder.AttributeName.EnigmaStatus);
-            Int32 friendlyNameIndex = 1;
+            Int32 theMask = 1;
 
-            return ((theValue & friendlyNameIndex) == 1);
+            return ((theValue & theMask) == 1);
         }
 
         /// <summary>
@@ -367,27 +367,27 @@ namespace BrimstoneCore.Decoders
         {
 
             Int32 theValue = m_message.GetInt32(NiosTIControlEncoder.AttributeName.EnigmaStatus);
-            Int32 friendlyNameIndex = 2;
+            Int32 theMask = 2;
 
-            return ((theValue & friendlyNameIndex) == friendlyNameIndex);
+            return ((theValue & theMask) == theMask);
         }
 
         public bool EnigmaBatteryLow()
         {
 
             Int32 theValue = m_message.GetInt32(NiosTIControlEncoder.AttributeName.EnigmaStatus);
-            Int32 friendlyNameIndex = 4;
+            Int32 theMask = 4;
 
-            return ((theValue & friendlyNameIndex) == friendlyNameIndex);
+            return ((theValue & theMask) == theMask);
         }
 
         public bool IMBPowerDown()
         {
 
             Int32 theValue = m_message.GetInt32(NiosTIControlEncoder.AttributeName.IMBControl);
-            Int32 friendlyNameIndex = 1;
+            Int32 theMask = 1;
 
-            return ((theValue & friendlyNameIndex) == 1);
+            return ((theValue & theMask) == 1);
         }
 
 
