@@ -586,7 +586,7 @@ namespace BrimstoneCore.Encoders
         public bool RequestLampMinIntensity()
         {
             bool result = false;
-            result = SetInt32(LampEncoder.AttributeName.MinSensorRaw, (int)0);
+            result = SetInt32(LampEncoder.AttributeName.MinSensorRaw, 0);
             Command = KlvMessageCommandId.Get;
             return result;
         }
@@ -594,7 +594,7 @@ namespace BrimstoneCore.Encoders
         public bool RequestFootLambertSlope()
         {
             bool result = false;
-            result = SetInt32(LampEncoder.AttributeName.FootLambertSlope, (int)0);
+            result = SetInt32(LampEncoder.AttributeName.FootLambertSlope, 0);
             Command = KlvMessageCommandId.Get;
             return result;
         }
@@ -602,7 +602,7 @@ namespace BrimstoneCore.Encoders
         public bool RequestLampMaxIntensity()
         {
             bool result = false;
-            result = SetInt32(LampEncoder.AttributeName.MaxSensorRaw, (int)0);
+            result = SetInt32(LampEncoder.AttributeName.MaxSensorRaw, 0);
             Command = KlvMessageCommandId.Get;
             return result;
         }
@@ -610,7 +610,7 @@ namespace BrimstoneCore.Encoders
         public bool RequestLampMinFootLambert()
         {
             bool result = false;
-            result = SetFloat(LampEncoder.AttributeName.MinFootLamberts, (int)0);
+            result = SetFloat(LampEncoder.AttributeName.MinFootLamberts, 0);
             Command = KlvMessageCommandId.Get;
             return result;
         }
@@ -618,7 +618,7 @@ namespace BrimstoneCore.Encoders
         public bool RequestLampMaxFootLambert()
         {
             bool result = false;
-            result = SetFloat(LampEncoder.AttributeName.MaxFootLamberts, (int)0);
+            result = SetFloat(LampEncoder.AttributeName.MaxFootLamberts, 0);
             Command = KlvMessageCommandId.Get;
             return result;
         }

@@ -971,7 +971,7 @@ namespace BrimstoneCore.Encoders
         {
 			bool retVal = false;
 
-			retVal = SetBool((int)AttributeName.LampLocBoardInstalled, (bool)false);
+			retVal = SetBool((int)AttributeName.LampLocBoardInstalled, false);
 			Command = KlvMessageCommandId.Get;
 
 			return retVal;
@@ -1050,7 +1050,7 @@ namespace BrimstoneCore.Encoders
 
 			// Despite its name, this builds a Get of ILSQuickResetOnPowerUp.
 			// SetILSQuickResetOnPowerUp is the method that sets it.
-			retVal = SetByte((int)AttributeName.ILSQuickResetOnPowerUp, (int)0);
+			retVal = SetByte((int)AttributeName.ILSQuickResetOnPowerUp, 0);
 			Command = KlvMessageCommandId.Get;
 			return retVal;
         }
