@@ -94,8 +94,7 @@ namespace BrimstoneCore.Decoders
 			encoder.Command = KlvMessageCommandId.Set;
 			encoder.ErrorState = ErrorCodes.MessageTable.ErrorCode.Ok;
 
-			ConfigMCGDDecoder mcgd = new ConfigMCGDDecoder(encoder);
-			return mcgd;
+			return new ConfigMCGDDecoder(encoder);
 		}
 	}
 }

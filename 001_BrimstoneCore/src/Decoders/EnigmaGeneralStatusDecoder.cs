@@ -54,8 +54,7 @@ namespace BrimstoneCore.Decoders
         {
             get
             {
-                bool errorFlag = false;
-                return errorFlag;
+                return false;
             }
         }
 
@@ -160,8 +159,7 @@ namespace BrimstoneCore.Decoders
         {
             get
             {
-                bool errorFlag = false;
-                return errorFlag;
+                return false;
             }
         }
 

@@ -207,8 +207,7 @@ namespace BrimstoneCore.Decoders
         {
             get
             {
-                bool result = false;
-                return result;
+                return false;
 
             }
         }
@@ -308,8 +307,7 @@ namespace BrimstoneCore.Decoders
         {
             get
             {
-                bool result = false;
-                return result;
+                return false;
             }
         }
 
@@ -510,8 +508,7 @@ namespace BrimstoneCore.Decoders
         {
             get
             {
-                bool result = false;
-                return result;
+                return false;
             }
         }
         #endregion Properties

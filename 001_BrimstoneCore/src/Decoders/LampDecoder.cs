@@ -219,8 +219,7 @@ namespace BrimstoneCore.Decoders
             {
                 KlvMessage msg = this.Message.GetMessage((int)LampEncoder.BaseAttributeName.FileData);
                 // A new LampEncoder is built on every read just to get its file factory.
-                BaseConfigEncoder.BaseFileDefinition fileInfo = this.CreateEncoder().FileFactory.CreateFileDefinition(msg);
-                return fileInfo;
+                return this.CreateEncoder().FileFactory.CreateFileDefinition(msg);
             }
         }
 

@@ -34,8 +34,7 @@ namespace BrimstoneCore.Decoders
                 KlvMessage nested = Message.GetMessage(0x013A);
                 // Each read builds a new encoder only to reach its file factory, so repeated reads
                 // create repeated encoders.
-                BaseConfigEncoder.BaseFileDefinition lampHistoryFileInfo = CreateEncoder().FileFactory.CreateFileDefinition(nested);
-                return lampHistoryFileInfo;
+                return CreateEncoder().FileFactory.CreateFileDefinition(nested);
             }
         }
 

@@ -77,8 +77,7 @@ namespace BrimstoneCore.Decoders
         {
             get
             {
-                int iState =this.m_message.GetInt32(NiosPowerControlEncoder.AttributeName.EmergencyButton);
-                return iState;
+                return this.m_message.GetInt32(NiosPowerControlEncoder.AttributeName.EmergencyButton);
             }
         }
 

@@ -493,16 +493,14 @@ namespace BrimstoneCore.Decoders
         {
             get
             {
-                IList<string> retVal = new List<string>();
-                return retVal;
+                return new List<string>();
             }
         }
         public static IList<string> AvailablePullDownSequenceList
         {
             get
             {
-                IList<string> retVal = new List<string>();
-                return retVal;
+                return new List<string>();
             }
         }
 
@@ -510,8 +508,7 @@ namespace BrimstoneCore.Decoders
         {
             get
             {
-                IList<string> retVal = new List<string>();
-                return retVal;
+                return new List<string>();
             }
         }
 
@@ -746,8 +743,7 @@ namespace BrimstoneCore.Decoders
         {
             string id = msg.GetString(ProjectorEncoder.AttributeName.TPCTimeZone);
             // Looks up the zone by its standard name (what SetTPCTimeZone sends), then by its Id.
-            TimeZoneInfo tzi = TimeZoneInfo.GetSystemTimeZones().FirstOrDefault(zone => zone.StandardName == id) ?? TimeZoneInfo.FindSystemTimeZoneById(id);
-            return tzi;
+            return TimeZoneInfo.GetSystemTimeZones().FirstOrDefault(zone => zone.StandardName == id) ?? TimeZoneInfo.FindSystemTimeZoneById(id);
         }
 
 

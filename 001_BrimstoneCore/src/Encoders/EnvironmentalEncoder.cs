@@ -524,8 +524,7 @@ namespace BrimstoneCore.Encoders
         public static BrimstoneCore.Messaging.KlvMessage CreateDummyMessage(AttributeName listID, bool includeRangeInMessage, int criticalLow, int warningLow, int warningHigh, int criticalHigh, params SensorID[] sensorIDList)
         {
             KlvMessage sensorMessage = CreateDummySensorSubMessage(includeRangeInMessage, criticalLow, warningLow, warningHigh, criticalHigh, sensorIDList);
-            EnvironmentalEncoder temperatureOrFan = CreateTopTierMessage(listID, sensorMessage);            
-            return temperatureOrFan;
+            return CreateTopTierMessage(listID, sensorMessage);
         }
 
         

@@ -1850,8 +1850,7 @@ namespace BrimstoneCore.Encoders
     {
       base.Command = KlvMessageCommandId.Get;
 
-      bool result = SetBool(AttributeName.ILSInstalled, false);
-      return result;
+      return SetBool(AttributeName.ILSInstalled, false);
     }
 
     /// <summary>

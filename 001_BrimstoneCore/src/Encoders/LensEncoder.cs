@@ -738,8 +738,7 @@ namespace BrimstoneCore.Encoders
         {
             // No command is assigned here, so the message goes out with whatever command the
             // encoder already holds.
-            bool retVal = SetInt32((int)AttributeName.EVBResponseTimeOut, timeout);
-            return retVal;
+            return SetInt32((int)AttributeName.EVBResponseTimeOut, timeout);
         }
     }
 

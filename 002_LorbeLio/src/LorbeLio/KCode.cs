@@ -225,8 +225,7 @@ namespace LorbeLio
             if ((uint)channel < channelCount) // .NET unsigned range test
             {
                 string csCode = "C" + (channel + TazMinValue).ToString();
-                KCode ret = new KCode(csCode);
-                return ret;
+                return new KCode(csCode);
             }
             else
             {
