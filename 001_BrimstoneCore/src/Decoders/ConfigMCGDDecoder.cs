@@ -36,7 +36,7 @@ namespace BrimstoneCore.Decoders
         {
             get
             {
-                KlvMessage msg = this.Message.GetMessage(314);
+                KlvMessage msg = this.Message.GetMessage(BaseConfigEncoder.BaseAttributeName.FileData);
                 if (msg == null)
                     return null;
                 else

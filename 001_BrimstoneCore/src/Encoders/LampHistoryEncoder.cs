@@ -157,12 +157,12 @@ namespace BrimstoneCore.Encoders
         }
 
         /// <summary>
-        /// Stages the given file's full message under key 314 as a Set command.
+        /// Stages the given file's full message under FileData as a Set command.
         /// </summary>
         public void SetActiveDetails(LampHistoryFile activeLampHistoryFile)
         {
             KlvMessage msg1 = activeLampHistoryFile.ToMessage();
-            this.SetMessage(314, msg1);
+            this.SetMessage(BaseAttributeName.FileData, msg1);
             Command = KlvMessageCommandId.Set;
             ErrorState = ErrorCode.Ok;
         }
@@ -190,11 +190,11 @@ namespace BrimstoneCore.Encoders
             activeLampHistoryFile.LastModified = DateTime.Now;
 
             KlvMessage msg1 = activeLampHistoryFile.ToMessage();
-            this.SetMessage(314, msg1);
+            this.SetMessage(BaseAttributeName.FileData, msg1);
 
-            // The file name also goes under its own key 313, alongside the serialized file under
-            // key 314.
-            this.SetString(313, activeLampHistoryFile.FileName);
+            // The file name also goes under its own FileName key, alongside the serialized file
+            // under FileData.
+            this.SetString(BaseAttributeName.FileName, activeLampHistoryFile.FileName);
 
             Command = KlvMessageCommandId.Add;
             ErrorState = ErrorCode.Ok;

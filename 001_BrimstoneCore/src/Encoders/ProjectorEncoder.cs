@@ -471,7 +471,7 @@ namespace BrimstoneCore.Encoders
 
 			// Only channels 0-63 are accepted. For example, 64 or -1 returns false and leaves
 			// Command and the message unchanged.
-			if (0 <= channel && channel < 64)
+			if (0 <= channel && channel < ChannelEncoder.NumberOfChannels)
 			{
 				Command = KlvMessageCommandId.Set;
                 SetInt32(ProjectorEncoder.AttributeName.ActiveChannel, channel);
