@@ -237,6 +237,18 @@ namespace BrimstoneCore.Logging
             }
         }
 
+        /// <summary>
+        /// Characters not allowed in XML are stripped before saving so the writer does not throw.
+        /// </summary>
+        private static void SaveValidXml(XmlWriter writer, XmlDocument document)
+        {
+            if (!IsValidXmlText(document.InnerText))
+            {
+                RemoveInvalidChars(document);
+            }
+            document.Save(writer);
+        }
+
         protected void GenerateLog(string tag, string path, XmlWriter writer, IXmlFilter filter)
         {
             writer.WriteStartElement(tag);
@@ -279,13 +291,7 @@ namespace BrimstoneCore.Logging
                                     }
                                     if (filter == null || filter.Allows(document))
                                     {
-                                        // Characters not allowed in XML are stripped before saving
-                                        // so the writer does not throw.
-                                        if (!IsValidXmlText(document.InnerText))
-                                        {
-                                            RemoveInvalidChars(document);
-                                        }
-                                        document.Save(writer);
+                                        SaveValidXml(writer, document);
                                     }
                                 }
                             }
@@ -307,11 +313,7 @@ namespace BrimstoneCore.Logging
                                         badRecord.Length = 0;
                                         if (filter == null || filter.Allows(document))
                                         {
-                                            if (!IsValidXmlText(document.InnerText))
-                                            {
-                                                RemoveInvalidChars(document);
-                                            }
-                                            document.Save(writer);
+                                            SaveValidXml(writer, document);
                                         }
                                     }
                                     catch (XmlException)
