@@ -119,7 +119,7 @@ namespace Tests.BrimstoneCore
 
         /// <summary>
         /// An unanswered message is resent twice, then dropped; every sequence number, answered or
-        /// dropped, goes back to the pool of 254.
+        /// dropped, goes back to the pool of 254, and the last number taken still tracks its message.
         /// </summary>
         [Fact]
         public void RetryLogicResendsThenDropsAndFreesNumbers()
@@ -142,6 +142,9 @@ namespace Tests.BrimstoneCore
                     free++;
                 }
                 Assert.Equal(254, free);
+                // A number freed by a reply is the last in the pool, and its message is still kept.
+                retry.ReceivedMessage(7);
+                Assert.True(retry.SentMessage(retry.GetNextSequenceID(), "last"));
             }
         }
     }

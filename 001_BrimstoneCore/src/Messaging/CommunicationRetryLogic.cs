@@ -162,17 +162,17 @@ namespace BrimstoneCore.Messaging
         {
             int rc = 0;
 
-            if ((m_AvailableSequenceNumbers.Count > 0) && (m_Enabled))
+            lock (m_SyncronizationLock)
             {
-                lock (m_SyncronizationLock)
+                if ((m_AvailableSequenceNumbers.Count > 0) && (m_Enabled))
                 {
                     rc = m_AvailableSequenceNumbers.Dequeue();
                 }
-            }
-            else
-            {
-                // -1 means the instance is disabled or no sequence number is free.
-                rc = -1;
+                else
+                {
+                    // -1 means the instance is disabled or no sequence number is free.
+                    rc = -1;
+                }
             }
             return rc;
         }
@@ -183,7 +183,7 @@ namespace BrimstoneCore.Messaging
 
             lock (m_SyncronizationLock)
             {
-                if ((m_AvailableSequenceNumbers.Count > 0) && (m_Enabled))
+                if (m_Enabled)
                 {
                     CommunicationRetryMessages commReqResp = new CommunicationRetryMessages((byte)sequenceID, msg);
                     m_TransmittedMessages.Add(commReqResp);
