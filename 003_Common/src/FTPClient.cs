@@ -271,7 +271,7 @@ namespace Common
             // Server refusals (login, permissions, transfer) are logged and give false.
             try
             {
-                using (FileStream fileReader = File.Open(localFileName, FileMode.Open))
+                using (FileStream fileReader = File.Open(localFileName, FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
                     byte[] bytes = new byte[65536];
                     // Tells the server the exact size before the data stream is opened.
@@ -331,7 +331,7 @@ namespace Common
             this.m_iBytesSent = 0;
             foreach (string file in filesToUpload)
             {
-                using (FileStream fileReader = File.Open(file, FileMode.Open))
+                using (FileStream fileReader = File.Open(file, FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
                     this.m_iTotalBytesToSend += fileReader.Length;
                 }
@@ -362,9 +362,18 @@ namespace Common
         public bool UploadDirectory(string sourceDirectory, string targetDirectory)
         {
             // A failed create is only logged and the upload goes on, so an existing target
-            // directory does not stop the upload, though server errors still throw from the
-            // request.
-            if (!this.CreateDirectory(targetDirectory))
+            // directory, which the server refuses with an error, does not stop the upload.
+            bool fCreated = false;
+            try
+            {
+                fCreated = this.CreateDirectory(targetDirectory);
+            }
+            catch (WebException)
+            {
+                // Logged below as a failed create.
+            }
+
+            if (!fCreated)
             {
                 EngineeringLog.LogEvent(LogManager.Severity.Error, "Could not create directory: '" + targetDirectory + "'");
             }

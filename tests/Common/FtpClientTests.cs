@@ -97,6 +97,11 @@ namespace Tests.Common
 
             Assert.True(client.UploadDirectory(source, "site"));
             Assert.Equal((70009L, 70009L, 2), (sent, total, completed));
+            // Again into the folder that now exists, while another reader holds a source file open.
+            using (File.Open(Path.Combine(source, "a.txt"), FileMode.Open, FileAccess.Read, FileShare.Read))
+            {
+                Assert.True(client.UploadDirectory(source, "site"));
+            }
             Assert.Equal(new[] { "a.txt", "b.bin" }, client.ListDirectory("site/").OrderBy(n => n));
             Assert.Equal(File.ReadAllBytes(Path.Combine(source, "b.bin")), File.ReadAllBytes(Path.Combine(m_Root, "site", "b.bin")));
 
