@@ -143,6 +143,31 @@ namespace Tests.BrimstoneCore
                 return new object[] { alarm.ID, alarm.State, alarm.Occurred };
             }, global::BrimstoneCore.ErrorCodes.MessageTable.ErrorCode.EvbCrcFail, AlarmEncoder.AlarmState.Warning, start);
 
+            yield return Case("interlock list with an entry lacking its state", () =>
+            {
+                InterlockEncoder.BrimstoneInterlock door = new InterlockEncoder.BrimstoneInterlock();
+                door.ID = InterlockEncoder.InterlockID.LampDoorInterlock;
+                InterlockEncoder partial = new InterlockEncoder();
+                partial.setInterlockId(InterlockEncoder.InterlockID.LampDoorInterlock);
+                KlvMessage list = new KlvMessage();
+                list.SetMessage(0, door.ToMessage());
+                list.SetMessage(1, partial);
+                InterlockEncoder e = new InterlockEncoder();
+                e.SetMessage(InterlockEncoder.AttributeName.InterlockList, list);
+                return e;
+            }, m => new object[] { new InterlockDecoder(m).InterlockList().Length }, 0);
+
+            yield return Case("alarm list with an alarm lacking its state", () =>
+            {
+                KlvMessage partial = new KlvMessage();
+                partial.SetInt32(AlarmEncoder.AttributeName.AlarmId, 7);
+                KlvMessage list = new KlvMessage();
+                list.SetMessage(0, partial);
+                AlarmEncoder e = new AlarmEncoder();
+                e.SetMessage(AlarmEncoder.AttributeName.AlarmId, list);
+                return e;
+            }, m => new object[] { new AlarmDecoder(m).AlarmList().Length }, 0);
+
             yield return Case("lists read by key", () =>
             {
                 KlvMessage list = new KlvMessage();

@@ -42,8 +42,8 @@ namespace BrimstoneCore.Decoders
 					KlvMessage alarms = Message.GetMessage(0);
 					var alarmIds = alarms.GetMessageKeys();
 
-					// One alarm per key in the container, in key order. An empty container gives
-					// an empty array.
+					// One alarm per key in the container, in key order. An empty container, or an
+					// alarm lacking a field, gives an empty array.
 					alarmList = new AlarmEncoder.BrimstoneAlarm[alarmIds.Length];
 					int index = 0;
 					foreach (var id in alarmIds)
@@ -61,6 +61,7 @@ namespace BrimstoneCore.Decoders
 				string msg = "An exception was generated while decoding Alarm info.  Exception: " + e.ToString() +
 					" Message: " + Message.ToString();
 				EngineeringLog.LogEvent(Common.Logging.LogManager.Severity.Error, msg);
+				alarmList = new AlarmEncoder.BrimstoneAlarm[0];
 			}
 
 			return alarmList;

@@ -31,8 +31,8 @@ namespace BrimstoneCore.Decoders
                 KlvMessage outerInterlockMsg = Message.GetMessage(0);
                 int[] msgIds = outerInterlockMsg.GetMessageKeys();
 
-                // The array is sized before any entry is decoded, so a MissingFieldException part
-                // way through leaves null slots after the last decoded entry.
+                // The array is sized before any entry is decoded. A MissingFieldException part way
+                // through gives the empty array below, so no caller sees a null slot.
                 list = new InterlockEncoder.BrimstoneInterlock[msgIds.Length];
 
                 int j = 0;
@@ -48,6 +48,7 @@ namespace BrimstoneCore.Decoders
             {
                 string msg = "An exception was generated while decoding Interlock info.  Exception: " + missinge.ToString() + " Message: " + Message.ToString();
                 EngineeringLog.LogEvent(LogManager.Severity.Error, msg);
+                list = new InterlockEncoder.BrimstoneInterlock[0];
             }
 
             return list;

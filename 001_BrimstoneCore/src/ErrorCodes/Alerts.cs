@@ -221,7 +221,7 @@ namespace BrimstoneCore.ErrorCodes
 						SecurityDecoder decoder = new SecurityDecoder (message);
 						return new InvalidUserName(decoder.Username);
 					}
-					catch (ArgumentException)
+					catch (MissingFieldException)
 					{
 						return new UnknownErrorAlert(message.ObjectKey, message.ErrorState);
 					}
@@ -231,7 +231,7 @@ namespace BrimstoneCore.ErrorCodes
 						SecurityDecoder decoder = new SecurityDecoder (message);
 						return new DuplicateUserName(decoder.Username);
 					}
-					catch (ArgumentException)
+					catch (MissingFieldException)
 					{
 						return new UnknownErrorAlert(message.ObjectKey, message.ErrorState);
 					}

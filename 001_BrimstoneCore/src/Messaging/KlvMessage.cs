@@ -147,7 +147,7 @@ namespace BrimstoneCore.Messaging
             byte[] data;
             if (!m_Values.TryGetValue(key, out data))
             {
-                throw new ArgumentException("Key " + key + " not found in message " + ObjectKey, "key");
+                throw new MissingFieldException("Key " + key + " not found in message " + ObjectKey);
             }
             if ((size >= 0) && (data.Length != size))
             {
