@@ -24,11 +24,10 @@ namespace BrimstoneCore.Messaging
     public class KlvCommunication : Communication, IDisposable
     {
         /// <summary>
-        /// Passed to Timer.Change as both due time and period, so each received message disables
-        /// the logout timer instead of re-arming it; TimerCallback runs only if the timer is
-        /// started elsewhere.
+        /// Each received message re-arms the logout timer with this due time, 15 minutes, so
+        /// TimerCallback runs once after that long without a message.
         /// </summary>
-        private const int cLogoutInterval = -1;
+        private const int cLogoutInterval = 15 * 60 * 1000;
         /// <summary>
         /// Header is a two-byte prefix plus a 16-byte universal label; the BER length field follows
         /// it directly.
@@ -451,7 +450,7 @@ namespace BrimstoneCore.Messaging
 
                                 if (m_LogoutTimer != null)
                                 {
-                                    m_LogoutTimer.Change(cLogoutInterval, cLogoutInterval);
+                                    m_LogoutTimer.Change(cLogoutInterval, Timeout.Infinite);
                                 }
 
                                 // Each message carries the permission of this connection so later
