@@ -182,6 +182,11 @@ namespace Tests.BrimstoneCore
                 byte[] sent = { 0x02, 0x41, 0x42, 0x03 };
                 Assert.True(port.SendBytes(sent));
                 Assert.Equal(sent, port.ReadBytes(sent.Length, 5000));
+                // Bytes received and not read yet are gone after a flush.
+                Assert.True(port.SendBytes(sent));
+                Assert.Equal(new byte[] { 0x02 }, port.ReadBytes(1, 5000));
+                port.FlushReceiveBuffer();
+                Assert.Null(port.ReadBytes(1, 200));
             }
         }
     }

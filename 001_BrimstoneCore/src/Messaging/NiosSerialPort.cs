@@ -208,7 +208,12 @@ namespace BrimstoneCore.Messaging
         public override int FlushReceiveBuffer()
         {
             // Returns the count that Discard reports for this port type, or 0 when there is no
-            // communication object.
+            // communication object. Bytes already moved to the synchronous receive buffer are
+            // dropped as well.
+            lock (m_ReceiveLock)
+            {
+                ReceiveBufferAvailable = 0;
+            }
             if (m_NiosCommunication == null)
             {
                 return 0;

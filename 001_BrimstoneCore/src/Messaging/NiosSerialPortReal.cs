@@ -152,7 +152,12 @@ namespace BrimstoneCore.Messaging
         public override int FlushReceiveBuffer()
         {
             // ReadExisting takes what is buffered and DiscardInBuffer drops anything left in the
-            // driver. The count is in characters of the port's Encoding, not bytes.
+            // driver. The count is in characters of the port's Encoding, not bytes. Bytes already
+            // moved to the synchronous receive buffer are dropped as well.
+            lock (m_ReceiveLock)
+            {
+                ReceiveBufferAvailable = 0;
+            }
             if ((m_SerialPort == null) || !m_SerialPort.IsOpen)
             {
                 return 0;
