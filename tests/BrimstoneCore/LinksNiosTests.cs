@@ -93,6 +93,20 @@ namespace Tests.BrimstoneCore
             Assert.Equal(2, m_Negotiations);
         }
 
+        /// <summary>
+        /// A main address that refuses the connection gives way to the alternate one.
+        /// </summary>
+        [Fact]
+        public void NiosFailsOverToTheAlternateAddress()
+        {
+            NiosCommunication nios = new NiosCommunication(string.Empty, 115200, "127.0.0.1", Common.FtpClientTests.FreePort(), "127.0.0.1", m_Device.StartNios(0));
+            m_Links.Add(nios);
+            nios.OnNegotiation = (sender, e) => nios.NegotiationComplete();
+            nios.OnConnection = (sender, connected) => (connected ? m_Up : m_Down).Set();
+            Assert.True(nios.Start(ProjectorEncoder.CommunicationLinkType.TCPIP));
+            Assert.True(m_Up.WaitOne(5000));
+        }
+
         [Fact]
         public void UnansweredPingsLoseTheLink()
         {

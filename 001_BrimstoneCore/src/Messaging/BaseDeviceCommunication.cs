@@ -354,7 +354,7 @@ namespace BrimstoneCore.Messaging
 
         void ConnectToEthernet()
         {
-            m_EthernetLink.Connect(m_IpAddr, m_Port);
+            m_EthernetLink.Connect(m_IpAddr, m_Port, m_AlternateIP, m_AlternatePort);
         }
 
         // Starts up the Brimstone Message System

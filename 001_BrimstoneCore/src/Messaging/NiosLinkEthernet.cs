@@ -10,7 +10,8 @@ namespace BrimstoneCore.Messaging
 {
     /// <summary>
     /// The TCP twin of NiosLinkSerial: a client socket to the device whose received bytes go to
-    /// OnReceiveData. A reader thread redials after a drop until Close.
+    /// OnReceiveData. A reader thread redials after a drop until Close. With an alternate address,
+    /// a failed attempt sends the next one to the other address.
     /// </summary>
     internal class NiosLinkEthernet : IDisposable
     {
@@ -26,10 +27,30 @@ namespace BrimstoneCore.Messaging
         private TcpClient m_Client;
         private string m_IpAddr;
         private int m_Port;
+        private string m_AltIpAddr;
+        private int m_AltPort;
+        private volatile bool m_UsingAltIpAddress;
         private volatile bool m_Running;
         private Thread m_ReaderThread;
 
-        public bool UsingAltIpAddress { get; set; }
+        /// <summary>
+        /// Clearing it while connected to the alternate address closes that connection, so the
+        /// reader redials the main address.
+        /// </summary>
+        public bool UsingAltIpAddress
+        {
+            get { return m_UsingAltIpAddress; }
+            set
+            {
+                bool rollBack = m_UsingAltIpAddress && !value;
+                m_UsingAltIpAddress = value;
+                TcpClient client = m_Client;
+                if (rollBack && (client != null))
+                {
+                    client.Close();
+                }
+            }
+        }
 
         public bool Connected
         {
@@ -60,10 +81,12 @@ namespace BrimstoneCore.Messaging
         /// Makes the first attempt at once, so Connected tells its outcome, then leaves the
         /// reading and redialling to a thread.
         /// </summary>
-        public void Connect(string ipAddr, int port)
+        public void Connect(string ipAddr, int port, string altIpAddr, int altPort)
         {
             m_IpAddr = ipAddr;
             m_Port = port;
+            m_AltIpAddr = altIpAddr;
+            m_AltPort = altPort;
             m_Running = true;
             TryConnect();
             m_ReaderThread = BrimstoneThread.CreateThread("NiosLinkEthernet " + ipAddr + ":" + port, new BrimstoneThread.StartingFunction(ReadLoop));
@@ -72,10 +95,12 @@ namespace BrimstoneCore.Messaging
 
         private void TryConnect()
         {
+            string ipAddr = UsingAltIpAddress ? m_AltIpAddr : m_IpAddr;
+            int port = UsingAltIpAddress ? m_AltPort : m_Port;
             TcpClient client = new TcpClient();
             try
             {
-                if (!client.ConnectAsync(m_IpAddr, m_Port).Wait(cConnectTimeout))
+                if (!client.ConnectAsync(ipAddr, port).Wait(cConnectTimeout))
                 {
                     throw new SocketException((int)SocketError.TimedOut);
                 }
@@ -84,7 +109,11 @@ namespace BrimstoneCore.Messaging
             catch (Exception e)
             {
                 client.Close();
-                EngineeringLog.LogEvent(LogManager.Severity.Debug, "NiosLinkEthernet: connect to " + m_IpAddr + ":" + m_Port + " failed, " + e.Message);
+                EngineeringLog.LogEvent(LogManager.Severity.Debug, "NiosLinkEthernet: connect to " + ipAddr + ":" + port + " failed, " + e.Message);
+                if (!string.IsNullOrEmpty(m_AltIpAddr))
+                {
+                    UsingAltIpAddress = !UsingAltIpAddress;
+                }
                 return;
             }
 
