@@ -271,7 +271,7 @@ namespace Common
             // Server refusals (login, permissions, transfer) are logged and give false.
             try
             {
-                using (FileStream fileReader = File.Open(localFileName, FileMode.Open, FileAccess.Read, FileShare.Read))
+                using (FileStream fileReader = File.OpenRead(localFileName))
                 {
                     byte[] bytes = new byte[65536];
                     // Tells the server the exact size before the data stream is opened.
@@ -331,7 +331,7 @@ namespace Common
             this.m_iBytesSent = 0;
             foreach (string file in filesToUpload)
             {
-                using (FileStream fileReader = File.Open(file, FileMode.Open, FileAccess.Read, FileShare.Read))
+                using (FileStream fileReader = File.OpenRead(file))
                 {
                     this.m_iTotalBytesToSend += fileReader.Length;
                 }
