@@ -95,8 +95,9 @@ namespace BrimstoneCore.Messaging
 
         private void TryConnect()
         {
-            string ipAddr = UsingAltIpAddress ? m_AltIpAddr : m_IpAddr;
-            int port = UsingAltIpAddress ? m_AltPort : m_Port;
+            bool useAlt = UsingAltIpAddress;
+            string ipAddr = useAlt ? m_AltIpAddr : m_IpAddr;
+            int port = useAlt ? m_AltPort : m_Port;
             TcpClient client = new TcpClient();
             try
             {
@@ -112,7 +113,7 @@ namespace BrimstoneCore.Messaging
                 EngineeringLog.LogEvent(LogManager.Severity.Debug, "NiosLinkEthernet: connect to " + ipAddr + ":" + port + " failed, " + e.Message);
                 if (!string.IsNullOrEmpty(m_AltIpAddr))
                 {
-                    UsingAltIpAddress = !UsingAltIpAddress;
+                    UsingAltIpAddress = !useAlt;
                 }
                 return;
             }
